@@ -1,0 +1,11 @@
+namespace SelviDex.Entities
+{
+    public class CategoryType
+    {
+        /// <summary>
+        /// Nullable id while the name is not, so a type may exist without an id.
+        /// </summary>
+        public int? categoryTypeId { get; set; }
+        public string categoryTypeName { get; set; }
+    }
+}
