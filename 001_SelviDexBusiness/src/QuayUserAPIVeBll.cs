@@ -1,5 +1,5 @@
 using SelviDex.Dto;
-using static SelviDex.Dto.QuayVeSettingDto;
+using SelviDex.Dto.QuayVeSettingDto;
 using System.Net.Http.Headers;
 using System.Text.Json;
 using System.Text;

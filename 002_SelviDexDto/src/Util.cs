@@ -49,7 +49,7 @@ public class Util
     public static string ParserCCCD(string data)
     {
         var sResult = string.Empty;
-        var sArr = data.Split("\u0010Ü", StringSplitOptions.None);
+        var sArr = data.Split(new[] { "\u0010Ü" }, StringSplitOptions.None);
         // With fewer than 7 fields, sResult stays empty and is returned unchanged.
         if (sArr.Length >= 7)
         {

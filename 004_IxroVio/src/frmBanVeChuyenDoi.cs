@@ -600,10 +600,10 @@ namespace IxroVio
                             // level Q and 5 pixels per module.
                             if (ticket.qrCodeArrayByte != null && ticket.qrCodeArrayByte.Any())
                             {
-                                QRCoder.Core.QRCodeGenerator qrGenerator = new QRCoder.Core.QRCodeGenerator();
+                                QRCoder.QRCodeGenerator qrGenerator = new QRCoder.QRCodeGenerator();
                                 string strContent = ticket.qrCodeData;
-                                QRCoder.Core.QRCodeData qrCodeData = qrGenerator.CreateQrCode(strContent, QRCoder.Core.QRCodeGenerator.ECCLevel.Q);
-                                QRCoder.Core.QRCode qrCode = new QRCoder.Core.QRCode(qrCodeData);
+                                QRCoder.QRCodeData qrCodeData = qrGenerator.CreateQrCode(strContent, QRCoder.QRCodeGenerator.ECCLevel.Q);
+                                QRCoder.QRCode qrCode = new QRCoder.QRCode(qrCodeData);
                                 Bitmap qrCodeImage = qrCode.GetGraphic(5);
                                 pictureBox.Image = qrCodeImage;
                                 pictureBox.Refresh();

@@ -1,4 +1,3 @@
-using Microsoft.Web.WebView2.Core;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -6,13 +5,10 @@ using ZXing;
 using ZXing.Common;
 using SelviDex.Business;
 using SelviDex.Dto.StationDto;
-using SelviDex.Dto.ApiDto;
 using SelviDex.Entities;
-using static SelviDex.Dto.QuayVeSettingDto;
+using SelviDex.Dto.QuayVeSettingDto;
 using System.Linq;
-using SelviDex.Dto.OrderDto;
 using SelviDex.QuayVe.reader;
-using Microsoft.Web.WebView2.WinForms;
 
 namespace IxroVio
 {

@@ -4,14 +4,9 @@ using SelviDex.Business;
 using ZXing;
 using SelviDex.Dto.StationDto;
 using System.Text.Json;
-using SelviDex.Dto.PrinterDto;
-using SelviDex.Entities.WebApi;
-using SelviDex.Entities.Emb;
 using SelviDex.Dto.QuayVeSettingDto;
 using System.Drawing.Printing;
-using Location = SelviDex.Entities.Location;
 using QRCoder;
-using SelviDex.Dto.TicketDetailDto;
 
 namespace IxroVio
 {

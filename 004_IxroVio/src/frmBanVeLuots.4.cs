@@ -2,13 +2,9 @@ using System.Drawing.Printing;
 using System.Globalization;
 using SelviDex.Business;
 using SelviDex.Dto;
-using SelviDex.Dto.CommonDto;
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.Dto.StationDto;
 using SelviDex.Entities;
-using IxroVio.Bluetooth;
-using IxroVio.Common;
-using IxroVio.UserControls;
 
 namespace IxroVio
 {

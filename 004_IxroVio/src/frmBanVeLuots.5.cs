@@ -4,8 +4,6 @@ using SelviDex.Dto.LoginDto;
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.Dto.StationDto;
 using SelviDex.Entities;
-using SelviDex.Utilities;
-using IxroVio.Metro.ConfigSetup;
 using System;
 using System.Linq;
 using System.Text.Json;

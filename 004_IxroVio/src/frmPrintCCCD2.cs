@@ -1,4 +1,4 @@
-using QRCoder.Core;
+using QRCoder;
 using System;
 using System.Drawing;
 using System.Drawing.Printing;

@@ -1,6 +1,5 @@
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.QuayVe.reader;
-using SelviDex.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,12 +1,13 @@
 using SelviDex.Dto.StationDto;
 using SelviDex.Entities;
-using QRCoder.Core;
+using QRCoder;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO.Ports;
 using System.Linq;
 using System.Windows.Forms;
+using StationDto = SelviDex.Dto.StationDto;
 
 namespace IxroVio
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using SelviDex.Dto;
 using SelviDex.Entities;
+using StationDto = SelviDex.Dto.StationDto;
 
 namespace IxroVio
 {

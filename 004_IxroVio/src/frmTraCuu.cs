@@ -2,8 +2,7 @@ using SelviDex.Business;
 using SelviDex.Dto;
 using SelviDex.Entities;
 using SelviDex.QuayVe.reader;
-using Microsoft.Web.WebView2.Core;
-using QRCoder.Core;
+using QRCoder;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -23,8 +22,9 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ZXing;
 using ZXing.Rendering;
-using static SelviDex.Dto.QuayVeSettingDto;
-using static SelviDex.Dto.StationDto;
+using SelviDex.Dto.QuayVeSettingDto;
+using SelviDex.Dto.StationDto;
+using QuayVeSettingDto = SelviDex.Dto.QuayVeSettingDto;
 
 namespace IxroVio
 {
@@ -563,9 +563,9 @@ namespace IxroVio
                                 // error-correction level Q, 5 pixels per module.
                                 if (item.qrCodeArrayByte != null && item.qrCodeArrayByte.Any())
                                 {
-                                    QRCoder.Core.QRCodeGenerator qrcg = new QRCoder.Core.QRCodeGenerator();
+                                    QRCoder.QRCodeGenerator qrcg = new QRCoder.QRCodeGenerator();
                                     var text = item.qrCodeData;
-                                    QRCode qRCode = new QRCode(qrcg.CreateQrCode(text, QRCoder.Core.QRCodeGenerator.ECCLevel.Q));
+                                    QRCode qRCode = new QRCode(qrcg.CreateQrCode(text, QRCoder.QRCodeGenerator.ECCLevel.Q));
                                     Bitmap qrCodeAsBitmap = qRCode.GetGraphic(5);
                                     pictureBox.Image = qrCodeAsBitmap;
                                     pictureBox.Refresh();
@@ -2429,10 +2429,10 @@ namespace IxroVio
         {
             if (!string.IsNullOrEmpty(GlobalData._setting.EMVCOM))
             {
-                var divices = GlobalData._setting.EMVCOM.Replace(" ", "").Split("|");
+                var divices = GlobalData._setting.EMVCOM.Replace(" ", "").Split('|');
                 if (divices.Length < 2)
                 {
-                    divices = GlobalData._setting.EMVCOM.Replace(" ", "").Split("&");
+                    divices = GlobalData._setting.EMVCOM.Replace(" ", "").Split('&');
                 }
                 if (divices.Length > 1)
                 {
@@ -2451,10 +2451,10 @@ namespace IxroVio
 
             if (!string.IsNullOrEmpty(GlobalData._setting.QRCOM))
             {
-                var divices = GlobalData._setting.QRCOM.Replace(" ", "").Split("|");
+                var divices = GlobalData._setting.QRCOM.Replace(" ", "").Split('|');
                 if (divices.Length < 2)
                 {
-                    divices = GlobalData._setting.QRCOM.Replace(" ", "").Split("&");
+                    divices = GlobalData._setting.QRCOM.Replace(" ", "").Split('&');
                 }
                 if (divices.Length > 1)
                 {

@@ -1,8 +1,6 @@
 using SelviDex.Business;
 using SelviDex.Dto;
 using SelviDex.Entities;
-using IxroVio.Controls;
-using PCSC;
 using QRCoder;
 using System;
 using System.Collections.Generic;
@@ -17,12 +15,8 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ZXing;
-using static SelviDex.Dto.BusDto;
-using static SelviDex.Dto.IComCardDto;
-using static SelviDex.Dto.QuayVeSettingDto;
-using static SelviDex.Dto.StationDto;
-using static SelviDex.Dto.TicketDto;
-using static SelviDex.Entities.Constant;
+using SelviDex.Dto.QuayVeSettingDto;
+using SelviDex.Dto.StationDto;
 
 namespace IxroVio
 {

@@ -432,10 +432,10 @@ namespace IxroVio
             {
                 // The setting is "vid|pid" or "vid&pid" with spaces removed. '|' is tried first,
                 // and '&' only if '|' gives no second part.
-                string[]? tmp = GlobalData._setting.EMVCOM.Replace(" ", "").Split("|", StringSplitOptions.None);
+                string[]? tmp = GlobalData._setting.EMVCOM.Replace(" ", "").Split(new[] { "|" }, StringSplitOptions.None);
                 if (tmp.Length < 2)
                 {
-                    tmp = GlobalData._setting.EMVCOM.Replace(" ", "").Split("&", StringSplitOptions.None);
+                    tmp = GlobalData._setting.EMVCOM.Replace(" ", "").Split(new[] { "&" }, StringSplitOptions.None);
                 }
                 if (tmp.Length > 1)
                 {
@@ -453,10 +453,10 @@ namespace IxroVio
             }
             if (!string.IsNullOrEmpty(GlobalData._setting.QRCOM))
             {
-                string[]? tmp = GlobalData._setting.QRCOM.Replace(" ", "").Split("|", StringSplitOptions.None);
+                string[]? tmp = GlobalData._setting.QRCOM.Replace(" ", "").Split(new[] { "|" }, StringSplitOptions.None);
                 if (tmp.Length < 2)
                 {
-                    tmp = GlobalData._setting.QRCOM.Replace(" ", "").Split("&", StringSplitOptions.None);
+                    tmp = GlobalData._setting.QRCOM.Replace(" ", "").Split(new[] { "&" }, StringSplitOptions.None);
                 }
                 if (tmp.Length > 1)
                 {

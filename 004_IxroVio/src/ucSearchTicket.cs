@@ -1,5 +1,3 @@
-using SelviDex.Entities.Order;
-using Smartcard.Reader;
 using System;
 using System.Security.Cryptography;
 using System.Text.Json;

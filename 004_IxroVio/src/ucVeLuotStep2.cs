@@ -3,13 +3,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using log4net;
-using Microsoft.Web.WebView2.Core;
-using Microsoft.Web.WebView2.WinForms;
 using SelviDex.Dto;
 using SelviDex.Entities;
 using SelviDex.Business;
 using IxroVio;
-using QuayVe.DTO;
 
 namespace IxroVio
 {

@@ -1,6 +1,7 @@
 using IxroVio;
 using SelviDex.Business;
 using SelviDex.Dto;
+using LoginDto = SelviDex.Dto.LoginDto;
 
 namespace SelviDex.QuayVe
 {

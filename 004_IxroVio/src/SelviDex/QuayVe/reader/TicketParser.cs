@@ -3,7 +3,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using SelviDex.Dto;
 using SelviDex.Entities;
-using static SelviDex.Dto.QuayVeSettingDto;
+using SelviDex.Dto.QuayVeSettingDto;
 
 namespace SelviDex.QuayVe.reader
 {
