@@ -7,7 +7,6 @@ using Xunit;
 namespace IxroVio.Tests
 {
     /// <summary>The business layer's own rules that need no server.</summary>
-    [Collection("login")]
     public class BusinessRuleTests
     {
         [Fact]
