@@ -42,6 +42,7 @@ namespace SelviDex.Dto.QuayVeSettingDto
         /// Holds a secret used for tickets. Keep it out of logs and exported settings.
         /// </summary>
         public string TicketSecretKey { get; set; }
+        public string NFCFOLDER { get; set; }//Thư mục đầu đọc NFC (stubs/NfcReader)
     }
 
     /// <summary>

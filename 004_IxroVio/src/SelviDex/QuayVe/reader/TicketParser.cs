@@ -145,6 +145,7 @@ namespace SelviDex.QuayVe.reader
                 result.isOK = 1;
                 result.msg = string.Empty;
                 result.ticket = ticket_dec;
+                result.ticket.Loaive = ticket.Loaive;
                 return result;
             }
             return result;
