@@ -19,6 +19,13 @@ namespace IxroVio
             Application.SetCompatibleTextRenderingDefault(false);
             LoadSettings(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "appsettings.json"));
             XmlConfigurator.Configure(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
+            DialogResult result = DialogResult.Retry;
+            while (result == DialogResult.Retry && new frmDangNhap().ShowDialog() == DialogResult.OK)
+            {
+                frmMain main = new frmMain();
+                Application.Run(main);
+                result = main.DialogResult;
+            }
         }
 
         /// <summary>

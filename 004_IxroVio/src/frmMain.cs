@@ -1,0 +1,37 @@
+using IxroVio.Properties;
+using SelviDex.Business;
+using SelviDex.QuayVe;
+
+namespace IxroVio
+{
+    /// <summary>
+    /// Main window: one button per screen of the counter. Log out clears the login and goes back to
+    /// sign-in (DialogResult.Retry tells Program to show the sign-in form again).
+    /// </summary>
+    public partial class frmMain : Form
+    {
+        public frmMain()
+        {
+            InitializeComponent();
+            this.Text = "Bán vé tại ga - " + GlobalData._LoginData?.data?.user?.userName;
+            ThemNut("Đổi mật khẩu", Resources.png_setting, (s, e) => new frmChangePwd().ShowDialog(this));
+            ThemNut("Thông tin", Resources.SelviDex, (s, e) => new frmAbout().ShowDialog(this));
+            ThemNut("Đăng xuất", Resources.png_logout, btnDangXuat_Click);
+        }
+
+        private void ThemNut(string text, Image icon, EventHandler click)
+        {
+            Button btn = new Button() { Text = text, Image = icon, ImageAlign = ContentAlignment.TopCenter, TextAlign = ContentAlignment.BottomCenter, Size = new Size(180, 110) };
+            btn.Click += click;
+            pMenu.Controls.Add(btn);
+        }
+
+        private void btnDangXuat_Click(object sender, EventArgs e)
+        {
+            InitSettingBll.LoginData = null;
+            GlobalData._LoginData = null;
+            this.DialogResult = DialogResult.Retry;
+            this.Close();
+        }
+    }
+}
