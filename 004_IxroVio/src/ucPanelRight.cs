@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace IxroVio
+{
+    public partial class ucPanelRight : UserControl
+    {
+        public ucPanelRight()
+        {
+            InitializeComponent();
+        }
+    }
+}
