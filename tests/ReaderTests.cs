@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using SelviDex.QuayVe.reader;
 using Xunit;
@@ -45,6 +46,32 @@ namespace IxroVio.Tests
             File.Delete(path);
             Assert.True(removed.Wait(5000));
             Assert.False(card.WriteData(payload));
+        }
+
+        [Fact]
+        public void RawInputKeyDownsUpToEnterReachScannerRead()
+        {
+            string read = null;
+            var handler = new RawInputHandler(System.IntPtr.Zero);
+            handler.ScannerRead += s => read = s;
+            int header = 8 + 2 * System.IntPtr.Size, size = header + 16;
+            System.IntPtr raw = Marshal.AllocHGlobal(size);
+            try
+            {
+                foreach (char vk in "0A9\r")
+                {
+                    Marshal.WriteInt32(raw, 0, 1);                 // RIM_TYPEKEYBOARD
+                    Marshal.WriteInt32(raw, 4, size);
+                    Marshal.WriteInt16(raw, header + 6, (short)vk); // VKey
+                    Marshal.WriteInt32(raw, header + 8, 0x0100);    // WM_KEYDOWN
+                    handler.ProcessRawInput(raw);
+                }
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(raw);
+            }
+            Assert.Equal("0a9", read);
         }
     }
 }
