@@ -158,6 +158,7 @@ namespace IxroVio
             ucStepOne.txtCCCD.KeyDown += this.TxtCCCD_KeyDown;
             ucStepOne.txtCCCD.Validating += this.TxtCCCD_Validating;
             ucStepOne.btnXacNhan.Click += BtnXacNhan_Click;
+            ucStepOne.grpDanhSachGaLenXuong.Resize += grpDanhSachGaLenXuong_Resize;
             pBodyCenter.Controls.Add(ucStepOne);
 
             DateTime t_now = DateTime.Now;
@@ -1308,8 +1309,8 @@ namespace IxroVio
 
         /// <summary>
         /// Resets every station and zone selection and builds matching origin and destination zone
-        /// grids, 4 per row. The zone whose id equals the current station's id is pre-selected as
-        /// the origin.
+        /// grids, 4 per row. The zone that holds the current station is pre-selected as the
+        /// origin.
         /// </summary>
         private void InitButtonZone()
         {
@@ -1355,7 +1356,7 @@ namespace IxroVio
                             button.Name = "btnZoneDi_" + index;
                             button.Text = _zone != null ? _zone.zoneName : "...";
                             button.Tag = _zone;
-                            if (_zone != null && _zone.id == GlobalData._station.id)
+                            if (_zone != null && _zone.listStation != null && _zone.listStation.Any(m => m.id == GlobalData._station.id))
                             {
                                 button.BackColor = System.Drawing.SystemColors.ActiveCaption;
                                 _orderTicketItem.ZoneDiItem = _zone;
@@ -1394,8 +1395,8 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Resets the selections and builds origin and destination line grids, 4 per row. A line
-        /// whose id equals the current station's id is pre-selected as the boarding line.
+        /// Resets the selections and builds origin and destination line grids, 4 per row. The
+        /// current station's line is pre-selected as the boarding line.
         /// </summary>
         private void InitButtonTuyen()
         {
@@ -1440,7 +1441,7 @@ namespace IxroVio
                             button.Name = "btnTuyenDi_" + index;
                             button.Text = _line != null ? _line.lineName : "...";
                             button.Tag = _line;
-                            if (_line != null && _line.id == GlobalData._station.id)
+                            if (_line != null && _line.id == GlobalData._station.lineId)
                             {
                                 button.BackColor = System.Drawing.SystemColors.ActiveCaption;
                                 _orderTicketItem.TuyenDiItem = _line;
@@ -1522,8 +1523,7 @@ namespace IxroVio
                             button.BackColor = System.Drawing.SystemColors.ActiveCaption;
                             _orderTicketItem.GaDiItem = _station;
                         }
-                        // No click handler is attached to origin buttons here. Only the
-                        // destination buttons react to clicks.
+                        button.Click += new EventHandler(ButtonGaDi_Click);
                         ucPanelTrai.grpGaDi.Controls.Add(button);
                     }
                 }
@@ -1977,8 +1977,8 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Re-lays out the station list for the new width. Mode 2 uses the station range; every
-        /// other mode uses the zones.
+        /// Re-lays out the station list for the new width. Mode 2 uses the station range, mode 3
+        /// the lines; every other mode uses the zones.
         /// </summary>
         private void grpDanhSachGaLenXuong_Resize(object sender, EventArgs e)
         {
@@ -1987,6 +1987,10 @@ namespace IxroVio
                 if (_orderTicketItem.HinhThucMua == 2)
                 {
                     InitDanhSachGaLenXuongByGaDiDen();
+                }
+                else if (_orderTicketItem.HinhThucMua == 3)
+                {
+                    InitDanhSachGaLenXuongByTuyen();
                 }
                 else
                 {
