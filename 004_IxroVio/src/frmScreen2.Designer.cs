@@ -37,6 +37,7 @@ namespace IxroVio
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "frmScreen2";
+            this.Load += new System.EventHandler(this.frmScreen2_Load);
             this.ResumeLayout(false);
         }
 

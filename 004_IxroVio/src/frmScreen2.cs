@@ -67,6 +67,7 @@ namespace IxroVio
                 return;
             }
 
+            _CountLimit = 180;
             timer1.Start();
 
             const int itemWidth = 200; // Kích thước của mỗi Item

@@ -90,6 +90,11 @@ namespace IxroVio
             lblThoiGianHetHan.Text = string.Format("Thời gian hết hạn trong vòng {0} giây", _CountLimit.ToString());
         }
 
+        private void btnDong_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
         /// <summary>
         /// Uses only the first and last ids of the comma list in listStations, so "9,2" gives the
         /// name of 9, then "-", then the name of 2. Middle ids are ignored.
