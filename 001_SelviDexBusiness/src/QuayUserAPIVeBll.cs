@@ -540,9 +540,7 @@ namespace SelviDex.Business
                             throw new Exception(string.Format("Khong lay duoc danh sach ga theo tuyen"));
                         }
                         outputMsg.transactions = result.ToList();
-                        // A ticketId of 0 makes a successful reply look the same as a failure by
-                        // isOK. msg then carries the difference.
-                        outputMsg.isOK = input.ticketId;
+                        outputMsg.isOK = outputMsg.transactions.Count;
                         outputMsg.msg = result.Count() <= 0 ? string.Format("Không có thông tin sử dụng của vé {0},", input.ticketId) : string.Empty;
                     }
                     else

@@ -607,8 +607,7 @@ namespace SelviDex.Business
                         throw new Exception("Khong lay duoc danh sach ga theo tuyen");
                     }
                     output.transactions = result.data.ToList();
-                    // With ticketId 0, a successful empty result still reads isOK = 0.
-                    output.isOK = input.ticketId;
+                    output.isOK = output.transactions.Count;
                     output.msg = result.data.Count() <= 0 ? string.Format("Không có thông tin sử dụng của vé {0},", input.ticketId) : string.Empty;
                 }
                 else
