@@ -19,5 +19,6 @@ namespace IxroVio
         public static List<Station> ListGaTuyen31 = new List<Station>();
         public static List<Line> ListTuyen = new List<Line>();
         public static List<QuayVeZone> ListZone = new List<QuayVeZone>();
+        public static QRAztechPrinter _QRPrinter;
     }
 }
