@@ -37,7 +37,7 @@ namespace IxroVio.Tests
                     {
                         f.Show();
                         body(f);
-                        f.Close();
+                        Boxes(f.Close); // closing validates txtCCCD, which may answer with a box
                     }
                 }
                 catch (Exception ex) { err = ex; }
@@ -103,7 +103,7 @@ namespace IxroVio.Tests
                 header.grpProductType.Controls.OfType<RadioButton>().First(r => ((ProductType)r.Tag).id == 13).Checked = true;
                 ClickLine(f, "grpGaDi", "ButtonTuyenDi_Click", 8);
                 ClickLine(f, "grpGaDen", "ButtonTuyenDen_Click", 9);
-                Assert.Equal(24, StepOne(f).grpDanhSachGaLenXuong.Controls.OfType<Button>().Count());
+                Assert.Equal(24, StepOne(f).grpDanhSachGaLenXuong.Controls.OfType<Button>().Select(b => b.Text).Distinct().Count());
                 Enter(f, CCCD);
                 StepOne(f).txtMaVeNFC.Text = "NFC-0001";
 

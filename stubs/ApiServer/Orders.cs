@@ -26,7 +26,8 @@ namespace ApiServer
                 return "Ngày hiệu lực phải trước ngày hết hạn";
             if (o.categoryTypeId == 3 && (o.amountPaid ?? 0) != 0)
                 return "Vé miễn phí phải có số tiền 0";
-            if (o.categoryTypeId != 3 && (o.oldTicketId ?? 0) <= 0 && (o.amountPaid ?? 0) <= 1000)
+            // An exchange ticket (MaVeNFC, frmBanVeChuyenDoi) is issued without a price.
+            if (o.categoryTypeId != 3 && (o.oldTicketId ?? 0) <= 0 && string.IsNullOrEmpty(o.MaVeNFC) && (o.amountPaid ?? 0) <= 1000)
                 return "Số tiền không hợp lệ";
             if (!string.IsNullOrEmpty(o.CCCD) && (o.CCCD.Length != 12 || !o.CCCD.All(char.IsDigit)))
                 return "CCCD phải gồm 12 chữ số";
