@@ -78,8 +78,8 @@ namespace IxroVio
                 _orderTicketItem.IsKhachCKTKCongTy = false;
                 _orderTicketItem.CategoryItem = resCategories != null && resCategories.Items != null && resCategories.Items.Any() ? resCategories.Items[0] : null;
                 _orderTicketItem.ProductTypeItem = resProductType != null && resProductType.Items != null && resProductType.Items.Any() ? resProductType.Items[0] : null;
-                // ListGaTuyen2A must already be filled; for line ids 8 and 9 the Where calls throw
-                // on null, and the catch closes the form.
+                // ListGaTuyen2A (line 8) or ListGaTuyen31 (line 9) must already be filled; the Where
+                // calls throw on null, and the catch closes the form.
                 currListStation = GlobalData.ListGaTuyen2A;
                 if (GlobalData._station != null)
                 {
@@ -93,6 +93,7 @@ namespace IxroVio
                     }
                     else if (GlobalData._station.lineId == 9)
                     {
+                        currListStation = GlobalData.ListGaTuyen31;
                         var stationNgocKhanh = currListStation.Where(m => m.id == 13).FirstOrDefault();
                         var stationQuanThanh = currListStation.Where(m => m.id == 24).FirstOrDefault();
                         _orderTicketItem.ListGa = currListStation;
@@ -965,6 +966,7 @@ namespace IxroVio
                 {
                     ucStepOne.txtNhanTienMat.Text = "0";
                     ucStepOne.lblTraiLai.Text = "...";
+                    return;
                 }
 
                 ucStepOne.lblTraiLai.Text = "trả lại: " + (_orderTicketItem.Money > 0 ? (nhanTienMat - _orderTicketItem.Money.Value).ToString("N0", new CultureInfo("vi-VN")) : nhanTienMat.ToString("N0", new CultureInfo("vi-VN")));
@@ -1222,16 +1224,16 @@ namespace IxroVio
 
         /// <summary>
         /// Shows the wallet QR form: centered on screen 1 when there are two monitors, otherwise
-        /// top-most at the corner of screen 0. An existing _frmQR is reused, so qrData is passed
-        /// only when the form is first built.
+        /// top-most at the corner of screen 0. A QR window still open from an earlier sale is
+        /// closed, and a new one is built with this sale's qrData.
         /// </summary>
         private void InitScreenThanhToanCK(string qrData)
         {
-            _frmQR = _frmQR == null ? new frmThanhToanQR(qrData, _orderTicketItem, currListStation) : _frmQR;
-            if (IsFormOpen("frmThanhToanQR"))
+            if (_frmQR != null && IsFormOpen("frmThanhToanQR"))
             {
                 _frmQR.Close();
             }
+            _frmQR = new frmThanhToanQR(qrData, _orderTicketItem, currListStation);
             if (screens.Count() > 1)
             {
                 _frmQR.StartPosition = FormStartPosition.Manual;
