@@ -1,9 +1,10 @@
 using System.Net.Http;
-using System.Security.Cryptography;
 using SelviDex.Business;
 using SelviDex.Dto.LoginDto;
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.Dto.StationDto;
+using SelviDex.Entities;
+using SelviDex.QuayVe.reader;
 using Xunit;
 
 namespace IxroVio.Tests
@@ -11,38 +12,21 @@ namespace IxroVio.Tests
     /// <summary>The business layer's calls against the back-end replacement (stubs/ApiServer), one job each.</summary>
     public class BackendTests
     {
-        static readonly byte[] KeyA = Enumerable.Range(0, 16).Select(i => (byte)i).ToArray();
-
-        static QuayVeXacNhanXuatVeInput Sale(int paymentMethod, long amount, int soBanIn = 1, string user = "banve01", int shift = 2) => new QuayVeXacNhanXuatVeInput
+                static QuayVeXacNhanXuatVeInput Sale(int paymentMethod, long amount, int soBanIn = 1, string user = "banve01", int shift = 2) => new QuayVeXacNhanXuatVeInput
         {
             categoryTypeId = 1, productTypeId = 1, stationId = 3, stationToId = 7, listStations = "3,4,5,6,7",
             paymentMethod = paymentMethod, amountPaid = amount, price = amount, soBanIn = soBanIn, nguoiThanhToan = user,
             validFrom = DateTime.Today, validUntil = DateTime.Today.AddDays(1).AddSeconds(-1), Quay_Number = "Q01", CaBanVe = shift,
         };
 
-        static byte[] Decrypt(byte[] data, int offset, int length, byte iv)
+        /// <summary>A ticket payload decoded by the program's own TicketParser with the settings' keys.</summary>
+        static ReaderTicket Decode(string base64)
         {
-            using (var aes = Aes.Create())
-            {
-                aes.Mode = CipherMode.CBC;
-                aes.Padding = PaddingMode.None;
-                aes.Key = KeyA;
-                aes.IV = Enumerable.Repeat(iv, 16).ToArray();
-                using (var dec = aes.CreateDecryptor())
-                    return dec.TransformFinalBlock(data, offset, length);
-            }
-        }
-
-        static int Crc(byte[] data, int length)
-        {
-            int crc = 0xFFFF;
-            for (int i = 0; i < length; i++)
-            {
-                crc ^= data[i] << 8;
-                for (int b = 0; b < 8; b++)
-                    crc = ((crc & 0x8000) != 0 ? (crc << 1) ^ 0x1021 : crc << 1) & 0xFFFF;
-            }
-            return crc;
+            GlobalData._setting.TicketSecretKey = "000102030405060708090A0B0C0D0E0F101112131415161718191A1B1C1D1E1F";
+            Helper.Init();
+            var result = TicketParser.DecodeTicket(Convert.FromBase64String(base64), new ReaderTicket());
+            Assert.Equal(1, result.isOK);
+            return result.ticket;
         }
 
         [Fact]
@@ -134,15 +118,14 @@ namespace IxroVio.Tests
             Assert.Equal(0, (int)ticket.ticketStatus);
             Assert.Equal(1, ticket.ticketTypeId);
             Assert.NotNull(ticket.qrCodeData);
-            byte[] raw = Convert.FromBase64String(ticket.qrCodeArrayByte);
-            Assert.Equal(37, raw.Length);
-            Assert.Equal(0x11, raw[1]);
-            Assert.Equal(Crc(raw, 35), raw[36] << 8 | raw[35]);
-            byte[] plain = Decrypt(raw, 3, 32, raw[2]);
-            Assert.Equal(ticket.ticketId, BitConverter.ToInt32(plain, 0));
-            Assert.Equal(12000, BitConverter.ToInt32(plain, 4));
-            Assert.Equal(3, BitConverter.ToUInt16(plain, 8));
-            Assert.Equal(ticket.validUntil, DateTimeOffset.FromUnixTimeSeconds(BitConverter.ToUInt32(plain, 14)).DateTime);
+            Assert.Equal(37, Convert.FromBase64String(ticket.qrCodeArrayByte).Length);
+            var paper = Decode(ticket.qrCodeArrayByte);
+            Assert.Equal((uint)ticket.ticketId, paper.Id);
+            Assert.Equal(12000u, paper.Tien);
+            Assert.Equal(3, paper.GaDi);
+            Assert.Equal(1, paper.Loaive);
+            Assert.Equal(ticket.validFrom, paper.NgayHieuLuc);
+            Assert.Equal(ticket.validUntil, paper.NgayHetHan);
 
             Assert.Equal(2, QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = orderId }).isOK);
             Assert.Equal(ticket.ticketId, QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = 0, ticketId = ticket.ticketId }).tickets.Single().ticketId);
@@ -171,6 +154,14 @@ namespace IxroVio.Tests
             var free = Sale(1, 0);
             free.categoryTypeId = 3;
             Assert.True(QuayVeBll.XacNhanXuatVe(free).isOK > 0);
+            // Supplements: seeded ticket 1001's last gate event is an entry (170), 1002's is an exit.
+            var supplement = Sale(1, 0);
+            supplement.oldTicketId = 1002;
+            Assert.Equal(0, QuayVeBll.XacNhanXuatVe(supplement).isOK);
+            supplement.oldTicketId = 1001;
+            long supplementId = QuayVeBll.XacNhanXuatVe(supplement).isOK.Value;
+            Assert.True(QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = supplementId }).tickets.Single().isSupplementary);
+            Assert.Equal(0, QuayVeBll.XacNhanXuatVe(supplement).isOK);
             var unknown = QuayVeBll.GetOrderByOrderId(new QuayVeListTicketInput { orderId = 99999 });
             Assert.Equal(0, unknown.isOK);
             Assert.Null(unknown.OrderItem);
@@ -274,10 +265,12 @@ namespace IxroVio.Tests
             raw = Convert.FromBase64String(ticket.qrCodeArrayNFC);
             Assert.Equal(0x11, raw[22]);
             Assert.Equal(1, raw[0]);
-            Assert.Equal(Crc(raw, 72), raw[72] << 8 | raw[73]);
-            byte[] plain = Decrypt(raw, 24, 48, raw[23]);
-            Assert.Equal(ticket.ticketId, BitConverter.ToInt32(plain, 0));
-            Assert.Equal(raw.Take(16), plain.Skip(32));
+            Assert.Equal((uint)ticket.ticketId, Decode(ticket.qrCodeArrayNFC).Id);
+            raw[0] ^= 0xFF;
+            ushort crc = Helper.ComputeCRC16(raw, 72);
+            raw[72] = (byte)(crc >> 8);
+            raw[73] = (byte)crc;
+            Assert.Equal("Thông tin vé sai thiết bị", TicketParser.DecodeTicket(raw, new ReaderTicket()).msg);
         }
 
         [Fact]
