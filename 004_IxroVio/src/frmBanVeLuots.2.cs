@@ -493,7 +493,7 @@ namespace IxroVio
         private void InitOrderTicketData()
         {
             _orderTicketItem.ValidFrom = DateTime.Now;
-            _orderTicketItem.ValidUtil = DateTime.Now;
+            _orderTicketItem.ValidUtil = _orderTicketItem.ProductTypeItem?.days > 0 ? _orderTicketItem.ValidFrom.Value.AddDays(_orderTicketItem.ProductTypeItem.days.Value) : _orderTicketItem.ProductTypeItem?.months > 0 ? _orderTicketItem.ValidFrom.Value.AddMonths(_orderTicketItem.ProductTypeItem.months.Value) : _orderTicketItem.ValidFrom;
             _orderTicketItem.SoBanIn = 1;
             _orderTicketItem.OrderId = 0;
             _orderTicketItem.OrderStatus = string.Empty;
@@ -551,5 +551,503 @@ namespace IxroVio
                 }
             }
         }
+
+        /// <summary>
+        /// Zone counterpart of InitOrderMoneyByGaDiDen: the fare between the origin and destination
+        /// zones, looked up only when category, product type and both zones are set.
+        /// </summary>
+        private void InitOrderMoneyByZone()
+        {
+            if ((_orderTicketItem.CategoryItem != null) && (_orderTicketItem.ProductTypeItem != null) && (_orderTicketItem.ZoneDiItem != null) && (_orderTicketItem.ZoneDenItem != null))
+            {
+                var productPriceRes = DanhMucBll.GetPriceByZone(new ProductPriceZoneInput()
+                {
+                    CategoryType = _orderTicketItem.CategoryItem.categoryTypeId,
+                    ProductType = _orderTicketItem.ProductTypeItem.id,
+                    ZoneFromId = _orderTicketItem.ZoneDiItem.id,
+                    ZoneToId = _orderTicketItem.ZoneDenItem.id,
+                    LoaiBangGia = _orderTicketItem.PaymentMethod
+                });
+                if (productPriceRes != null && productPriceRes.item != null)
+                {
+                    _orderTicketItem.Price = productPriceRes.item.price;
+                    _orderTicketItem.Money = productPriceRes.item.price;
+                    _orderTicketItem.ProductPriceId = productPriceRes.item.id;
+                    ucStepOne.txtTicketPrice.Text = productPriceRes.item.price.ToString();
+                    ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
+                }
+                else
+                {
+                    _orderTicketItem.Money = 0;
+                    ucStepOne.txtTicketPrice.Text = "0";
+                    ucStepOne.lblThanhTien.Text = "0";
+                }
+            }
+        }
+
+        /// <summary>
+        /// Line counterpart of InitOrderMoneyByGaDiDen: the fare between the origin and destination
+        /// lines, looked up only when category, product type and both lines are set.
+        /// </summary>
+        private void InitOrderMoneyByTuyen()
+        {
+            if ((_orderTicketItem.CategoryItem != null) && (_orderTicketItem.ProductTypeItem != null) && (_orderTicketItem.TuyenDiItem != null) && (_orderTicketItem.TuyenDenItem != null))
+            {
+                var productPriceRes = DanhMucBll.GetPriceByTuyen(new ProductPriceTuyenInput()
+                {
+                    CategoryType = _orderTicketItem.CategoryItem.categoryTypeId,
+                    ProductType = _orderTicketItem.ProductTypeItem.id,
+                    TuyenFromId = _orderTicketItem.TuyenDiItem.id,
+                    TuyenToId = _orderTicketItem.TuyenDenItem.id,
+                    LoaiBangGia = _orderTicketItem.PaymentMethod
+                });
+                if (productPriceRes != null && productPriceRes.item != null)
+                {
+                    _orderTicketItem.Price = productPriceRes.item.price;
+                    _orderTicketItem.Money = productPriceRes.item.price;
+                    _orderTicketItem.ProductPriceId = productPriceRes.item.id;
+                    ucStepOne.txtTicketPrice.Text = productPriceRes.item.price.ToString();
+                    ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
+                }
+                else
+                {
+                    _orderTicketItem.Money = 0;
+                    ucStepOne.txtTicketPrice.Text = "0";
+                    ucStepOne.lblThanhTien.Text = "0";
+                }
+            }
+        }
+
+        /// <summary>
+        /// The NFC device id (hex digits, as frmThanhToanNFC gives it) as 16 bytes, cut or padded
+        /// with zeros to 16.
+        /// </summary>
+        private List<byte> ParseDeviceIdTo16Bytes(string deviceId)
+        {
+            List<byte> bytes = new List<byte>();
+            for (int i = 0; deviceId != null && i + 1 < deviceId.Length && bytes.Count < 16; i += 2)
+            {
+                bytes.Add(Convert.ToByte(deviceId.Substring(i, 2), 16));
+            }
+            while (bytes.Count < 16)
+            {
+                bytes.Add(0);
+            }
+            return bytes;
+        }
+
+        /// <summary>
+        /// Stations between the chosen origin and destination on the 2A line, both ends included,
+        /// by comparing station ids. This requires ids to follow the order of stations along the
+        /// line. It works in either direction: origin 5 and destination 2 give ids 2 to 5.
+        /// </summary>
+        private void InitDanhSachGaLenXuongByGaDiDen()
+        {
+            int w_Item = 60;
+            int h_Item = 50;
+            int pad = 20;
+            if (_orderTicketItem == null)
+            {
+                return;
+            }
+            // Creates the list if it is missing and then empties it, so a failed match leaves an
+            // empty list and no buttons are redrawn.
+            if (_orderTicketItem.ListGa == null)
+            {
+                _orderTicketItem.ListGa = new List<Station>();
+            }
+            _orderTicketItem.ListGa.Clear();
+            if (currListSation != null && currListSation.Any() && _orderTicketItem.GaDiItem != null && _orderTicketItem.GaDenItem != null)
+            {
+                if (_orderTicketItem.GaDiItem.id <= _orderTicketItem.GaDenItem.id)
+                {
+                    _orderTicketItem.ListGa = currListSation.Where(m => m.id >= _orderTicketItem.GaDiItem.id && m.id <= _orderTicketItem.GaDenItem.id).ToList();
+                }
+                else
+                {
+                    _orderTicketItem.ListGa = currListSation.Where(m => m.id >= _orderTicketItem.GaDenItem.id && m.id <= _orderTicketItem.GaDiItem.id).ToList();
+                }
+            }
+            if (_orderTicketItem.ListGa != null && _orderTicketItem.ListGa.Any())
+            {
+                // The number of columns depends on the group width: under 333 px gives 4, up to
+                // 1000 px gives 8, and anything wider gives 12.
+                int maxCols = 4;
+                if (ucStepOne.grpDanhSachGaLenXuong.Width < 333)
+                {
+                    maxCols = 4;
+                }
+                else if (ucStepOne.grpDanhSachGaLenXuong.Width > 333 && ucStepOne.grpDanhSachGaLenXuong.Width <= 1000)
+                {
+                    maxCols = 8;
+                }
+                else
+                {
+                    maxCols = 12;
+                }
+                int maxRow = _orderTicketItem.ListGa.Count() / maxCols;
+                if (_orderTicketItem.ListGa.Count() % maxCols != 0)
+                {
+                    maxRow++;
+                }
+
+                ucStepOne.grpDanhSachGaLenXuong.Controls.Clear();
+                // The group grows to fit: rows*50 + 40. For example, 9 stations at 4 per row need
+                // 3 rows and 190 px.
+                ucStepOne.grpDanhSachGaLenXuong.Height = maxRow * h_Item + 2 * pad;
+                for (int i = 0; i < maxRow; i++)
+                {
+                    for (int j = 0; j < maxCols; j++)
+                    {
+                        int index = i * maxCols + j;
+                        if (index < _orderTicketItem.ListGa.Count())
+                        {
+                            Button button = new Button();
+                            button.Width = w_Item;
+                            button.Height = h_Item;
+                            button.Font = new Font(button.Font.FontFamily, 8, button.Font.Style);
+                            button.UseCompatibleTextRendering = true;
+                            // Buttons start 20 px in and are spaced 60 px apart horizontally and
+                            // 50 px apart vertically.
+                            button.Left = j > 0 ? j * w_Item + pad : pad;
+                            button.Top = i > 0 ? i * h_Item + pad : pad;
+                            button.Text = _orderTicketItem.ListGa[index].stationName;
+                            ucStepOne.grpDanhSachGaLenXuong.Controls.Add(button);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Joins the stations of the origin zone and then the destination zone, skipping duplicate
+        /// ids, so the origin zone's order comes first. Both zones must be chosen and the origin
+        /// zone must have stations; otherwise the list stays empty.
+        /// </summary>
+        private void InitDanhSachGaLenXuongByZone()
+        {
+            int w_Item = 60;
+            int h_Item = 50;
+            int pad = 20;
+            if (_orderTicketItem == null)
+            {
+                return;
+            }
+            if (_orderTicketItem.ListGa == null)
+            {
+                _orderTicketItem.ListGa = new List<Station>();
+            }
+            _orderTicketItem.ListGa.Clear();
+
+            if (_orderTicketItem.ZoneDiItem != null && _orderTicketItem.ZoneDenItem != null && _orderTicketItem.ZoneDiItem.listStation != null && _orderTicketItem.ZoneDiItem.listStation.Any())
+            {
+
+                foreach (var v in _orderTicketItem.ZoneDiItem.listStation)
+                {
+                    var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id);
+                    if (exist == null || exist.Count() <= 0)
+                    {
+                        _orderTicketItem.ListGa.Add(v);
+                    }
+                }
+                foreach (var v in _orderTicketItem.ZoneDenItem.listStation)
+                {
+                    var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id);
+                    if (exist == null || exist.Count() <= 0)
+                    {
+                        _orderTicketItem.ListGa.Add(v);
+                    }
+                }
+            }
+            if (_orderTicketItem.ListGa != null && _orderTicketItem.ListGa.Any())
+            {
+                // The first and last stations of the joined list become the boarding and alighting
+                // stations sent with the order.
+                _orderTicketItem.GaDiItem = _orderTicketItem.ListGa[0];
+                _orderTicketItem.GaDenItem = _orderTicketItem.ListGa[_orderTicketItem.ListGa.Count - 1];
+                int maxCols = 4;
+                if (ucStepOne.grpDanhSachGaLenXuong.Width < 333)
+                {
+                    maxCols = 4;
+                }
+                else if (ucStepOne.grpDanhSachGaLenXuong.Width > 333 && ucStepOne.grpDanhSachGaLenXuong.Width <= 1000)
+                {
+                    maxCols = 8;
+                }
+                else
+                {
+                    maxCols = 12;
+                }
+                int maxRow = _orderTicketItem.ListGa.Count() / maxCols;
+                if (_orderTicketItem.ListGa.Count() % maxCols != 0)
+                {
+                    maxRow++;
+                }
+
+                ucStepOne.grpDanhSachGaLenXuong.Controls.Clear();
+                ucStepOne.grpDanhSachGaLenXuong.Height = maxRow * h_Item + 2 * pad;
+                for (int i = 0; i < maxRow; i++)
+                {
+                    for (int j = 0; j < maxCols; j++)
+                    {
+                        int index = i * maxCols + j;
+                        if (index < _orderTicketItem.ListGa.Count())
+                        {
+                            Button button = new Button();
+                            button.Width = w_Item;
+                            button.Height = h_Item;
+                            button.Font = new Font(button.Font.FontFamily, 8, button.Font.Style);
+                            button.UseCompatibleTextRendering = true;
+                            button.Left = j > 0 ? j * w_Item + pad : pad;
+                            button.Top = i > 0 ? i * h_Item + pad : pad;
+                            button.Text = _orderTicketItem.ListGa[index].stationName;
+                            ucStepOne.grpDanhSachGaLenXuong.Controls.Add(button);
+                        }
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Joins the stations of the boarding line and then the alighting line, skipping duplicate
+        /// ids. Only line ids 8 (2A stations) and 9 (line 31 stations) add stations; any other line
+        /// adds none. Both lines must be chosen.
+        /// </summary>
+        private void InitDanhSachGaLenXuongByTuyen()
+        {
+            int w_Item = 60;
+            int h_Item = 50;
+            int pad = 20;
+            if (_orderTicketItem == null)
+            {
+                return;
+            }
+            if (_orderTicketItem.ListGa == null)
+            {
+                _orderTicketItem.ListGa = new List<Station>();
+            }
+            _orderTicketItem.ListGa.Clear();
+
+            if (_orderTicketItem.TuyenDiItem != null && _orderTicketItem.TuyenDenItem != null)
+            {
+
+                if (_orderTicketItem.TuyenDiItem != null)
+                {
+                    if (_orderTicketItem.TuyenDiItem.id == 8)
+                    {
+                        foreach (var v in GlobalData.ListGaTuyen2A)
+                        {
+                            var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id).FirstOrDefault();
+                            if (exist == null)
+                            {
+                                _orderTicketItem.ListGa.Add(v);
+                            }
+                        }
+                    }
+                    if (_orderTicketItem.TuyenDiItem.id == 9)
+                    {
+                        foreach (var v in GlobalData.ListGaTuyen31)
+                        {
+                            var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id).FirstOrDefault();
+                            if (exist == null)
+                            {
+                                _orderTicketItem.ListGa.Add(v);
+                            }
+                        }
+                    }
+                }
+                if (_orderTicketItem.TuyenDenItem != null)
+                {
+                    if (_orderTicketItem.TuyenDenItem.id == 8)
+                    {
+                        foreach (var v in GlobalData.ListGaTuyen2A)
+                        {
+                            var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id).FirstOrDefault(); ;
+                            if (exist == null)
+                            {
+                                _orderTicketItem.ListGa.Add(v);
+                            }
+                        }
+                    }
+                    if (_orderTicketItem.TuyenDenItem.id == 9)
+                    {
+                        foreach (var v in GlobalData.ListGaTuyen31)
+                        {
+                            var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id).FirstOrDefault();
+                            if (exist == null)
+                            {
+                                _orderTicketItem.ListGa.Add(v);
+                            }
+                        }
+                    }
+                }
+            }
+            if (_orderTicketItem.ListGa != null && _orderTicketItem.ListGa.Any())
+            {
+                // The first and last stations of the joined list become the boarding and alighting
+                // stations.
+                _orderTicketItem.GaDiItem = _orderTicketItem.ListGa[0];
+                _orderTicketItem.GaDenItem = _orderTicketItem.ListGa[_orderTicketItem.ListGa.Count - 1];
+                int maxCols = 4;
+                if (ucStepOne.grpDanhSachGaLenXuong.Width < 333)
+                {
+                    maxCols = 4;
+                }
+                else if (ucStepOne.grpDanhSachGaLenXuong.Width > 333 && ucStepOne.grpDanhSachGaLenXuong.Width <= 1000)
+                {
+                    maxCols = 8;
+                }
+                else
+                {
+                    maxCols = 12;
+                }
+                int maxRow = _orderTicketItem.ListGa.Count() / maxCols;
+                if (_orderTicketItem.ListGa.Count() % maxCols != 0)
+                {
+                    maxRow++;
+                }
+
+                ucStepOne.grpDanhSachGaLenXuong.Controls.Clear();
+                ucStepOne.grpDanhSachGaLenXuong.Height = maxRow * h_Item + 2 * pad;
+                for (int i = 0; i < maxRow; i++)
+                {
+                    for (int j = 0; j < maxCols; j++)
+                    {
+                        int index = i * maxCols + j;
+                        if (index < _orderTicketItem.ListGa.Count())
+                        {
+                            Button button = new Button();
+                            button.Width = w_Item;
+                            button.Height = h_Item;
+                            button.Font = new Font(button.Font.FontFamily, 8, button.Font.Style);
+                            button.UseCompatibleTextRendering = true;
+                            button.Left = j > 0 ? j * w_Item + pad : pad;
+                            button.Top = i > 0 ? i * h_Item + pad : pad;
+                            button.Text = _orderTicketItem.ListGa[index].stationName;
+                            ucStepOne.grpDanhSachGaLenXuong.Controls.Add(button);
+                        }
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Fetches the stations for the current boarding station, category, product and price when
+        /// no list is given, and uses only the 2A stations from the reply. GaDiItem, CategoryItem
+        /// and ProductTypeItem must all be set first.
+        /// </summary>
+        private void InitDanhSachGaLenXuongByPrice(List<Station> lst)
+        {
+            int w_Item = 60;
+            int h_Item = 50;
+            int pad = 20;
+            if (_orderTicketItem == null)
+            {
+                return;
+            }
+            if (_orderTicketItem.ListGa == null)
+            {
+                _orderTicketItem.ListGa = new List<Station>();
+            }
+            _orderTicketItem.ListGa.Clear();
+            if (lst == null || !lst.Any())
+            {
+                var v = SelviDex.Business.StationBll.GetListGaByPrice(new SelviDex.Dto.StationDto.ListGaPriceInput()
+                {
+                    StationID = _orderTicketItem.GaDiItem.id,
+                    CategoryType = _orderTicketItem.CategoryItem.categoryTypeId,
+                    ProductType = _orderTicketItem.ProductTypeItem.id,
+                    LoaiBangGia = _orderTicketItem.PaymentMethod,
+                    Price = _orderTicketItem.Money
+                });
+                if (v.tuyen2A != null && v.tuyen2A.Any())
+                {
+                    lst = v.tuyen2A;
+                }
+            }
+            // The list from the server (or the one passed in) replaces the one that was just
+            // cleared. It can end up null.
+            _orderTicketItem.ListGa = lst;
+            if (_orderTicketItem.ListGa != null && _orderTicketItem.ListGa.Any())
+            {
+                int maxCols = 4;
+                if (ucStepOne.grpDanhSachGaLenXuong.Width < 333)
+                {
+                    maxCols = 4;
+                }
+                else if (ucStepOne.grpDanhSachGaLenXuong.Width > 333 && ucStepOne.grpDanhSachGaLenXuong.Width <= 1000)
+                {
+                    maxCols = 8;
+                }
+                else
+                {
+                    maxCols = 12;
+                }
+                int maxRow = _orderTicketItem.ListGa.Count() / maxCols;
+                if (_orderTicketItem.ListGa.Count() % maxCols != 0)
+                {
+                    maxRow++;
+                }
+                ucStepOne.grpDanhSachGaLenXuong.Controls.Clear();
+                ucStepOne.grpDanhSachGaLenXuong.Height = maxRow * h_Item + 2 * pad;
+                for (int i = 0; i < maxRow; i++)
+                {
+                    for (int j = 0; j < maxCols; j++)
+                    {
+                        int index = i * maxCols + j;
+                        if (index < _orderTicketItem.ListGa.Count())
+                        {
+                            Button button = new Button();
+                            button.Width = w_Item;
+                            button.Height = h_Item;
+                            button.Font = new Font(button.Font.FontFamily, 8, button.Font.Style);
+                            button.UseCompatibleTextRendering = true;
+                            button.Left = j > 0 ? j * w_Item + pad : pad;
+                            button.Top = i > 0 ? i * h_Item + pad : pad;
+                            button.Text = _orderTicketItem.ListGa[index].stationName;
+                            ucStepOne.grpDanhSachGaLenXuong.Controls.Add(button);
+                        }
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Turns the order's comma-separated station ids into "first-last" station names from the
+        /// 2A list. For example, "3,4,7" gives name(3)-name(7). A single id with no comma, or ids
+        /// not found in the list, give an empty string. A non-numeric id makes int.Parse throw.
+        /// </summary>
+        public string ConvertTenGaByListStation(string ListSations)
+        {
+            string strGaDaiHan = string.Empty;
+            if (!string.IsNullOrEmpty(_orderTicketItem.listStations))
+            {
+                var lastIndex = _orderTicketItem.listStations.LastIndexOf(@",");
+                if (lastIndex > 0)
+                {
+                    var idFirstStaion = _orderTicketItem.listStations.Substring(0, _orderTicketItem.listStations.IndexOf(@","));
+                    var len = _orderTicketItem.listStations.Length - (lastIndex + 1);
+                    var idLastStaion = _orderTicketItem.listStations.Substring(lastIndex + 1, len);
+                    int StationId = int.Parse(idFirstStaion);
+                    int StationToId = int.Parse(idLastStaion);
+
+                    if (StationId > 0)
+                    {
+                        var GaDiItem = currListSation.Where(m => m.id == StationId).FirstOrDefault();
+                        if (GaDiItem != null)
+                        {
+                            strGaDaiHan = GaDiItem.stationName;
+                        }
+                    }
+                    if (StationToId > 0)
+                    {
+                        var GaDenItem = currListSation.Where(m => m.id == StationToId).FirstOrDefault();
+                        if (GaDenItem != null)
+                        {
+                            strGaDaiHan = strGaDaiHan + @"-" + GaDenItem.stationName;
+                        }
+                    }
+                }
+            }
+            return strGaDaiHan;
+        }
+
     }
 }

@@ -75,10 +75,10 @@ namespace IxroVio
                             btn1.Name = "btnZoneDi_" + index.ToString();
                             btn1.Text = item != null ? item.zoneName : "...";
                             btn1.Tag = item;
-                            // The origin zone whose id equals the id of the current station is
-                            // marked and written into the order as the default origin. If nothing
+                            // The origin zone whose stations hold the current station is marked
+                            // and written into the order as the default origin. If nothing
                             // matches, ZoneDiItem stays null.
-                            if (item != null && item?.id == GlobalData._station.id)
+                            if (item != null && item.listStation != null && item.listStation.Any(m => m.id == GlobalData._station.id))
                             {
                                 btn1.BackColor = SystemColors.ActiveCaption;
                                 _orderTicketItem.ZoneDiItem = item;
@@ -179,9 +179,9 @@ namespace IxroVio
                             btn1.Text = item != null ? item.lineName : "...";
                             btn1.Tag = item;
 
-                            // The origin line whose id equals the current station id is
+                            // The origin line of the current station (its lineId) is
                             // preselected and stored as TuyenDiItem.
-                            if (item != null && item?.id == GlobalData._station.id)
+                            if (item != null && item?.id == GlobalData._station.lineId)
                             {
                                 btn1.BackColor = SystemColors.ActiveCaption;
                                 _orderTicketItem.TuyenDiItem = item;
@@ -284,6 +284,7 @@ namespace IxroVio
                             btn1.BackColor = SystemColors.ActiveCaption;
                             _orderTicketItem.GaDiItem = item;
                         }
+                        btn1.Click += ButtonGaDi_Click;
                         ucPanelTrai.grpGaDi.Controls.Add(btn1);
                     }
                 }

@@ -248,12 +248,12 @@ namespace IxroVio
                 // Parsing as int means input beyond int range throws and lands in the catch, which
                 // clears the field.
                 int nhanTien = int.Parse(ucStepOne.txtNhanTienMat.Text);
-                // Amounts above 10,000,000 reset the field to "0". That reset re-enters this
-                // method and recomputes the change from 0.
+                // Amounts above 10,000,000 reset the field to "0" and the change shows "...".
                 if (nhanTien > 10000000)
                 {
                     ucStepOne.txtNhanTienMat.Text = "0";
                     ucStepOne.lblTraiLai.Text = "...";
+                    return;
                 }
                 // With no positive price, the label shows the amount received. Otherwise it shows
                 // received minus Money in vi-VN grouping, e.g. 50000 − 30000 gives "20.000". A
@@ -275,11 +275,15 @@ namespace IxroVio
         {
             try
             {
-                // HinhThucMua 2 lists stations by departure and destination station. Any other
-                // value lists them by zone.
+                // HinhThucMua 2 lists stations by departure and destination station, 3 by line.
+                // Any other value lists them by zone.
                 if (_orderTicketItem.HinhThucMua == 2)
                 {
                     InitDanhSachGaLenXuongByGaDiDen();
+                }
+                else if (_orderTicketItem.HinhThucMua == 3)
+                {
+                    InitDanhSachGaLenXuongByTuyen();
                 }
                 else
                 {
@@ -481,8 +485,7 @@ namespace IxroVio
                 }
                 // Set only once the shift, ticket-count and destination checks have all passed.
                 CaBanVeId = objCaBanVe.Item.id;
-                // The form name checked here differs from the one used for frmThanhToanTM.
-                if (_frmConfirmCCCD != null && IsFormOpen("_frmConfirmCCCD3"))
+                if (_frmConfirmCCCD != null && IsFormOpen("frmPrintCCCD3"))
                     _frmConfirmCCCD.Close();
                 // Uses frmPrintCCCD3 with its own handlers in place of frmThanhToanTM.
                 _frmConfirmCCCD = new frmPrintCCCD3(_orderTicketItem, currListSation);

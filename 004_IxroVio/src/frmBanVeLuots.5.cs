@@ -53,7 +53,7 @@ namespace IxroVio
                 Quay_Number = GlobalData._setting.QUAYNUM,
                 CCCD = string.IsNullOrEmpty(_orderTicketItem.CCCD) ? "" : _orderTicketItem.CCCD,
                 isKhachCKTKCongTy = _orderTicketItem.IsKhachCKTKCongTy,
-                DeviceID = "",
+                DeviceID = TicketTypeID == 3 ? _orderTicketItem.NFC_DeviceID : "",
                 TicketTypeID = TicketTypeID,
             };
             // A configured station ID above zero replaces the origin picked on screen, so a
@@ -496,7 +496,7 @@ namespace IxroVio
         {
             this.BeginInvoke(new Action(() =>
             {
-                if (_frmConfirmCCCD != null && IsFormOpen("frmConfirmCCCD3"))
+                if (_frmConfirmCCCD != null && IsFormOpen("frmPrintCCCD3"))
                 {
                     _frmConfirmCCCD.Close();
                 }

@@ -271,10 +271,9 @@ namespace IxroVio
 
         private void InitScreenThanhToanCK(string qrData)
         {
-            // The QR form is created once and reused, so qrData, the order item and the station
-            // list passed here take effect only on first creation.
-            _frmQR = _frmQR == null ? new frmThanhToanQR(qrData, _orderTicketItem, currListSation) : _frmQR;
-            if (IsFormOpen("frmThanhToanQR")) _frmQR.Close();
+            // A QR window still open from an earlier order is closed; each order gets a new one.
+            if (_frmQR != null && IsFormOpen("frmThanhToanQR")) _frmQR.Close();
+            _frmQR = new frmThanhToanQR(qrData, _orderTicketItem, currListSation);
             // With a second screen the QR form is centred on it for the customer; with one screen
             // it is placed at the primary screen's corner and kept on top so it is not hidden
             // behind the main form.
@@ -651,6 +650,78 @@ namespace IxroVio
             {
                 GlobalData._log.Error(ex);
                 MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>
+        /// Transfer NFC sale: the payment QR window takes over from the NFC window, which is closed;
+        /// the card is written once the payment arrives.
+        /// </summary>
+        private void _frmconfirmNFC_OnFormThanhToanQR(object sender, EventArgs e)
+        {
+            if (_frmconfirmNFC != null && IsFormOpen("frmThanhToanNFC"))
+            {
+                _frmconfirmNFC.Close();
+            }
+            if (_frmQR != null && IsFormOpen("frmThanhToanQR"))
+            {
+                _frmQR.BringToFront();
+                _frmQR.Activate();
+            }
+        }
+
+        /// <summary>
+        /// The card holds the ticket: no paper ticket is printed and the NFC window is closed.
+        /// </summary>
+        private void _frmconfirmNFC_OnGhiNFC_OK(object sender, EventArgs e)
+        {
+            _bNFCPrint = true;
+            if (_frmconfirmNFC != null && IsFormOpen("frmThanhToanNFC"))
+            {
+                _frmconfirmNFC.Close();
+            }
+        }
+
+        /// <summary>
+        /// Writing the card failed: the NFC window is closed and step two offers to print the
+        /// ticket (btnPrint) or to write a card again (btnPrintNFC).
+        /// </summary>
+        private void _frmconfirmNFC_OnGhiNFC_NotOK(object sender, EventArgs e)
+        {
+            _bNFCPrint = false;
+            if (_frmconfirmNFC != null && IsFormOpen("frmThanhToanNFC"))
+            {
+                _frmconfirmNFC.Close();
+            }
+            if (ucStepTwoTM != null && !ucStepTwoTM.IsDisposed)
+            {
+                ucStepTwoTM.btnPrint.Visible = ucStepTwoTM.btnPrint.Enabled = true;
+                ucStepTwoTM.btnPrintNFC.Visible = ucStepTwoTM.btnPrintNFC.Enabled = true;
+            }
+        }
+
+        /// <summary>
+        /// "Ghi lại NFC": writes the order's NFC ticket to a card again through frmPrintNFC.
+        /// </summary>
+        private void BtnPrintNFC_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                var ticket = ListTicket?.FirstOrDefault(m => m != null && !string.IsNullOrEmpty(m.qrCodeArrayNFC));
+                if (ticket == null)
+                {
+                    MessageBox.Show("Không có dữ liệu vé", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+                _frmNFC = new frmPrintNFC();
+                _frmNFC._ticket = ticket;
+                _frmNFC.TopMost = true;
+                _frmNFC.Show();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                GlobalData._log.Error(ex);
             }
         }
     }

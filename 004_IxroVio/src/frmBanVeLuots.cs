@@ -157,11 +157,9 @@ namespace IxroVio
                 }
                 else
                 {
-                    // This branch checks and reports zoneOutput rather than the category result,
-                    // so a category failure after a good zone load shows no message.
-                    if (zoneOutput.isOK <= 0)
+                    if (output == null || !output.successed)
                     {
-                        MessageBox.Show("Lỗi: " + zoneOutput.msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Lỗi: " + output?.errorMessage, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                 }
@@ -216,6 +214,7 @@ namespace IxroVio
             ucStepOne.btnXacNhanCCCD.Enabled = true;
             ucStepOne.btnXacNhanCCCD.Click += BtnXacNhanCCCD_Click;
             ucStepOne.txtNhanTienMat.TextChanged += TxtNhanTienMat_TextChanged;
+            ucStepOne.grpDanhSachGaLenXuong.Resize += grpDanhSachGaLenXuong_Resize;
             ucStepOne.chkKhachCKTKCongTy.CheckedChanged += ChkKhachCKTKCongTy_CheckedChanged;
             // The copies box starts disabled; its value comes from the order data set up below.
             ucStepOne.txtSoBanIn.Enabled = false;
