@@ -393,6 +393,10 @@ namespace IxroVio
                         _orderTicketItem.OrderStatus = resOrder.OrderItem.tenStatus;
                         _orderTicketItem.listStations = resOrder.OrderItem.listStations;
                     }
+                    if (_frmScreen2 != null && IsFormOpen("frmScreen2"))
+                    {
+                        _frmScreen2.LoadTicketOrderToPrint(resOrder.OrderItem.tickets);
+                    }
 
                     // Thanh toán tiền mặt
                     if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)

@@ -14,9 +14,31 @@ namespace IxroVio
         {
             InitializeComponent();
             this.Text = "Bán vé tại ga - " + GlobalData._LoginData?.data?.user?.userName;
+            ThemNut("Bán vé lượt", Resources.png_luots, (s, e) => new frmBanVeLuots(ManHinhKhach()).Show());
             ThemNut("Đổi mật khẩu", Resources.png_setting, (s, e) => new frmChangePwd().ShowDialog(this));
             ThemNut("Thông tin", Resources.SelviDex, (s, e) => new frmAbout().ShowDialog(this));
             ThemNut("Đăng xuất", Resources.png_logout, btnDangXuat_Click);
+        }
+
+        private frmScreen2 _frmScreen2;
+
+        /// <summary>
+        /// The customer screen handed to the sale screens: one frmScreen2, shown on the second
+        /// monitor when there is one, else made but not shown (DESIGN 5.7).
+        /// </summary>
+        private frmScreen2 ManHinhKhach()
+        {
+            if (_frmScreen2 == null || _frmScreen2.IsDisposed)
+            {
+                _frmScreen2 = new frmScreen2();
+                if (Screen.AllScreens.Length > 1)
+                {
+                    _frmScreen2.StartPosition = FormStartPosition.Manual;
+                    _frmScreen2.Location = Screen.AllScreens[1].Bounds.Location;
+                    _frmScreen2.Show();
+                }
+            }
+            return _frmScreen2;
         }
 
         private void ThemNut(string text, Image icon, EventHandler click)

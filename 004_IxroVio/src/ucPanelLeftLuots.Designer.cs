@@ -25,7 +25,7 @@ namespace IxroVio
             this.grpChonMuaTheo.Dock = System.Windows.Forms.DockStyle.Top;
             this.grpChonMuaTheo.Location = new System.Drawing.Point(0, 0);
             this.grpChonMuaTheo.Name = "grpChonMuaTheo";
-            this.grpChonMuaTheo.Size = new System.Drawing.Size(360, 60);
+            this.grpChonMuaTheo.Size = new System.Drawing.Size(360, 90);
             this.grpChonMuaTheo.TabIndex = 0;
             this.grpChonMuaTheo.TabStop = false;
             this.grpChonMuaTheo.Text = "Chọn mua theo";
@@ -33,7 +33,7 @@ namespace IxroVio
             // grpGaDi
             // 
             this.grpGaDi.Dock = System.Windows.Forms.DockStyle.Top;
-            this.grpGaDi.Location = new System.Drawing.Point(0, 60);
+            this.grpGaDi.Location = new System.Drawing.Point(0, 90);
             this.grpGaDi.Name = "grpGaDi";
             this.grpGaDi.Size = new System.Drawing.Size(360, 200);
             this.grpGaDi.TabIndex = 1;
@@ -43,7 +43,7 @@ namespace IxroVio
             // grpGaDen
             // 
             this.grpGaDen.Dock = System.Windows.Forms.DockStyle.Top;
-            this.grpGaDen.Location = new System.Drawing.Point(0, 260);
+            this.grpGaDen.Location = new System.Drawing.Point(0, 290);
             this.grpGaDen.Name = "grpGaDen";
             this.grpGaDen.Size = new System.Drawing.Size(360, 300);
             this.grpGaDen.TabIndex = 2;
