@@ -71,7 +71,7 @@ namespace IxroVio.Tests
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (f is frmThanhToanTM tm && tm.btnDongY.Visible && tm.btnDongY.Enabled && seen.Add(f))
-                        tm.btnDongY.PerformClick();
+                        tm.BeginInvoke(new Action(tm.btnDongY.PerformClick)); // outside this tick, so its boxes get answered
                     else if (f.GetType().Name == "MessageBoxForm" && seen.Add(f))
                     {
                         texts.Add((string)f.GetType().GetField("msgbox_text", All).GetValue(f));
@@ -109,7 +109,7 @@ namespace IxroVio.Tests
                 Assert.Equal(fare.ToString(), StepOne(f).txtTicketPrice.Text);
 
                 var boxes = Run(() => Call(f, "BtnXacNhan_Click", StepOne(f).btnXacNhan, EventArgs.Empty), ms: 2500);
-                Assert.Empty(boxes); // no shift/price error and no printer error from the print a second later
+                Assert.Equal(new string[0], boxes); // no shift/price error and no printer error from the print a second later
 
                 long orderId = Order(f).OrderId.Value;
                 Assert.True(orderId > 0);
@@ -125,7 +125,7 @@ namespace IxroVio.Tests
                 // "Hiển thị lại vé" reloads the order from the server.
                 step2.pListTicket.Controls.Clear();
                 step2.lblOrderStatusText.Text = string.Empty;
-                Assert.Empty(Run(() => Call(f, "btnOrderSearch_Click", step2.btnOrderSearch, EventArgs.Empty), ms: 0));
+                Assert.Equal(new string[0], Run(() => Call(f, "btnOrderSearch_Click", step2.btnOrderSearch, EventArgs.Empty), ms: 0));
                 Assert.Equal(order.tenStatus, step2.lblOrderStatusText.Text);
                 Assert.NotNull(Assert.Single(Cards(step2.pListTicket)).Controls.OfType<PictureBox>().Single().Image);
             });
@@ -148,7 +148,7 @@ namespace IxroVio.Tests
                     frmThanhToanQR qr = null;
                     var boxes = Run(() => Call(f, "BtnXacNhan_Click", StepOne(f).btnXacNhan, EventArgs.Empty),
                         () => (qr = Application.OpenForms.OfType<frmThanhToanQR>().FirstOrDefault()) != null, 3000);
-                    Assert.Empty(boxes);
+                    Assert.Equal(new string[0], boxes);
                     Assert.NotNull(qr);
                     long orderId = Order(f).OrderId.Value;
                     Assert.DoesNotContain(orderId, ids);
@@ -162,7 +162,7 @@ namespace IxroVio.Tests
                         Assert.True(http.GetAsync(payUrl).Result.IsSuccessStatusCode);
                     boxes = Run(() => { }, () => qr.IsDisposed && Cards(step2.pWebView).Any(), 5000);
                     Run(() => { }, ms: 1500); // the print starts a second after the tickets show
-                    Assert.Empty(boxes);
+                    Assert.Equal(new string[0], boxes);
                     Assert.True(qr.IsDisposed);
                     Assert.True(ServerOrder(orderId).orderStatus > 0);
                     Assert.NotNull(Assert.Single(Cards(step2.pWebView)).Controls.OfType<PictureBox>().Single().Image);

@@ -15,6 +15,7 @@ namespace IxroVio
             InitializeComponent();
             this.Text = "Bán vé tại ga - " + GlobalData._LoginData?.data?.user?.userName;
             ThemNut("Bán vé lượt", Resources.png_luots, (s, e) => new frmBanVeLuots(ManHinhKhach()).Show());
+            ThemNut("Bán vé ra", Resources.png_luot, (s, e) => new frmBanVeRa(ManHinhKhach()).Show());
             ThemNut("Đổi mật khẩu", Resources.png_setting, (s, e) => new frmChangePwd().ShowDialog(this));
             ThemNut("Thông tin", Resources.SelviDex, (s, e) => new frmAbout().ShowDialog(this));
             ThemNut("Đăng xuất", Resources.png_logout, btnDangXuat_Click);
