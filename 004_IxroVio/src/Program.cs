@@ -20,6 +20,7 @@ namespace IxroVio
             LoadSettings(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "appsettings.json"));
             GlobalData._QRPrinter = new QRAztechPrinter(string.Empty, GlobalData._setting.PrinterName);
             XmlConfigurator.Configure(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
+            Application.AddMessageFilter(new reader.KeyMessageFilter());
             DialogResult result = DialogResult.Retry;
             while (result == DialogResult.Retry && new frmDangNhap().ShowDialog() == DialogResult.OK)
             {

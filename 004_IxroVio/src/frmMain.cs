@@ -14,6 +14,8 @@ namespace IxroVio
         {
             InitializeComponent();
             this.Text = "Bán vé tại ga - " + GlobalData._LoginData?.data?.user?.userName;
+            ThemNut("In CCCD", Resources.png_cccd, (s, e) => new frmPrintCCCD().Show());
+            ThemNut("In CCCD (đầu đọc)", Resources.png_cccd, (s, e) => new frmPrintCCCD2().Show());
             ThemNut("Đổi mật khẩu", Resources.png_setting, (s, e) => new frmChangePwd().ShowDialog(this));
             ThemNut("Thông tin", Resources.SelviDex, (s, e) => new frmAbout().ShowDialog(this));
             ThemNut("Đăng xuất", Resources.png_logout, btnDangXuat_Click);

@@ -426,10 +426,9 @@ namespace IxroVio
                 before_qrContent = strContentQR;
                 string[] lstContent = before_qrContent.Split('|');
 
-                // The concatenation below reads fields 0, 3 and 6 of the '|'-separated record. Any
-                // record with fewer than seven fields throws there, and the catch reports it as a
-                // format error.
-                if (lstContent == null || lstContent.Count() < 3)
+                // The concatenation below reads fields 0, 3 and 6 of the '|'-separated record, so
+                // a record with fewer than seven fields is dropped here.
+                if (lstContent == null || lstContent.Count() < 7)
                 {
                     return;
                 }
@@ -526,7 +525,7 @@ namespace IxroVio
                 before_qrContent = strContentQR;
                 string[] lstContent = before_qrContent.Split('|');
 
-                if (lstContent == null || lstContent.Count() < 3)
+                if (lstContent == null || lstContent.Count() < 7)
                 {
                     return;
                 }
