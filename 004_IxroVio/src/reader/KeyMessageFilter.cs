@@ -18,23 +18,18 @@ public class KeyMessageFilter : IMessageFilter
 
 	private string preQR = "";
 
-	private bool isManualKey;
-
 	public event EventHandler<string> OnHandleCCCDQRData;
 
 	public bool PreFilterMessage(ref Message m)
 	{
-		// 256 and 258 are WM_KEYDOWN and WM_CHAR.
-		if (m.Msg == 256 || m.Msg == 258)
+		// 256 is WM_KEYDOWN; the WM_CHAR (258) of a key let through belongs to that key.
+		if (m.Msg == 256)
 		{
-			if (isManualKey)
-			{
-				Console.WriteLine("isManualKey ");
-				return false;
-			}
 			// Keys arriving more than 50 ms apart are treated as a new burst, so slow typing never
-			// accumulates in the buffer with scanner input.
-			if ((DateTime.Now - lastKeyTime).TotalMilliseconds > 50.0)
+			// accumulates in the buffer with scanner input. The first key of a burst goes on to
+			// the focused control, so slow typing types.
+			bool firstKey = (DateTime.Now - lastKeyTime).TotalMilliseconds > 50.0;
+			if (firstKey)
 			{
 				qrBuffer.Clear();
 			}
@@ -42,6 +37,10 @@ public class KeyMessageFilter : IMessageFilter
 			byte keyByte = (byte)keyCode;
 			if (keyCode == 13)
 			{
+				if (firstKey)
+				{
+					return false;
+				}
 				sendQR(qrBuffer.ToString());
 				qrBuffer.Clear();
 				return true;
@@ -54,7 +53,7 @@ public class KeyMessageFilter : IMessageFilter
 				delay = TimeSpan.Zero;
 			}
 			// A one-shot timer fires 50 ms after each key; it acts only if no further key changed
-			// the buffer, and a lone character is then replayed as a normal keystroke.
+			// the buffer, and a lone character (already typed) is left alone.
 			new System.Threading.Timer(delegate (object state)
 			{
 				string pending = (string)state;
@@ -62,22 +61,13 @@ public class KeyMessageFilter : IMessageFilter
 				{
 					return;
 				}
-				if (pending.Length == 1)
-				{
-					char key = pending[0];
-					// Guards the replayed key so this filter passes it through instead of
-					// capturing it again.
-					isManualKey = true;
-					SendKeys.SendWait(key.ToString());
-					isManualKey = false;
-				}
-				else
+				if (pending.Length > 1)
 				{
 					sendQR(pending);
 					qrBuffer.Clear();
 				}
 			}, (object)qrBuffer.ToString(), delay, System.Threading.Timeout.InfiniteTimeSpan);
-			return true;
+			return !firstKey;
 		}
 		return false;
 	}
@@ -91,12 +81,14 @@ public class KeyMessageFilter : IMessageFilter
 			lastsendQRTime = DateTime.Now;
 			return;
 		}
+		// Kept before printing, so the burst's own 50 ms timer, firing while the label prints,
+		// sees the same code and does not print it twice.
+		preQR = data;
 		if (data.Length > 1)
 		{
 			lastsendQRTime = DateTime.Now;
 			HandleQRData(data);
 		}
-		preQR = data;
 	}
 
 	private void HandleQRData(string data)
