@@ -183,10 +183,9 @@ namespace IxroVio
                             // starts with a comma, keeps the tenGaDi-tenGaDen text set above.
                             if (iLastPos > 0)
                             {
-                                // Only the first character of listStations is read as the
-                                // departure id. "3,5,9" gives 3, but "12,5,9" gives 1. Everything
-                                // after the last comma is the destination id, so "3,5,9" gives 9.
-                                int StationId = int.Parse(_ticket.listStations.Substring(0, 1));
+                                // The text before the first comma is the departure id and the
+                                // text after the last comma the destination id: "3,5,9" gives 3 and 9.
+                                int StationId = int.Parse(_ticket.listStations.Substring(0, _ticket.listStations.IndexOf(",")));
                                 int iLength = _ticket.listStations.Length - (iLastPos + 1);
                                 string str = _ticket.listStations.Substring(iLastPos + 1, iLength);
                                 int StationToId = int.Parse(str);
@@ -298,11 +297,11 @@ namespace IxroVio
                         int iLastPos = _ticket.listStations.LastIndexOf(",");
                         if (iLastPos > 0)
                         {
-                            // As in InitTicketTransaction, only the first character is taken as
+                            // As in InitTicketTransaction, the text before the first comma is
                             // the departure id and the text after the last comma is the
                             // destination id. int.Parse throws on non-numeric text, and the catch
                             // below reports that in a message box.
-                            int StationId = int.Parse(_ticket.listStations.Substring(0, 1));
+                            int StationId = int.Parse(_ticket.listStations.Substring(0, _ticket.listStations.IndexOf(",")));
                             int iLength = _ticket.listStations.Length - (iLastPos + 1);
                             string str = _ticket.listStations.Substring(iLastPos + 1, iLength);
                             int StationToId = int.Parse(str);
@@ -799,11 +798,10 @@ namespace IxroVio
                 ti.productTypeId = (int)res.ticket.Loaive;
                 ti.productTypeName = res.ticket.Loaive == 1 ? "Vé lượt" : "Vé thời gian";
                 ti.stationId = (int)res.ticket.GaDi;
-                // validFrom is filled from NgayHetHan and validUntil from NgayHieuLuc. When the
-                // server lookup below returns a ticket, ti is replaced and these values are not
-                // shown.
-                ti.validFrom = res.ticket.NgayHetHan;
-                ti.validUntil = res.ticket.NgayHieuLuc;
+                // When the server lookup below returns a ticket, ti is replaced and these values
+                // are not shown.
+                ti.validFrom = res.ticket.NgayHieuLuc;
+                ti.validUntil = res.ticket.NgayHetHan;
                 ti.money = (long)res.ticket.Tien;
                 List<QuayVeTicketTransaction> trs = new List<QuayVeTicketTransaction>();
 
