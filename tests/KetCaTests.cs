@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using Microsoft.Web.WebView2.WinForms;
+using SelviDex.Business;
+using SelviDex.Dto.QuayVeSettingDto;
+using Xunit;
+
+namespace IxroVio.Tests
+{
+    /// <summary>Closing the sales shift (frmDoKetCa) and the revenue report (frmReportDoanhThu), issue 12.</summary>
+    public class KetCaTests
+    {
+        static CaBanVeItem Shift() => QuayVeBll.CaBanVe_GetItemByNguoiMoCa(new QuayVeDongCaInput { nguoiMoCa = "banve01" }).Item;
+
+        [Fact]
+        public void KetCaClosesTheShiftOnlyWithAReason()
+        {
+            TraCuuUi.SignIn(); // a fresh server: this closes its shift
+            TraCuuUi.Run(() =>
+            {
+                var frm = new frmDoKetCa();
+                frm.Show();
+                Assert.Equal("CA-0002", TraCuuUi.Get<Label>(frm, "lblCaBanVeSo").Text);
+                var seen = TraCuuUi.Answer("OK");
+                TraCuuUi.Get<TextBox>(frm, "txtLyDo").Text = "";
+                TraCuuUi.Call(frm, "btnKetCa_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Bạn có muốn kết thúc CA-0002 tại quầy Q01 không?", "Lý do kết thúc ca bán vé trống!" }, seen);
+                Assert.Equal(1, Shift().trangThai);
+
+                TraCuuUi.Get<TextBox>(frm, "txtLyDo").Text = "Hết ca";
+                TraCuuUi.Call(frm, "btnKetCa_Click", null, EventArgs.Empty);
+                Assert.True(frm.IsDisposed);
+                Assert.NotEqual(1, Shift().trangThai);
+                Assert.Equal("Hết ca", Shift().lyDo);
+            });
+        }
+
+        [Fact]
+        public void ReportPageOpensWithTheSignedInUsersTokens()
+        {
+            TraCuuUi.SignIn();
+            TraCuuUi.Run(() =>
+            {
+                var frm = new frmReportDoanhThu();
+                frm.Show();
+                var web = TraCuuUi.Get<Panel>(frm, "panelReport").Controls.OfType<WebView2>().Single();
+                string script = TraCuuUi.Get<List<string>>(web.CoreWebView2, "_scripts").Single();
+                Assert.Contains("localStorage.setItem('access-token', '" + GlobalData._LoginData.data.accessToken + "');", script);
+                Assert.Contains("localStorage.setItem('refresh-token', '" + GlobalData._LoginData.data.refreshToken + "');", script);
+                var page = web.Controls.OfType<TextBox>().Single();
+                Assert.True(TraCuuUi.WaitFor(() => page.Text.Contains("CA-0002\tbanve01\tQ01")), page.Text);
+                frm.Close();
+            });
+        }
+    }
+}
