@@ -24,12 +24,12 @@ namespace IxroVio.Tests
                 TraCuuUi.Get<TextBox>(frm, "txtLyDo").Text = "";
                 TraCuuUi.Call(frm, "btnKetCa_Click", null, EventArgs.Empty);
                 Assert.Equal(new[] { "Bạn có muốn kết thúc CA-0002 tại quầy Q01 không?", "Lý do kết thúc ca bán vé trống!" }, seen);
-                Assert.Equal(1, Shift().trangThai);
+                Assert.Equal((short)1, Shift().trangThai.Value);
 
                 TraCuuUi.Get<TextBox>(frm, "txtLyDo").Text = "Hết ca";
                 TraCuuUi.Call(frm, "btnKetCa_Click", null, EventArgs.Empty);
                 Assert.True(frm.IsDisposed);
-                Assert.NotEqual(1, Shift().trangThai);
+                Assert.NotEqual((short)1, Shift().trangThai.Value);
                 Assert.Equal("Hết ca", Shift().lyDo);
             });
         }

@@ -56,6 +56,40 @@ namespace IxroVio.Tests
         }
 
         [Fact]
+        public void GhiNfcWritesTheTicketToACardThatDecodesToIt()
+        {
+            TraCuuUi.SignIn();
+            long orderId = QuayVeBll.XacNhanXuatVe(new QuayVeXacNhanXuatVeInput { categoryTypeId = 1, productTypeId = 1, stationId = 3, stationToId = 5, listStations = "3,4,5",
+                paymentMethod = 1, amountPaid = 10000, soBanIn = 1, Quay_Number = "Q01", CaBanVe = 2, nguoiThanhToan = "banve01", TicketTypeID = 3 }).isOK;
+            int ticketId = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = orderId, ticketId = 0, username = "banve01" }).tickets.Single().ticketId.Value;
+            if (string.IsNullOrEmpty(GlobalData._setting.NFCFOLDER))
+                GlobalData._setting.NFCFOLDER = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "nfc-" + System.IO.Path.GetRandomFileName());
+            string card = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, GlobalData._setting.NFCFOLDER, "ghinfc.card");
+            TraCuuUi.Run(() =>
+            {
+                var frm = new frmTraCuuTicket();
+                frm.Show();
+                TraCuuUi.Get<TextBox>(frm, "txtTicket").Text = ticketId.ToString();
+                TraCuuUi.Answer("Yes"); // my sales
+                TraCuuUi.Call(frm, "fnTracuuTicket_Click");
+                var list = TraCuuUi.Get<Panel>(frm, "pListTicket");
+                Assert.True(TraCuuUi.WaitFor(() => list.Controls.Count > 0));
+                list.Controls.OfType<GroupBox>().Single().Controls.OfType<Button>().Single(b => b.Text == "Ghi NFC").PerformClick();
+                var writer = Application.OpenForms.OfType<frmPrintNFC>().Single();
+                System.IO.File.WriteAllBytes(card, Enumerable.Range(0xA0, 16).Select(i => (byte)i).Concat(new byte[58]).ToArray());
+                var label = TraCuuUi.Get<Label>(writer, "lblThongBao");
+                Assert.True(TraCuuUi.WaitFor(() => label.Text == "Ghi thẻ thành công"), label.Text);
+                writer.Close();
+                frm.Close();
+            });
+            byte[] raw = System.IO.File.ReadAllBytes(card);
+            System.IO.File.Delete(card);
+            SelviDex.QuayVe.reader.Helper.Init();
+            var res = SelviDex.QuayVe.reader.TicketParser.DecodeTicket(raw, new SelviDex.Entities.ReaderTicket());
+            Assert.Equal((uint)ticketId, res.ticket.Id);
+        }
+
+        [Fact]
         public void SearchOverTwoDaysIsRefused()
         {
             TraCuuUi.SignIn();
@@ -106,6 +140,7 @@ namespace IxroVio.Tests
             TestBackend.Start();
             TestBackend.SignIn();
             GlobalData._setting.StationID = 3;
+            GlobalData._setting.TicketSecretKey = "000102030405060708090A0B0C0D0E0F101112131415161718191A1B1C1D1E1F";
             GlobalData._station = StationBll.GetStationByID(3).station;
             var list = StationBll.GetListStationByTuyen();
             GlobalData.ListGaTuyen2A = list.tuyen2A;

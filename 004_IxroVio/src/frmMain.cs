@@ -14,6 +14,8 @@ namespace IxroVio
         {
             InitializeComponent();
             this.Text = "Bán vé tại ga - " + GlobalData._LoginData?.data?.user?.userName;
+            ThemNut("Tra cứu vé", Resources.png_search, (s, e) => new frmTraCuuTicket().Show());
+            ThemNut("Kết ca", Resources.shift, (s, e) => new frmDoKetCa().Show());
             ThemNut("Báo cáo doanh thu", Resources.png_report, (s, e) => new frmReportDoanhThu().Show());
             ThemNut("Đổi mật khẩu", Resources.png_setting, (s, e) => new frmChangePwd().ShowDialog(this));
             ThemNut("Thông tin", Resources.SelviDex, (s, e) => new frmAbout().ShowDialog(this));
