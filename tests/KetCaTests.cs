@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.Web.WebView2.WinForms;
 using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
+using System.Windows.Forms;
 using Xunit;
 
 namespace IxroVio.Tests

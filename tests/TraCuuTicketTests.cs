@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Threading;
 using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
+using System.Windows.Forms;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
 
@@ -59,8 +60,9 @@ namespace IxroVio.Tests
         public void GhiNfcWritesTheTicketToACardThatDecodesToIt()
         {
             TraCuuUi.SignIn();
-            long orderId = QuayVeBll.XacNhanXuatVe(new QuayVeXacNhanXuatVeInput { categoryTypeId = 1, productTypeId = 1, stationId = 3, stationToId = 5, listStations = "3,4,5",
-                paymentMethod = 1, amountPaid = 10000, soBanIn = 1, Quay_Number = "Q01", CaBanVe = 2, nguoiThanhToan = "banve01", TicketTypeID = 3 }).isOK;
+            byte[] cardId = Enumerable.Range(0xA0, 16).Select(i => (byte)i).ToArray(); // sold onto this card, as frmBanVeLuots does
+            long orderId = (long)QuayVeBll.XacNhanXuatVe(new QuayVeXacNhanXuatVeInput { categoryTypeId = 1, productTypeId = 1, stationId = 3, stationToId = 5, listStations = "3,4,5",
+                paymentMethod = 1, amountPaid = 10000, soBanIn = 1, Quay_Number = "Q01", CaBanVe = 2, nguoiThanhToan = "banve01", TicketTypeID = 3, DeviceID = BitConverter.ToString(cardId).Replace("-", "") }).isOK;
             int ticketId = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = orderId, ticketId = 0, username = "banve01" }).tickets.Single().ticketId.Value;
             if (string.IsNullOrEmpty(GlobalData._setting.NFCFOLDER))
                 GlobalData._setting.NFCFOLDER = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "nfc-" + System.IO.Path.GetRandomFileName());
@@ -76,7 +78,7 @@ namespace IxroVio.Tests
                 Assert.True(TraCuuUi.WaitFor(() => list.Controls.Count > 0));
                 list.Controls.OfType<GroupBox>().Single().Controls.OfType<Button>().Single(b => b.Text == "Ghi NFC").PerformClick();
                 var writer = Application.OpenForms.OfType<frmPrintNFC>().Single();
-                System.IO.File.WriteAllBytes(card, Enumerable.Range(0xA0, 16).Select(i => (byte)i).Concat(new byte[58]).ToArray());
+                System.IO.File.WriteAllBytes(card, cardId.Concat(new byte[58]).ToArray()); // the card, its memory blank
                 var label = TraCuuUi.Get<Label>(writer, "lblThongBao");
                 Assert.True(TraCuuUi.WaitFor(() => label.Text == "Ghi thẻ thành công"), label.Text);
                 writer.Close();
