@@ -3,6 +3,7 @@
 # the program. Without a display it runs inside xvfb-run.
 set -e
 cd "$(dirname "$0")"
+stubs/cups/start-cups.sh
 dotnet build IxroVio.slnx -v q -nologo
 mono stubs/ApiServer/bin/Debug/net48/ApiServer.exe 5080 &
 API_PID=$!

@@ -1,6 +1,7 @@
 using SelviDex.Business;
 using SelviDex.QuayVe;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace IxroVio.Tests
