@@ -65,8 +65,10 @@ namespace IxroVio.Tests
                 paymentMethod = 1, amountPaid = 10000, soBanIn = 1, Quay_Number = "Q01", CaBanVe = 2, nguoiThanhToan = "banve01", TicketTypeID = 3, DeviceID = BitConverter.ToString(cardId).Replace("-", "") }).isOK;
             int ticketId = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = orderId, ticketId = 0, username = "banve01" }).tickets.Single().ticketId.Value;
             if (string.IsNullOrEmpty(GlobalData._setting.NFCFOLDER))
-                GlobalData._setting.NFCFOLDER = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "nfc-" + System.IO.Path.GetRandomFileName());
-            string card = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, GlobalData._setting.NFCFOLDER, "ghinfc.card");
+                GlobalData._setting.NFCFOLDER = "nfc"; // as appsettings.json
+            SelviDex.QuayVe.reader.NFCCard.LookupCard("Access IS NFC0 0"); // the reader runs once per process: use its folder
+            var reader = (Stubs.NfcReader.NfcFolderReader)typeof(SelviDex.QuayVe.reader.NFCCard).GetField("reader", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            string card = System.IO.Path.Combine(reader.Folder, "ghinfc.card");
             TraCuuUi.Run(() =>
             {
                 var frm = new frmTraCuuTicket();
