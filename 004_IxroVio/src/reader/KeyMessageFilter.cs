@@ -27,8 +27,8 @@ public class KeyMessageFilter : IMessageFilter
 		{
 			// Keys arriving more than 50 ms apart are treated as a new burst, so slow typing never
 			// accumulates in the buffer with scanner input. The first key of a burst goes on to
-			// the focused control, so slow typing types.
-			bool firstKey = (DateTime.Now - lastKeyTime).TotalMilliseconds > 50.0;
+			// the focused control, so slow typing types (a key right after a lone Shift too).
+			bool firstKey = (DateTime.Now - lastKeyTime).TotalMilliseconds > 50.0 || qrBuffer.ToString() == "\u0010";
 			if (firstKey)
 			{
 				qrBuffer.Clear();
