@@ -173,7 +173,7 @@ namespace IxroVio
                 toggleBtnEMV.Font = new Font("Segoe UI", 8f);
                 toggleBtnEMV.FlatAppearance.BorderSize = 2;
                 toggleBtnEMV.FlatAppearance.BorderColor = Color.DimGray;
-                toggleBtnEMV.BackColor = (qrReader != null && qrReader.Status) ? Color.Green : SystemColors.Control;
+                toggleBtnEMV.BackColor = (emvReader != null && emvReader.Status) ? Color.Green : SystemColors.Control;
                 toggleBtnEMV.Location = new Point(toggleBtnQR.Width + 20, ucPanelTrai.Height - 50);
                 ucPanelTrai.Controls.Add(toggleBtnEMV);
             }
@@ -984,8 +984,7 @@ namespace IxroVio
 
         /// <summary>
         /// Builds "from-to" names from the comma list in _orderTicketItem.listStations. The
-        /// parameter is ignored. Only the first character is read as the start id, so a list
-        /// starting "12,..." is read as station 1.
+        /// parameter is ignored.
         /// </summary>
         public string ConvertTenGaByListStation(string ListSations)
         {
@@ -997,7 +996,7 @@ namespace IxroVio
                 {
                     // A list with no comma, or one starting with a comma, gives an index of 0 or
                     // less and returns an empty string.
-                    int StationId = int.Parse(_orderTicketItem.listStations.Substring(0, 1));
+                    int StationId = int.Parse(_orderTicketItem.listStations.Substring(0, _orderTicketItem.listStations.IndexOf(",")));
                     int LenIndex = (_orderTicketItem.listStations.Length - (index + 1));
                     var te = _orderTicketItem.listStations.Substring((index + 1), LenIndex);
                     int StationToId = int.Parse(te);
@@ -1341,7 +1340,7 @@ namespace IxroVio
                         var index = _oldTicketItem.listStations.LastIndexOf(",");
                         if (index > 0)
                         {
-                            int StationId = int.Parse(_oldTicketItem.listStations.Substring(0, 1));
+                            int StationId = int.Parse(_oldTicketItem.listStations.Substring(0, _oldTicketItem.listStations.IndexOf(",")));
                             int LenIndex = (_oldTicketItem.listStations.Length - (index + 1));
                             var te = _oldTicketItem.listStations.Substring((index + 1), LenIndex);
                             int StationToId = int.Parse(te);
@@ -1372,6 +1371,7 @@ namespace IxroVio
                     // validFrom and validUntil must both be set, or .Value throws into the catch
                     // below.
                     this.ucTraCuu.lblValidDateText.Text = $"{_oldTicketItem.validFrom.Value.ToString("dd/MM/yyyy")}-{_oldTicketItem.validUntil.Value.ToString("dd/MM/yyyy")}";
+                    input2.ticketId = _oldTicketItem.ticketId;
                     var resTicCheck = QuayVeBll.TicketTransactionByTicketId(input2);
                     if (resTicCheck != null && resTicCheck.isOK > 0 && resTicCheck.transactions != null && resTicCheck.transactions.Any())
                     {
@@ -1561,6 +1561,7 @@ namespace IxroVio
                 {
                     this.ucStepOne.txtNhanTienMat.Text = "0";
                     this.ucStepOne.lblTraiLai.Text = "...";
+                    return;
                 }
                 this.ucStepOne.lblTraiLai.Text = "trả lại: " + ((_orderTicketItem.Money.HasValue && _orderTicketItem.Money > 0) ? TienKhachDuaTemp - _orderTicketItem.Money.Value : TienKhachDuaTemp).ToString("N0", new CultureInfo("vi-VN"));
             }
@@ -2390,12 +2391,11 @@ namespace IxroVio
             this.BeginInvoke(new Action(() =>
             {
                 var ctrl = this.ActiveControl; // Control đang có focus
-                // This only acts when the focused control is named "ucSearchTicket" and can be
-                // cast to ucVeLuotStep1ChuyenDoi. In every other case the scan is dropped
-                // silently.
+                // This only acts when the focused control is the ucSearchTicket panel. In every
+                // other case the scan is dropped silently.
                 if (ctrl != null && ctrl.Name == "ucSearchTicket")
                 {
-                    ucVeLuotStep1ChuyenDoi uc = ctrl as ucVeLuotStep1ChuyenDoi;
+                    ucSearchTicket uc = ctrl as ucSearchTicket;
                     if (uc != null)
                     {
                         Control focused = uc.GetFocusedControl();
@@ -2408,9 +2408,8 @@ namespace IxroVio
                             string input = Regex.Replace(data, @"[\s\u00A0]+$", "");
                             string[] arr = input.Split('|');
                             // The payload is '|'-separated. Field 0 is the code placed in the
-                            // search box, and fields 2 and 3 are joined into the name label. The
-                            // guard rejects fewer than 3 fields, but arr[3] is read below.
-                            if (arr == null || arr.Count() < 3) return;
+                            // search box, and fields 2 and 3 are joined into the name label.
+                            if (arr == null || arr.Count() < 4) return;
                             var code = arr[0];
                             focused.Text = code;
                             uc.lblHoTen.Text = arr[2] + "-" + arr[3];
@@ -2713,8 +2712,8 @@ namespace IxroVio
                 ticket.productTypeId = (int)res.ticket.Loaive;
                 ticket.productTypeName = res.ticket.Loaive == 1 ? "Vé lượt" : "Vé thời gian";
                 ticket.stationId = (int)res.ticket.GaDi;
-                ticket.validFrom = res.ticket.NgayHetHan;
-                ticket.validUntil = res.ticket.NgayHieuLuc;
+                ticket.validFrom = res.ticket.NgayHieuLuc;
+                ticket.validUntil = res.ticket.NgayHetHan;
                 ticket.money = (long)res.ticket.Tien;
                 List<QuayVeSettingDto.QuayVeTicketTransaction> trans = new List<QuayVeSettingDto.QuayVeTicketTransaction>();
                 if (resOrder != null && resOrder.tickets != null && resOrder.tickets.Any())
@@ -2862,30 +2861,28 @@ namespace IxroVio
                     lastRemoveTime = DateTime.Now;
                     string[] allPorts = SerialPort.GetPortNames();
                     ShowSystemNotification("Thiết bị vừa bị rút", string.Join(", ", SerialPort.GetPortNames()));
-                    // This walks the ports that are still present. A reader is disposed and set to
-                    // null when its configured port appears in this list.
-                    if (allPorts != null && allPorts.Any())
+                    // A reader is disposed and set to null when its configured port is no longer
+                    // in the list of ports still present.
+                    if (allPorts != null)
                     {
-                        foreach (var item in allPorts)
+                        if (!allPorts.Contains(GlobalData._setting.QRCOM_PORT))
                         {
-                            if (item.Equals( GlobalData._setting.QRCOM_PORT))
+                            if (qrReader != null)
                             {
-                                if (qrReader != null)
-                                {
-                                    qrReader.DisposeReader();
-                                    qrReader.Status = false;
-                                    ResetQR_EMVStatus();
-                                    qrReader = null;
-                                }
-                            }else if (item.Equals(GlobalData._setting.EMVCOM_PORT))
+                                qrReader.DisposeReader();
+                                qrReader.Status = false;
+                                ResetQR_EMVStatus();
+                                qrReader = null;
+                            }
+                        }
+                        if (!allPorts.Contains(GlobalData._setting.EMVCOM_PORT))
+                        {
+                            if (emvReader != null)
                             {
-                                if (emvReader != null)
-                                {
-                                    emvReader.DisposeReader();
-                                    emvReader.Status = false;
-                                    ResetQR_EMVStatus();
-                                    emvReader = null;
-                                }
+                                emvReader.DisposeReader();
+                                emvReader.Status = false;
+                                ResetQR_EMVStatus();
+                                emvReader = null;
                             }
                         }
                     }

@@ -46,6 +46,7 @@ namespace IxroVio
             lblGaDiText = new Label();
             lbOldTicket = new Label();
             lblStationDeparture = new Label();
+            lblHoTen = new Label();
             grpTicketTransaction = new GroupBox();
             lvTicketTransaction = new ListView();
             grpOrder.SuspendLayout();
@@ -68,6 +69,7 @@ namespace IxroVio
             grpOrder.Controls.Add(lblGaDiText);
             grpOrder.Controls.Add(lbOldTicket);
             grpOrder.Controls.Add(lblStationDeparture);
+            grpOrder.Controls.Add(lblHoTen);
             grpOrder.Dock = DockStyle.Left;
             grpOrder.Location = new Point(0, 0);
             grpOrder.Margin = new Padding(3, 4, 3, 4);
@@ -208,6 +210,15 @@ namespace IxroVio
             lblStationDeparture.TabIndex = 6;
             lblStationDeparture.Text = "Ga";
             // 
+            // lblHoTen
+            // 
+            lblHoTen.AutoSize = true;
+            lblHoTen.Location = new Point(230, 149);
+            lblHoTen.Name = "lblHoTen";
+            lblHoTen.Size = new Size(18, 20);
+            lblHoTen.TabIndex = 29;
+            lblHoTen.Text = "...";
+            // 
             // grpTicketTransaction
             // 
             grpTicketTransaction.Controls.Add(lvTicketTransaction);
@@ -266,5 +277,6 @@ namespace IxroVio
         public Label lblLoaiText;
         public Button btnOldTicketSearch;
         public Button btnCCCD;
+        public Label lblHoTen;
     }
 }

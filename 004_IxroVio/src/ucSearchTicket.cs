@@ -16,6 +16,29 @@ namespace IxroVio
                 _parentForm = parentForm;
             }
 
+            /// <summary>
+            /// The control inside this panel that has focus (depth-first), or null.
+            /// </summary>
+            public Control GetFocusedControl()
+            {
+                return GetFocusedControlRecursive(this);
+            }
+
+            private Control GetFocusedControlRecursive(Control parent)
+            {
+                if (parent.Focused)
+                    return parent;
+
+                foreach (Control child in parent.Controls)
+                {
+                    var focused = GetFocusedControlRecursive(child);
+                    if (focused != null)
+                        return focused;
+                }
+
+                return null;
+            }
+
             private void grpProductInfo_Resize(object sender, EventArgs e)
             {
             }
