@@ -14,6 +14,7 @@ namespace IxroVio
         {
             InitializeComponent();
             this.Text = "Bán vé tại ga - " + GlobalData._LoginData?.data?.user?.userName;
+            ThemNut("Bán vé bổ sung", Resources.png_ticket_plus, (s, e) => new frmTraCuu().Show());
             ThemNut("Đổi mật khẩu", Resources.png_setting, (s, e) => new frmChangePwd().ShowDialog(this));
             ThemNut("Thông tin", Resources.SelviDex, (s, e) => new frmAbout().ShowDialog(this));
             ThemNut("Đăng xuất", Resources.png_logout, btnDangXuat_Click);

@@ -1,0 +1,159 @@
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using SelviDex.Business;
+using SelviDex.Dto.QuayVeSettingDto;
+using SelviDex.Dto.StationDto;
+using SelviDex.Entities;
+using Xunit;
+
+namespace IxroVio.Tests
+{
+    /// <summary>frmTraCuu: supplement (bán vé bổ sung) for an old ticket, issue 10.</summary>
+    public class TraCuuTests
+    {
+        const string Cccd = "001099012345"; // seed: ticket 1001 (3→7) was sold with this CCCD, last gate event 170 at station 3
+
+        static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+        static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
+
+        /// <summary>Signs in on a fresh back end, opens frmTraCuu on an STA thread and runs the test on it.
+        /// Message boxes are answered with <paramref name="answer"/>; their texts are collected in <paramref name="boxes"/>.</summary>
+        static void WithForm(System.Action<frmTraCuu> test, System.Collections.Generic.List<string> boxes = null, DialogResult answer = DialogResult.OK)
+        {
+            System.Exception failure = null;
+            var t = new Thread(() =>
+            {
+                try
+                {
+                    TestBackend.Start();
+                    TestBackend.SignIn();
+                    GlobalData._setting.StationID = 3;
+                    GlobalData._setting.QUAYNUM = "Q01";
+                    GlobalData._station = StationBll.GetStationByID(3).station;
+                    GlobalData.ListGaTuyen2A = StationBll.GetListStationByTuyen().tuyen2A;
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
+                    {
+                        foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        {
+                            boxes?.Add(Field<string>(box, "msgbox_text"));
+                            box.DialogResult = answer;
+                        }
+                    };
+                    timer.Start();
+                    using (var frm = new frmTraCuu())
+                    {
+                        frm.Show();
+                        Application.DoEvents();
+                        test(frm);
+                        frm.Close();
+                    }
+                    timer.Stop();
+                }
+                catch (System.Exception ex) { failure = ex; }
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            t.Join();
+            if (failure != null)
+                throw new System.Exception(failure.ToString());
+        }
+
+        static void Search(frmTraCuu frm, string text)
+        {
+            Field<ucSearchTicket>(frm, "ucTraCuu").txtOldTicket.Text = text;
+            Call(frm, "BtnOldTicketSearch_Click", null, System.EventArgs.Empty);
+        }
+
+        static string Name(int id) => GlobalData.ListGaTuyen2A.Single(x => x.id == id).stationName;
+
+        static bool ConfirmEnabled(frmTraCuu frm) => Field<ucVeLuotStep1BoSung>(frm, "ucStepOne").btnXacNhan.Enabled;
+
+        [Fact]
+        public void OldTicketIsSupplementedToAFartherStationAtTheFareDifference()
+        {
+            var boxes = new System.Collections.Generic.List<string>();
+            WithForm(frm =>
+            {
+                Search(frm, "1001");
+                Assert.True(ConfirmEnabled(frm));
+                var search = Field<ucSearchTicket>(frm, "ucTraCuu");
+                Assert.Equal(Name(3) + "-" + Name(7), search.lblGaDiText.Text);
+                Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>());
+
+                // destination: station 10, farther than the old ticket's 7
+                var grpGaDen = Field<ucPanelLeft>(frm, "ucPanelTrai").grpGaDen;
+                var btn10 = grpGaDen.Controls.OfType<Button>().First(b => (b.Tag as Station)?.id == 10);
+                Call(frm, "ButtonGaDen_Click", btn10, System.EventArgs.Empty);
+                var old = Field<QuayVeTicket>(frm, "_oldTicketItem");
+                var fare = DanhMucBll.GetPriceByGaDiDen(new ProductPriceGaInput { CategoryType = 1, ProductType = 1, StationFromId = 3, StationToId = 10, LoaiBangGia = 1 }).item.price;
+                var step1 = Field<ucVeLuotStep1BoSung>(frm, "ucStepOne");
+                Assert.Equal((fare - old.money).ToString(), step1.txtTicketPrice.Text);
+                Assert.True(fare - old.money > 0);
+
+                step1.txtNhanTienMat.Text = "50000";
+                Call(frm, "TinhLaiTienTraLai");
+                Assert.Equal("trả lại: " + (50000 - (fare - old.money)).Value.ToString("N0", new System.Globalization.CultureInfo("vi-VN")), step1.lblTraiLai.Text);
+
+                Call(frm, "BtnXacNhan_Click", null, System.EventArgs.Empty);
+                var deadline = System.DateTime.Now.AddSeconds(20);
+                while (Field<ucVeLuotStep2TM>(frm, "ucStepTwoTM") == null && System.DateTime.Now < deadline)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                var step2 = Field<ucVeLuotStep2TM>(frm, "ucStepTwoTM");
+                Assert.NotNull(step2);
+                long orderId = long.Parse(step2.txtOrderSearch.Text);
+                Assert.Contains(string.Format("Xuất 1 của yêu cầu {0} vé thành công!", orderId), boxes);
+                var issued = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = orderId, ticketId = 0, username = "banve01" }).tickets.Single();
+                Assert.Equal(1001, issued.oldTicketId);
+                Assert.Equal(fare - old.money, issued.money);
+                Assert.Equal(10, issued.stationToId);
+                var card = step2.pListTicket.Controls.OfType<GroupBox>().Single();
+                Assert.Contains(card.Controls.OfType<Label>(), l => l.Text == "Mã vé: " + issued.ticketId + " (B)");
+            }, boxes, DialogResult.Yes);
+        }
+
+        [Fact]
+        public void OldTicketIsFoundByItsCccd()
+        {
+            WithForm(frm =>
+            {
+                Search(frm, Cccd);
+                var search = Field<ucSearchTicket>(frm, "ucTraCuu");
+                Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>());
+                Assert.True(ConfirmEnabled(frm));
+                Assert.Equal(1001, Field<OrderTicketItem>(frm, "_orderTicketItem").OldTicketId);
+            });
+        }
+
+        [Fact]
+        public void NoSupplementAfterAnExitOrForASupplementTicket()
+        {
+            WithForm(frm =>
+            {
+                Search(frm, "1002"); // seed: last gate event 171 (exit)
+                Assert.Equal(2, Field<ucSearchTicket>(frm, "ucTraCuu").lvTicketTransaction.Items.Count);
+                Assert.False(ConfirmEnabled(frm));
+
+                // a supplement ticket (isSupplementary) that has entered
+                var order = QuayVeBll.XacNhanXuatVe(new QuayVeXacNhanXuatVeInput
+                {
+                    paymentMethod = 1, stationId = 10, stationToId = 12, price = 3000, amountPaid = 3000, categoryTypeId = 1, productTypeId = 1,
+                    nguoiThanhToan = "banve01", soBanIn = 1, oldTicketId = 1001, inOut = 0, CaBanVe = 2, Quay_Number = "Q01", CCCD = "", DeviceID = "", TicketTypeID = 1,
+                    listStations = "10,11,12",
+                });
+                var ticket = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = order.isOK, ticketId = 0, username = "banve01" }).tickets.Single();
+                QuayVeBll.XacNhanXuatVeCK_GenTicketTransaction(ticket.ticketId);
+                Search(frm, ticket.ticketId.ToString());
+                var search = Field<ucSearchTicket>(frm, "ucTraCuu");
+                Assert.Equal(Name(10) + "-" + Name(12), search.lblGaDiText.Text); // first station id of two digits
+                Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>());
+                Assert.False(ConfirmEnabled(frm));
+            });
+        }
+    }
+}
