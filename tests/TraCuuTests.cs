@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using System.Reflection;
 using System.Threading;
 using SelviDex.Business;
@@ -122,16 +123,26 @@ namespace IxroVio.Tests
         {
             WithForm(frm =>
             {
+                // a second, newer ticket sold to the same CCCD, which has entered at station 3
+                var order = QuayVeBll.XacNhanXuatVe(new QuayVeXacNhanXuatVeInput
+                {
+                    paymentMethod = 1, stationId = 3, stationToId = 7, price = 12000, amountPaid = 12000, categoryTypeId = 1, productTypeId = 1,
+                    nguoiThanhToan = "banve01", soBanIn = 1, inOut = 0, CaBanVe = 2, Quay_Number = "Q01", CCCD = Cccd, DeviceID = "", TicketTypeID = 1,
+                    listStations = "3,4,5,6,7",
+                });
+                var ticket = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = order.isOK, ticketId = 0, username = "banve01" }).tickets.Single();
+                QuayVeBll.XacNhanXuatVeCK_GenTicketTransaction(ticket.ticketId);
+
                 Search(frm, Cccd);
                 var search = Field<ucSearchTicket>(frm, "ucTraCuu");
-                Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>());
+                Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>()); // that ticket's history only
                 Assert.True(ConfirmEnabled(frm));
-                Assert.Equal(1001, Field<OrderTicketItem>(frm, "_orderTicketItem").OldTicketId);
+                Assert.Equal(ticket.ticketId, Field<OrderTicketItem>(frm, "_orderTicketItem").OldTicketId);
             });
         }
 
         [Fact]
-        public void NoSupplementAfterAnExitOrForASupplementTicket()
+        public void NoSupplementAfterAnExitOrOnceSupplemented()
         {
             WithForm(frm =>
             {
@@ -139,20 +150,21 @@ namespace IxroVio.Tests
                 Assert.Equal(2, Field<ucSearchTicket>(frm, "ucTraCuu").lvTicketTransaction.Items.Count);
                 Assert.False(ConfirmEnabled(frm));
 
-                // a supplement ticket (isSupplementary) that has entered
+                // ticket 1001 (last gate event 170) once a supplement to stations 10..12 has been sold for it
                 var order = QuayVeBll.XacNhanXuatVe(new QuayVeXacNhanXuatVeInput
                 {
                     paymentMethod = 1, stationId = 10, stationToId = 12, price = 3000, amountPaid = 3000, categoryTypeId = 1, productTypeId = 1,
                     nguoiThanhToan = "banve01", soBanIn = 1, oldTicketId = 1001, inOut = 0, CaBanVe = 2, Quay_Number = "Q01", CCCD = "", DeviceID = "", TicketTypeID = 1,
                     listStations = "10,11,12",
                 });
-                var ticket = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = order.isOK, ticketId = 0, username = "banve01" }).tickets.Single();
-                QuayVeBll.XacNhanXuatVeCK_GenTicketTransaction(ticket.ticketId);
-                Search(frm, ticket.ticketId.ToString());
+                Search(frm, "1001");
                 var search = Field<ucSearchTicket>(frm, "ucTraCuu");
-                Assert.Equal(Name(10) + "-" + Name(12), search.lblGaDiText.Text); // first station id of two digits
                 Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>());
                 Assert.False(ConfirmEnabled(frm));
+
+                var ticket = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { orderId = order.isOK, ticketId = 0, username = "banve01" }).tickets.Single();
+                Search(frm, ticket.ticketId.ToString());
+                Assert.Equal(Name(10) + "-" + Name(12), search.lblGaDiText.Text); // route whose first station id has two digits
             });
         }
     }

@@ -70,6 +70,8 @@ namespace ApiServer
             if (order.Tickets.Count > 0)
                 return;
             var o = order.Input;
+            if ((o.oldTicketId ?? 0) > 0 && FindTicket(o.oldTicketId.Value) is Ticket old)
+                old.Item.isSupplementary = true; // the old ticket has now been supplemented
             var product = ProductOf(o.productTypeId);
             DateTime from = o.validFrom ?? now;
             DateTime until = o.validUntil ?? (product.months > 0 ? from.AddMonths(product.months.Value) : from.AddDays(product.days ?? 0));
