@@ -15,6 +15,7 @@ namespace IxroVio
             InitializeComponent();
             this.Text = "Bán vé tại ga - " + GlobalData._LoginData?.data?.user?.userName;
             ThemNut("Bán vé lượt", Resources.png_luots, (s, e) => new frmBanVeLuots(ManHinhKhach()).Show());
+            ThemNut("Bán vé bổ sung", Resources.png_ticket_plus, (s, e) => new frmTraCuu().Show());
             ThemNut("Tra cứu vé", Resources.png_search, (s, e) => new frmTraCuuTicket().Show());
             ThemNut("Kết ca", Resources.shift, (s, e) => new frmDoKetCa().Show());
             ThemNut("Báo cáo doanh thu", Resources.png_report, (s, e) => new frmReportDoanhThu().Show());
