@@ -10,7 +10,7 @@ using Microsoft.Web.WebView2.Core;
 
 namespace Microsoft.Web.WebView2.WinForms
 {
-    public class WebView2 : Control
+    public class WebView2 : ScrollableControl // Mono docks a child box only in a scrollable container
     {
         private readonly TextBox _page = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill };
         private readonly float _baseSize;
