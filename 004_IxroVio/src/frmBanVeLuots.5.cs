@@ -53,7 +53,7 @@ namespace IxroVio
                 Quay_Number = GlobalData._setting.QUAYNUM,
                 CCCD = string.IsNullOrEmpty(_orderTicketItem.CCCD) ? "" : _orderTicketItem.CCCD,
                 isKhachCKTKCongTy = _orderTicketItem.IsKhachCKTKCongTy,
-                DeviceID = "",
+                DeviceID = TicketTypeID == 3 ? _orderTicketItem.NFC_DeviceID : "",
                 TicketTypeID = TicketTypeID,
             };
             // A configured station ID above zero replaces the origin picked on screen, so a
@@ -393,6 +393,10 @@ namespace IxroVio
                         _orderTicketItem.OrderStatus = resOrder.OrderItem.tenStatus;
                         _orderTicketItem.listStations = resOrder.OrderItem.listStations;
                     }
+                    if (_frmScreen2 != null && IsFormOpen("frmScreen2"))
+                    {
+                        _frmScreen2.LoadTicketOrderToPrint(resOrder.OrderItem.tickets);
+                    }
 
                     // Thanh toán tiền mặt
                     if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
@@ -496,7 +500,7 @@ namespace IxroVio
         {
             this.BeginInvoke(new Action(() =>
             {
-                if (_frmConfirmCCCD != null && IsFormOpen("frmConfirmCCCD3"))
+                if (_frmConfirmCCCD != null && IsFormOpen("frmPrintCCCD3"))
                 {
                     _frmConfirmCCCD.Close();
                 }
