@@ -14,18 +14,15 @@ namespace IxroVio
         {
             InitializeComponent();
             this.Text = "Bán vé tại ga - " + GlobalData._LoginData?.data?.user?.userName;
-<<<<<<< HEAD
-            ThemNut("Bán vé chuyển đổi", Resources.thenfc, (s, e) => new frmBanVeChuyenDoi(null).Show());
-=======
             ThemNut("Bán vé lượt", Resources.png_luots, (s, e) => new frmBanVeLuots(ManHinhKhach()).Show());
             ThemNut("Bán vé ra", Resources.png_luot, (s, e) => new frmBanVeRa(ManHinhKhach()).Show());
+            ThemNut("Bán vé chuyển đổi", Resources.thenfc, (s, e) => new frmBanVeChuyenDoi(ManHinhKhach()).Show());
             ThemNut("Bán vé bổ sung", Resources.png_ticket_plus, (s, e) => new frmTraCuu().Show());
             ThemNut("Tra cứu vé", Resources.png_search, (s, e) => new frmTraCuuTicket().Show());
             ThemNut("Kết ca", Resources.shift, (s, e) => new frmDoKetCa().Show());
             ThemNut("Báo cáo doanh thu", Resources.png_report, (s, e) => new frmReportDoanhThu().Show());
             ThemNut("In CCCD", Resources.png_cccd, (s, e) => new frmPrintCCCD().Show());
             ThemNut("In CCCD (đầu đọc)", Resources.png_cccd, (s, e) => new frmPrintCCCD2().Show());
->>>>>>> main
             ThemNut("Đổi mật khẩu", Resources.png_setting, (s, e) => new frmChangePwd().ShowDialog(this));
             ThemNut("Thông tin", Resources.SelviDex, (s, e) => new frmAbout().ShowDialog(this));
             ThemNut("Đăng xuất", Resources.png_logout, btnDangXuat_Click);
