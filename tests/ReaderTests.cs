@@ -31,13 +31,14 @@ namespace IxroVio.Tests
         {
             if (string.IsNullOrEmpty(GlobalData._setting.NFCFOLDER))
                 GlobalData._setting.NFCFOLDER = Path.Combine(Path.GetTempPath(), "nfc-" + Path.GetRandomFileName());
-            string folder = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, GlobalData._setting.NFCFOLDER);
             var arrived = new ManualResetEventSlim();
             var removed = new ManualResetEventSlim();
             NFCCard card = null;
             NFCCard.VeLuotArrivaled = c => { card = c; arrived.Set(); };
             NFCCard.CardRemoved = () => removed.Set();
             NFCCard.LookupCard("Access IS NFC0 0");
+            // The reader runs once per process: use the folder of the one already running.
+            string folder = ((Stubs.NfcReader.NfcFolderReader)typeof(NFCCard).GetField("reader", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Folder;
 
             byte[] id = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
             string path = Path.Combine(folder, "ve1.card");
