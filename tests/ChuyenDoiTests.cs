@@ -120,6 +120,7 @@ namespace IxroVio.Tests
                 Assert.Equal(13, ticket.productTypeId);
                 Assert.Equal(category.Text, ticket.categoryTypeName);
                 Assert.Equal(string.Join(",", Enumerable.Range(1, 24)), order.listStations);
+                Assert.Equal(GlobalData.ListGaTuyen2A.First().stationName + "-" + GlobalData.ListGaTuyen31.Last().stationName, stepTwo.lblGaDenText.Text);
                 Assert.Equal(DateTime.Today, ticket.validFrom);
                 Assert.Equal(DateTime.Today.AddMonths(1).AddDays(-1), ticket.validUntil);
                 Assert.Contains(ticket.ticketId.ToString(), card.Controls.OfType<Label>().First().Text);
