@@ -185,7 +185,11 @@ namespace IxroVio.Tests
             Assert.False(string.IsNullOrEmpty(momo.qrCodeUrl));
             Assert.Equal(0, (int)QuayVeBll.GetOrderByOrderId(new QuayVeListTicketInput { orderId = orderId }).OrderItem.orderStatus);
             using (var client = new HttpClient())
+            {
                 Assert.True(client.GetAsync(momo.payUrl).GetAwaiter().GetResult().IsSuccessStatusCode);
+                Assert.Equal(0, (int)QuayVeBll.GetOrderByOrderId(new QuayVeListTicketInput { orderId = orderId }).OrderItem.orderStatus);
+                Assert.True(client.PostAsync(momo.payUrl, null).GetAwaiter().GetResult().IsSuccessStatusCode);
+            }
             order = QuayVeBll.GetOrderByOrderId(new QuayVeListTicketInput { orderId = orderId }).OrderItem;
             Assert.True(order.orderStatus > 0);
             Assert.Equal(2, order.tickets.Count);

@@ -159,7 +159,7 @@ namespace IxroVio.Tests
 
                     var step2 = Field<ucVeLuotStep2>(f, "ucStepTwo");
                     using (var http = new HttpClient())
-                        Assert.True(http.GetAsync(payUrl).Result.IsSuccessStatusCode);
+                        Assert.True(http.PostAsync(payUrl, null).Result.IsSuccessStatusCode);
                     boxes = Run(() => { }, () => qr.IsDisposed && Cards(step2.pWebView).Any(), 5000);
                     Run(() => { }, ms: 1500); // the print starts a second after the tickets show
                     Assert.Equal(new string[0], boxes);

@@ -131,7 +131,7 @@ namespace IxroVio.Tests
                 Assert.NotNull(((PictureBox)typeof(frmThanhToanQR).GetField("picQRCode", All).GetValue(qr)).Image);
                 string payUrl = (string)typeof(frmThanhToanQR).GetField("_qrCodeData", All).GetValue(qr);
                 Assert.Null(form.ListTicket);
-                new System.Net.WebClient().DownloadString(payUrl);
+                new System.Net.WebClient().UploadString(payUrl, string.Empty);
                 Pump(() => form.ListTicket != null && !Application.OpenForms.OfType<frmThanhToanQR>().Any());
                 Assert.Single(form.ListTicket);
                 Assert.Contains(Messages, m => m.Contains("thành công"));

@@ -23,7 +23,7 @@ namespace ApiServer
             if (path == "/api/auth/login")
                 return Login(Read<LoginInput>(body));
             if (path == "/api/user/Payment/pay")
-                return PayPage(q["orderId"]);
+                return PayPage(q["orderId"], req.HttpMethod == "POST");
             SeedUser user = Caller(req);
             if (path == "/api/auth/change-password")
                 return user == null ? Reply.Status(401) : ChangePassword(user, Read<ChangePasswordInput>(body));
@@ -310,11 +310,14 @@ namespace ApiServer
             return Reply.Json(order.MoMo, true);
         }
 
-        Reply PayPage(string orderId)
+        Reply PayPage(string orderId, bool pay)
         {
             var order = Store.FindOrder(long.TryParse(orderId, out long id) ? id : 0);
             if (order == null)
                 return new Reply { Code = 404, Html = Page("Thanh toán", "<p>Không có đơn hàng " + WebUtility.HtmlEncode(orderId) + "</p>") };
+            // Showing the page (GET) pays nothing: only the payer's own POST (its button) pays.
+            if (!pay)
+                return new Reply { Html = Page("Thanh toán", string.Format("<p>Đơn hàng {0}: {1:N0} đ</p><form method=\"post\"><button>Thanh toán</button></form>", order.orderId, order.amountPaid)) };
             Store.Pay(order, DateTime.Now);
             return new Reply { Html = Page("Thanh toán", string.Format("<p>Đơn hàng {0} đã được thanh toán: {1:N0} đ, {2} vé.</p>", order.orderId, order.amountPaid, order.Tickets.Count)) };
         }
