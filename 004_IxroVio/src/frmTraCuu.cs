@@ -1107,8 +1107,11 @@ namespace IxroVio
                     if (_orderTicketItem.CategoryItem.categoryTypeId == 3)
                     {
                         _orderTicketItem.Money = 0;
-                        this.ucPanelPhai.rdBangGiaTienMat.Checked = true;
-                        this.ucPanelPhai.rdBangGiaCK.Checked = false;
+                        if (this.ucPanelPhai != null)
+                        {
+                            this.ucPanelPhai.rdBangGiaTienMat.Checked = true;
+                            this.ucPanelPhai.rdBangGiaCK.Checked = false;
+                        }
                         this.ucStepOne.rdPhuongThucTM.Checked = true;
                         this.ucStepOne.rdPhuongThucCK.Checked = false;
                     }
