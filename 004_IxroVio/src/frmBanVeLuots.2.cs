@@ -560,28 +560,14 @@ namespace IxroVio
         {
             if ((_orderTicketItem.CategoryItem != null) && (_orderTicketItem.ProductTypeItem != null) && (_orderTicketItem.ZoneDiItem != null) && (_orderTicketItem.ZoneDenItem != null))
             {
-                var productPriceRes = DanhMucBll.GetPriceByZone(new ProductPriceZoneInput()
+                ApDungGiaVe(DanhMucBll.GetPriceByZone(new ProductPriceZoneInput()
                 {
                     CategoryType = _orderTicketItem.CategoryItem.categoryTypeId,
                     ProductType = _orderTicketItem.ProductTypeItem.id,
                     ZoneFromId = _orderTicketItem.ZoneDiItem.id,
                     ZoneToId = _orderTicketItem.ZoneDenItem.id,
                     LoaiBangGia = _orderTicketItem.PaymentMethod
-                });
-                if (productPriceRes != null && productPriceRes.item != null)
-                {
-                    _orderTicketItem.Price = productPriceRes.item.price;
-                    _orderTicketItem.Money = productPriceRes.item.price;
-                    _orderTicketItem.ProductPriceId = productPriceRes.item.id;
-                    ucStepOne.txtTicketPrice.Text = productPriceRes.item.price.ToString();
-                    ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
-                }
-                else
-                {
-                    _orderTicketItem.Money = 0;
-                    ucStepOne.txtTicketPrice.Text = "0";
-                    ucStepOne.lblThanhTien.Text = "0";
-                }
+                }));
             }
         }
 
@@ -593,28 +579,35 @@ namespace IxroVio
         {
             if ((_orderTicketItem.CategoryItem != null) && (_orderTicketItem.ProductTypeItem != null) && (_orderTicketItem.TuyenDiItem != null) && (_orderTicketItem.TuyenDenItem != null))
             {
-                var productPriceRes = DanhMucBll.GetPriceByTuyen(new ProductPriceTuyenInput()
+                ApDungGiaVe(DanhMucBll.GetPriceByTuyen(new ProductPriceTuyenInput()
                 {
                     CategoryType = _orderTicketItem.CategoryItem.categoryTypeId,
                     ProductType = _orderTicketItem.ProductTypeItem.id,
                     TuyenFromId = _orderTicketItem.TuyenDiItem.id,
                     TuyenToId = _orderTicketItem.TuyenDenItem.id,
                     LoaiBangGia = _orderTicketItem.PaymentMethod
-                });
-                if (productPriceRes != null && productPriceRes.item != null)
-                {
-                    _orderTicketItem.Price = productPriceRes.item.price;
-                    _orderTicketItem.Money = productPriceRes.item.price;
-                    _orderTicketItem.ProductPriceId = productPriceRes.item.id;
-                    ucStepOne.txtTicketPrice.Text = productPriceRes.item.price.ToString();
-                    ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
-                }
-                else
-                {
-                    _orderTicketItem.Money = 0;
-                    ucStepOne.txtTicketPrice.Text = "0";
-                    ucStepOne.lblThanhTien.Text = "0";
-                }
+                }));
+            }
+        }
+
+        /// <summary>
+        /// Puts a looked-up fare on the order and step one; no fare found gives 0.
+        /// </summary>
+        private void ApDungGiaVe(ProductPriceOutput productPriceRes)
+        {
+            if (productPriceRes != null && productPriceRes.item != null)
+            {
+                _orderTicketItem.Price = productPriceRes.item.price;
+                _orderTicketItem.Money = productPriceRes.item.price;
+                _orderTicketItem.ProductPriceId = productPriceRes.item.id;
+                ucStepOne.txtTicketPrice.Text = productPriceRes.item.price.ToString();
+                ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
+            }
+            else
+            {
+                _orderTicketItem.Money = 0;
+                ucStepOne.txtTicketPrice.Text = "0";
+                ucStepOne.lblThanhTien.Text = "0";
             }
         }
 
