@@ -1004,7 +1004,7 @@ namespace IxroVio
         }
         /// <summary>
         /// Turns the order's comma-separated station ids into "first-last" station names from the
-        /// 2A list. For example, "3,4,7" gives name(3)-name(7). A single id with no comma, or ids
+        /// 2A and 3.1 lists. For example, "3,4,7" gives name(3)-name(7). A single id with no comma, or ids
         /// not found in the list, give an empty string. A non-numeric id makes int.Parse throw.
         /// </summary>
         public string ConvertTenGaByListStation(string ListSations)
@@ -1023,7 +1023,7 @@ namespace IxroVio
 
                     if (StationId > 0)
                     {
-                        var GaDiItem = currListSation.Where(m => m.id == StationId).FirstOrDefault();
+                        var GaDiItem = currListSation.Concat(GlobalData.ListGaTuyen31).Where(m => m.id == StationId).FirstOrDefault();
                         if (GaDiItem != null)
                         {
                             strGaDaiHan = GaDiItem.stationName;
@@ -1031,7 +1031,7 @@ namespace IxroVio
                     }
                     if (StationToId > 0)
                     {
-                        var GaDenItem = currListSation.Where(m => m.id == StationToId).FirstOrDefault();
+                        var GaDenItem = currListSation.Concat(GlobalData.ListGaTuyen31).Where(m => m.id == StationToId).FirstOrDefault();
                         if (GaDenItem != null)
                         {
                             strGaDaiHan = strGaDaiHan + @"-" + GaDenItem.stationName;

@@ -671,7 +671,8 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// The card holds the ticket: no paper ticket is printed and the NFC window is closed.
+        /// The card holds the ticket: no paper ticket is printed and the NFC window and its customer
+        /// copy are closed.
         /// </summary>
         private void _frmconfirmNFC_OnGhiNFC_OK(object sender, EventArgs e)
         {
@@ -680,11 +681,15 @@ namespace IxroVio
             {
                 _frmconfirmNFC.Close();
             }
+            if (_frmConfirm2 != null && IsFormOpen("frmThanhToanTM"))
+            {
+                _frmConfirm2.Close();
+            }
         }
 
         /// <summary>
-        /// Writing the card failed: the NFC window is closed and step two offers to print the
-        /// ticket (btnPrint) or to write a card again (btnPrintNFC).
+        /// Writing the card failed: the NFC window and its customer copy are closed and step two
+        /// offers to print the ticket (btnPrint) or to write a card again (btnPrintNFC).
         /// </summary>
         private void _frmconfirmNFC_OnGhiNFC_NotOK(object sender, EventArgs e)
         {
@@ -692,6 +697,10 @@ namespace IxroVio
             if (_frmconfirmNFC != null && IsFormOpen("frmThanhToanNFC"))
             {
                 _frmconfirmNFC.Close();
+            }
+            if (_frmConfirm2 != null && IsFormOpen("frmThanhToanTM"))
+            {
+                _frmConfirm2.Close();
             }
             if (ucStepTwoTM != null && !ucStepTwoTM.IsDisposed)
             {

@@ -1,3 +1,4 @@
+using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.QuayVe.reader;
 using System;
@@ -10,7 +11,8 @@ namespace IxroVio
     /// <summary>
     /// Writes a ticket (_ticket) to an NFC card again: waits for a ticket card on the reader and
     /// writes the ticket's NFC payload (qrCodeArrayNFC without its first 16 bytes, the card id) to
-    /// the card's memory, as the sale screen writes a new card; the label tells the result.
+    /// the card's memory, as the sale screen writes a new card; the label tells the result. A card
+    /// other than the one the payload is bound to is bound to the order first.
     /// </summary>
     public partial class frmPrintNFC : Form
     {
@@ -49,8 +51,31 @@ namespace IxroVio
                     lblThongBao.Text = "Vé không có dữ liệu NFC";
                     return;
                 }
-                List<byte> qrCodeArray = Convert.FromBase64String(_ticket.qrCodeArrayNFC).Skip(16).ToList();
-                lblThongBao.Text = card.WriteData(qrCodeArray) ? "Ghi thẻ thành công" : "Ghi thẻ không thành công";
+                try
+                {
+                    // The payload is bound to the card id in its first 16 bytes; another card is
+                    // bound to the order first (its id as the sale screen sends it) and the ticket
+                    // read again with the new payload.
+                    string deviceID = BitConverter.ToString(card.ReadData(16).ToArray()).Replace("-", "");
+                    if (deviceID != BitConverter.ToString(Convert.FromBase64String(_ticket.qrCodeArrayNFC), 0, 16).Replace("-", ""))
+                    {
+                        var rs = QuayVeBll.UpdateNFCDeviceToOrder(new QuayVeUpdateDeviceNFCInput { OrderID = _ticket.orderId, DeviceID = deviceID });
+                        if (rs == null || rs.isOK <= 0)
+                        {
+                            lblThongBao.Text = rs?.msg;
+                            return;
+                        }
+                        _ticket = QuayVeBll.ListTicketByOrderId(new QuayVeListTicketInput { ticketId = 0, orderId = _ticket.orderId, username = GlobalData._LoginData.data.user.userName })
+                            .tickets.First(m => m.ticketId == _ticket.ticketId);
+                    }
+                    List<byte> qrCodeArray = Convert.FromBase64String(_ticket.qrCodeArrayNFC).Skip(16).ToList();
+                    lblThongBao.Text = card.WriteData(qrCodeArray) ? "Ghi thẻ thành công" : "Ghi thẻ không thành công";
+                }
+                catch (Exception ex)
+                {
+                    GlobalData._log.Error(ex);
+                    lblThongBao.Text = ex.Message;
+                }
             }));
         }
 
