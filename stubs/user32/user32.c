@@ -1,7 +1,8 @@
 /*
  * STAND-IN for the few user32.dll functions the program P/Invokes for Win32 raw keyboard input
- * (frmPrintCCCD2, RawInputHandler). Mono on Linux has no user32; this library is built by the
- * build (gcc, see 004_IxroVio.csproj) and mapped by the <dllmap> in 004_IxroVio/App.config.
+ * (frmPrintCCCD2, RawInputHandler) and for a key's character (KeyMessageFilter). Mono on Linux
+ * has no user32; this library is built by the build (gcc, see 004_IxroVio.csproj) and mapped by
+ * the <dllmap> in 004_IxroVio/App.config.
  * X11 sends no WM_INPUT, so in this stand-in an HRAWINPUT handle is the address of a RAWINPUT
  * block (its header's dwSize gives its size), which GetRawInputData copies out as Win32 does.
  * Keys map to characters with the US layout; no key is held (GetKeyboardState gives zeros).
@@ -61,7 +62,7 @@ int GetKeyboardState(uint8_t *keyState)
 
 /* US keyboard, scan code set 1, indexed by virtual-key code: unshifted and shifted character. */
 static const struct { uint8_t vk, scan; char normal, shifted; } keys[] = {
-    {0x0D, 0x1C, '\r', '\r'}, {0x20, 0x39, ' ', ' '},
+    {0x08, 0x0E, '\b', '\b'}, {0x0D, 0x1C, '\r', '\r'}, {0x20, 0x39, ' ', ' '},
     {'0', 0x0B, '0', ')'}, {'1', 0x02, '1', '!'}, {'2', 0x03, '2', '@'}, {'3', 0x04, '3', '#'},
     {'4', 0x05, '4', '$'}, {'5', 0x06, '5', '%'}, {'6', 0x07, '6', '^'}, {'7', 0x08, '7', '&'},
     {'8', 0x09, '8', '*'}, {'9', 0x0A, '9', '('},

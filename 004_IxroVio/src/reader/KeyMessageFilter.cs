@@ -1,5 +1,6 @@
 using SelviDex.Dto;
 using System;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -10,6 +11,12 @@ namespace IxroVio.reader;
 
 public class KeyMessageFilter : IMessageFilter
 {
+	[DllImport("user32.dll")]
+	private static extern uint MapVirtualKey(uint uCode, uint uMapType);
+
+	[DllImport("user32.dll")]
+	private static extern int ToUnicode(uint wVirtKey, uint wScanCode, byte[] lpKeyState, [Out][MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszBuff, int cchBuff, uint wFlags);
+
 	private StringBuilder qrBuffer = new StringBuilder();
 
 	private DateTime lastKeyTime = DateTime.Now;
@@ -18,20 +25,27 @@ public class KeyMessageFilter : IMessageFilter
 
 	private string preQR = "";
 
+	// The first key of a burst and the modifiers held with it, given back if it stays alone.
+	private Message firstKeyMessage;
+
+	private Keys firstKeyModifiers;
+
 	public event EventHandler<string> OnHandleCCCDQRData;
 
 	public bool PreFilterMessage(ref Message m)
 	{
-		// 256 is WM_KEYDOWN; the WM_CHAR (258) of a key let through belongs to that key.
+		// 256 is WM_KEYDOWN; a key kept here makes no WM_CHAR (258).
 		if (m.Msg == 256)
 		{
 			// Keys arriving more than 50 ms apart are treated as a new burst, so slow typing never
-			// accumulates in the buffer with scanner input. The first key of a burst goes on to
-			// the focused control, so slow typing types (a key right after a lone Shift too).
+			// accumulates in the buffer with scanner input; so is a key right after a lone Shift,
+			// which is kept as held with it.
 			bool firstKey = (DateTime.Now - lastKeyTime).TotalMilliseconds > 50.0 || qrBuffer.ToString() == "\u0010";
 			if (firstKey)
 			{
 				qrBuffer.Clear();
+				firstKeyMessage = m;
+				firstKeyModifiers = Control.ModifierKeys;
 			}
 			ushort keyCode = (ushort)(int)m.WParam;
 			byte keyByte = (byte)keyCode;
@@ -47,29 +61,56 @@ public class KeyMessageFilter : IMessageFilter
 			}
 			qrBuffer.Append((char)keyByte);
 			lastKeyTime = DateTime.Now;
-			TimeSpan delay = DateTime.Now.AddMilliseconds(50.0) - DateTime.Now;
-			if (delay < TimeSpan.Zero)
+			// A one-shot timer fires on the UI thread 50 ms after each key; it acts only if no
+			// further key changed the buffer, and a lone key is then given back to its control.
+			string pending = qrBuffer.ToString();
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+			timer.Tick += delegate
 			{
-				delay = TimeSpan.Zero;
-			}
-			// A one-shot timer fires 50 ms after each key; it acts only if no further key changed
-			// the buffer, and a lone character (already typed) is left alone.
-			new System.Threading.Timer(delegate (object state)
-			{
-				string pending = (string)state;
+				timer.Dispose();
 				if (!(pending == qrBuffer.ToString()))
 				{
 					return;
 				}
-				if (pending.Length > 1)
+				if (pending.Length == 1)
+				{
+					GiveBack(firstKeyMessage);
+				}
+				else
 				{
 					sendQR(pending);
 					qrBuffer.Clear();
 				}
-			}, (object)qrBuffer.ToString(), delay, System.Threading.Timeout.InfiniteTimeSpan);
-			return !firstKey;
+			};
+			timer.Start();
+			return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Gives a kept key to the control it was sent to, as the message loop would: first to the
+	/// form's key handling (Tab, Esc and the like end there), then to the control, followed by its
+	/// character made with the Shift and Ctrl held when it was pressed.
+	/// </summary>
+	private void GiveBack(Message m)
+	{
+		Control control = Control.FromHandle(m.HWnd);
+		if (control == null || control.PreProcessControlMessage(ref m) == PreProcessControlState.MessageProcessed)
+		{
+			return;
+		}
+		control.WindowTarget.OnMessage(ref m);
+		byte[] keyboardState = new byte[256];
+		keyboardState[16] = (byte)((firstKeyModifiers & Keys.Shift) != 0 ? 0x80 : 0);
+		keyboardState[17] = (byte)((firstKeyModifiers & Keys.Control) != 0 ? 0x80 : 0);
+		uint vKey = (uint)(int)m.WParam;
+		StringBuilder sb = new StringBuilder(2);
+		if (ToUnicode(vKey, MapVirtualKey(vKey, 0), keyboardState, sb, sb.Capacity, 0) > 0)
+		{
+			Message wmChar = Message.Create(m.HWnd, 258, (IntPtr)sb[0], m.LParam);
+			control.WindowTarget.OnMessage(ref wmChar);
+		}
 	}
 
 	private void sendQR(string data)
