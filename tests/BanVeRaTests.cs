@@ -3,59 +3,37 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
-using System.Threading;
 using System.Windows.Forms;
 using SelviDex.Business;
 using SelviDex.Dto.StationDto;
 using SelviDex.Dto.QuayVeSettingDto;
 using Xunit;
+using static IxroVio.Tests.TestForms;
 
 namespace IxroVio.Tests
 {
     /// <summary>Single-journey ticket sold at the counter's station: frmBanVeRa (issue 8).</summary>
     public class BanVeRaTests
     {
-        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
         /// <summary>Signs in against a fresh replacement server, opens the form on an STA thread and runs body on it.</summary>
         static void OnForm(Action<frmBanVeRa> body)
         {
-            TestBackend.Start();
-            TestBackend.SignIn();
-            GlobalData._setting.QUAYNUM = "Q01";
+            TestBackend.StartAtCounter();
             GlobalData._setting.TicketPrinterName = GlobalData._setting.PrinterName = "PDF";
             GlobalData._QRPrinter = new QRAztechPrinter(string.Empty, "PDF");
-            GlobalData._station = StationBll.GetStationByID(3).station;
-            var lines = StationBll.GetListStationByTuyen();
-            GlobalData.ListGaTuyen2A = lines.tuyen2A;
-            GlobalData.ListGaTuyen31 = lines.tuyen31;
-            Exception err = null;
-            var th = new Thread(() =>
+            Sta(() =>
             {
-                try
+                using (var f = new frmBanVeRa(null))
                 {
-                    using (var f = new frmBanVeRa(null))
-                    {
-                        f.Show();
-                        body(f);
-                        f.Close();
-                    }
+                    f.Show();
+                    body(f);
+                    f.Close();
                 }
-                catch (Exception ex) { err = ex; }
             });
-            th.SetApartmentState(ApartmentState.STA);
-            th.Start();
-            th.Join();
-            if (err != null)
-                ExceptionDispatchInfo.Capture(err).Throw();
         }
 
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, All).GetValue(o);
-        static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, All).Invoke(o, args);
-        static OrderTicketItem Order(frmBanVeRa f) => Field<OrderTicketItem>(f, "_orderTicketItem");
-        static ucVeLuotStep1 StepOne(frmBanVeRa f) => Field<ucVeLuotStep1>(f, "ucStepOne");
+        static OrderTicketItem Order(frmBanVeRa f) => Get<OrderTicketItem>(f, "_orderTicketItem");
+        static ucVeLuotStep1 StepOne(frmBanVeRa f) => Get<ucVeLuotStep1>(f, "ucStepOne");
 
         /// <summary>
         /// Pumps the form's messages until done() or the timeout, meanwhile confirming each payment
@@ -63,35 +41,17 @@ namespace IxroVio.Tests
         /// </summary>
         static List<string> Run(Action act, Func<bool> done = null, int ms = 1500)
         {
-            var texts = new List<string>();
             var seen = new HashSet<Form>();
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
+            using (var boxes = Answer(other: f =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (f is frmThanhToanTM tm && tm.btnDongY.Visible && tm.btnDongY.Enabled && seen.Add(f))
-                        tm.BeginInvoke(new Action(tm.btnDongY.PerformClick)); // outside this tick, so its boxes get answered
-                    else if (f.GetType().Name == "MessageBoxForm" && seen.Add(f))
-                    {
-                        texts.Add((string)f.GetType().GetField("msgbox_text", All).GetValue(f));
-                        f.DialogResult = DialogResult.OK;
-                    }
-                }
-            };
-            timer.Start();
-            try
+                if (f is frmThanhToanTM tm && tm.btnDongY.Visible && tm.btnDongY.Enabled && seen.Add(f))
+                    tm.BeginInvoke(new Action(tm.btnDongY.PerformClick)); // outside this tick, so its boxes get answered
+            }))
             {
                 act();
-                var end = DateTime.Now.AddMilliseconds(ms);
-                while (DateTime.Now < end && (done == null || !done()))
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
+                WaitFor(done ?? (() => false), ms);
+                return boxes;
             }
-            finally { timer.Stop(); timer.Dispose(); }
-            return texts;
         }
 
         static QuayVeOrderItem ServerOrder(long orderId) => QuayVeBll.GetOrderByOrderId(new QuayVeListTicketInput { orderId = orderId, ticketId = 0, username = "banve01" }).OrderItem;
@@ -117,7 +77,7 @@ namespace IxroVio.Tests
                 Assert.True(order.orderStatus > 0);
                 Assert.Equal(fare, order.amountPaid);
                 Assert.Equal("3", order.listStations);
-                var step2 = Field<ucVeLuotStep2TM>(f, "ucStepTwoTM");
+                var step2 = Get<ucVeLuotStep2TM>(f, "ucStepTwoTM");
                 var card = Assert.Single(Cards(step2.pListTicket));
                 Assert.Contains("Mã vé:" + order.tickets[0].ticketId, card.Controls.OfType<Label>().First().Text);
                 Assert.NotNull(card.Controls.OfType<PictureBox>().Single().Image);
@@ -154,10 +114,10 @@ namespace IxroVio.Tests
                     Assert.DoesNotContain(orderId, ids);
                     ids.Add(orderId);
                     Assert.Equal(0, ServerOrder(orderId).orderStatus ?? 0);
-                    string payUrl = Field<string>(qr, "_qrCodeData");
+                    string payUrl = Get<string>(qr, "_qrCodeData");
                     Assert.NotNull(qr.Controls.Find("picQRCode", true).OfType<PictureBox>().Single().Image);
 
-                    var step2 = Field<ucVeLuotStep2>(f, "ucStepTwo");
+                    var step2 = Get<ucVeLuotStep2>(f, "ucStepTwo");
                     using (var http = new HttpClient())
                         Assert.True(http.PostAsync(payUrl, null).Result.IsSuccessStatusCode);
                     boxes = Run(() => { }, () => qr.IsDisposed && Cards(step2.pWebView).Any(), 5000);

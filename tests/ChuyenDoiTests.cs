@@ -1,81 +1,36 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
-using System.Threading;
 using System.Windows.Forms;
 using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.Entities;
 using Xunit;
+using static IxroVio.Tests.TestForms;
 
 namespace IxroVio.Tests
 {
     /// <summary>Exchange ticket bound to a CCCD and an NFC code: frmBanVeChuyenDoi (issue 9).</summary>
     public class ChuyenDoiTests
     {
-        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         const string CCCD = "001099012345"; // a seeded passenger
 
         /// <summary>Signs in against a fresh replacement server, opens the form on an STA thread and runs body on it.</summary>
         static void OnForm(Action<frmBanVeChuyenDoi> body)
         {
-            TestBackend.Start();
-            TestBackend.SignIn();
-            GlobalData._setting.QUAYNUM = "Q01";
-            GlobalData._station = StationBll.GetStationByID(3).station;
-            var lines = StationBll.GetListStationByTuyen();
-            GlobalData.ListGaTuyen2A = lines.tuyen2A;
-            GlobalData.ListGaTuyen31 = lines.tuyen31;
-            Exception err = null;
-            var th = new Thread(() =>
+            TestBackend.StartAtCounter();
+            Sta(() =>
             {
-                try
+                using (var f = new frmBanVeChuyenDoi(null))
                 {
-                    using (var f = new frmBanVeChuyenDoi(null))
-                    {
-                        f.Show();
-                        body(f);
-                        Boxes(f.Close); // closing validates txtCCCD, which may answer with a box
-                    }
+                    f.Show();
+                    body(f);
+                    Answer(f.Close, DialogResult.Yes); // closing validates txtCCCD, which may answer with a box
                 }
-                catch (Exception ex) { err = ex; }
             });
-            th.SetApartmentState(ApartmentState.STA);
-            th.Start();
-            th.Join();
-            if (err != null)
-                ExceptionDispatchInfo.Capture(err).Throw();
         }
 
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, All).GetValue(o);
-        static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, All).Invoke(o, args);
-
-        /// <summary>Runs act, answering each message box it shows (Yes to a question, else OK); returns their texts.</summary>
-        static List<string> Boxes(Action act)
-        {
-            var texts = new List<string>();
-            var done = new HashSet<Form>();
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (f.GetType().Name != "MessageBoxForm" || !done.Add(f))
-                        continue;
-                    texts.Add((string)f.GetType().GetField("msgbox_text", All).GetValue(f));
-                    var buttons = (MessageBoxButtons)f.GetType().GetField("msgbox_buttons", All).GetValue(f);
-                    f.DialogResult = buttons == MessageBoxButtons.YesNo ? DialogResult.Yes : DialogResult.OK;
-                }
-            };
-            timer.Start();
-            try { act(); }
-            finally { timer.Stop(); timer.Dispose(); }
-            return texts;
-        }
-
-        static ucVeLuotStep1ChuyenDoi StepOne(frmBanVeChuyenDoi f) => Field<ucVeLuotStep1ChuyenDoi>(f, "ucStepOne");
+        static ucVeLuotStep1ChuyenDoi StepOne(frmBanVeChuyenDoi f) => Get<ucVeLuotStep1ChuyenDoi>(f, "ucStepOne");
 
         static void Enter(frmBanVeChuyenDoi f, string cccd)
         {
@@ -86,8 +41,8 @@ namespace IxroVio.Tests
         /// <summary>Clicks the line button whose line has the id, in the boarding or alighting group.</summary>
         static void ClickLine(frmBanVeChuyenDoi f, string group, string handler, int lineId)
         {
-            var panel = Field<ucPanelLeftLuots>(f, "ucPanelTrai");
-            var grp = (Control)panel.GetType().GetField(group, All).GetValue(panel);
+            var panel = Get<ucPanelLeftLuots>(f, "ucPanelTrai");
+            var grp = Get<Control>(panel, group);
             var btn = grp.Controls.OfType<Button>().First(b => ((Line)b.Tag).id == lineId);
             Call(f, handler, btn, EventArgs.Empty);
         }
@@ -97,7 +52,7 @@ namespace IxroVio.Tests
         {
             OnForm(f =>
             {
-                var header = Field<ucPanelHeader>(f, "ucPanelDau");
+                var header = Get<ucPanelHeader>(f, "ucPanelDau");
                 var category = header.grpCategoryType.Controls.OfType<Button>().First();
                 Call(f, "ButtonCatgoryType_Click", category, EventArgs.Empty);
                 header.grpProductType.Controls.OfType<RadioButton>().First(r => ((ProductType)r.Tag).id == 13).Checked = true;
@@ -107,10 +62,10 @@ namespace IxroVio.Tests
                 Enter(f, CCCD);
                 StepOne(f).txtMaVeNFC.Text = "NFC-0001";
 
-                var boxes = Boxes(() => Call(f, "BtnXacNhan_Click", StepOne(f).btnXacNhan, EventArgs.Empty));
+                var boxes = Answer(() => Call(f, "BtnXacNhan_Click", StepOne(f).btnXacNhan, EventArgs.Empty), DialogResult.Yes);
 
                 Assert.Single(boxes); // only the "xác nhận" question
-                var stepTwo = Field<ucVeLuotStep2TM>(f, "ucStepTwoTM");
+                var stepTwo = Get<ucVeLuotStep2TM>(f, "ucStepTwoTM");
                 Assert.NotNull(stepTwo);
                 var card = stepTwo.pListTicket.Controls.OfType<GroupBox>().Single();
                 Assert.NotNull(card.Controls.OfType<PictureBox>().Single().Image);
@@ -134,12 +89,12 @@ namespace IxroVio.Tests
         {
             OnForm(f =>
             {
-                Assert.Empty(Boxes(() => Enter(f, CCCD)));
+                Assert.Empty(Answer(() => Enter(f, CCCD), DialogResult.Yes));
                 Assert.Equal("Nguyễn Văn An", StepOne(f).lblHoTen.Text);
                 Assert.Equal("Đống Đa, Hà Nội", StepOne(f).lblAddress.Text);
                 Assert.Equal("12/05/1999", StepOne(f).lblNgaySinh.Text);
 
-                var boxes = Boxes(() => Enter(f, "001099099999"));
+                var boxes = Answer(() => Enter(f, "001099099999"), DialogResult.Yes);
                 Assert.Contains("chưa được định danh", Assert.Single(boxes));
             });
         }
@@ -152,17 +107,17 @@ namespace IxroVio.Tests
                 foreach (string bad in new[] { "00109901234", "00109901234X" })
                 {
                     string before = StepOne(f).lblHoTen.Text;
-                    Assert.Contains("không đúng định dạng", Assert.Single(Boxes(() => Enter(f, bad))));
+                    Assert.Contains("không đúng định dạng", Assert.Single(Answer(() => Enter(f, bad), DialogResult.Yes)));
                     Assert.Equal(before, StepOne(f).lblHoTen.Text);
                 }
                 ClickLine(f, "grpGaDi", "ButtonTuyenDi_Click", 8);
                 ClickLine(f, "grpGaDen", "ButtonTuyenDen_Click", 8);
                 StepOne(f).txtCCCD.Text = "12345";
                 StepOne(f).txtMaVeNFC.Text = "NFC-0002";
-                var boxes = Boxes(() => Call(f, "BtnXacNhan_Click", StepOne(f).btnXacNhan, EventArgs.Empty));
+                var boxes = Answer(() => Call(f, "BtnXacNhan_Click", StepOne(f).btnXacNhan, EventArgs.Empty), DialogResult.Yes);
                 Assert.Equal(2, boxes.Count);
                 Assert.Contains("căn cước 12345", boxes[1]);
-                Assert.Null(Field<ucVeLuotStep2TM>(f, "ucStepTwoTM"));
+                Assert.Null(Get<ucVeLuotStep2TM>(f, "ucStepTwoTM"));
             });
         }
     }

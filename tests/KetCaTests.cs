@@ -4,6 +4,7 @@ using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
 using System.Windows.Forms;
 using Xunit;
+using static IxroVio.Tests.TestForms;
 
 namespace IxroVio.Tests
 {
@@ -15,20 +16,20 @@ namespace IxroVio.Tests
         [Fact]
         public void KetCaClosesTheShiftOnlyWithAReason()
         {
-            TraCuuUi.SignIn(); // a fresh server: this closes its shift
-            TraCuuUi.Run(() =>
+            TestBackend.StartAtCounter(); // a fresh server: this closes its shift
+            Sta(() =>
             {
                 var frm = new frmDoKetCa();
                 frm.Show();
-                Assert.Equal("CA-0002", TraCuuUi.Get<Label>(frm, "lblCaBanVeSo").Text);
-                var seen = TraCuuUi.Answer("OK");
-                TraCuuUi.Get<TextBox>(frm, "txtLyDo").Text = "";
-                TraCuuUi.Call(frm, "btnKetCa_Click", null, EventArgs.Empty);
+                Assert.Equal("CA-0002", Get<Label>(frm, "lblCaBanVeSo").Text);
+                var seen = Answer(DialogResult.OK);
+                Get<TextBox>(frm, "txtLyDo").Text = "";
+                Call(frm, "btnKetCa_Click", null, EventArgs.Empty);
                 Assert.Equal(new[] { "Bạn có muốn kết thúc CA-0002 tại quầy Q01 không?", "Lý do kết thúc ca bán vé trống!" }, seen);
                 Assert.Equal((short)1, Shift().trangThai.Value);
 
-                TraCuuUi.Get<TextBox>(frm, "txtLyDo").Text = "Hết ca";
-                TraCuuUi.Call(frm, "btnKetCa_Click", null, EventArgs.Empty);
+                Get<TextBox>(frm, "txtLyDo").Text = "Hết ca";
+                Call(frm, "btnKetCa_Click", null, EventArgs.Empty);
                 Assert.True(frm.IsDisposed);
                 Assert.NotEqual((short)1, Shift().trangThai.Value);
                 Assert.Equal("Hết ca", Shift().lyDo);
@@ -38,17 +39,17 @@ namespace IxroVio.Tests
         [Fact]
         public void ReportPageOpensWithTheSignedInUsersTokens()
         {
-            TraCuuUi.SignIn();
-            TraCuuUi.Run(() =>
+            TestBackend.StartAtCounter();
+            Sta(() =>
             {
                 var frm = new frmReportDoanhThu();
                 frm.Show();
-                var web = TraCuuUi.Get<Panel>(frm, "panelReport").Controls.OfType<WebView2>().Single();
-                string script = TraCuuUi.Get<List<string>>(web.CoreWebView2, "_scripts").Single();
+                var web = Get<Panel>(frm, "panelReport").Controls.OfType<WebView2>().Single();
+                string script = Get<List<string>>(web.CoreWebView2, "_scripts").Single();
                 Assert.Contains("localStorage.setItem('access-token', '" + GlobalData._LoginData.data.accessToken + "');", script);
                 Assert.Contains("localStorage.setItem('refresh-token', '" + GlobalData._LoginData.data.refreshToken + "');", script);
                 var page = web.Controls.OfType<TextBox>().Single();
-                Assert.True(TraCuuUi.WaitFor(() => page.Text.Contains("CA-0002\tbanve01\tQ01")), page.Text);
+                Assert.True(WaitFor(() => page.Text.Contains("CA-0002\tbanve01\tQ01")), page.Text);
                 frm.Close();
             });
         }

@@ -1,6 +1,3 @@
-using System.Reflection;
-using System.Runtime.ExceptionServices;
-using System.Threading;
 using System.Windows.Forms;
 using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
@@ -8,75 +5,34 @@ using SelviDex.Dto.StationDto;
 using SelviDex.Entities;
 using SelviDex.QuayVe.reader;
 using Xunit;
+using static IxroVio.Tests.TestForms;
 
 namespace IxroVio.Tests
 {
     /// <summary>
     /// frmBanVeLuots (issue 7) against the back-end replacement, driven through its own handlers on an
-    /// STA thread. Message boxes are closed by a timer that keeps their texts in Messages; the same
-    /// timer answers the CCCD dialog with an ID.
+    /// STA thread. Message boxes are answered and their texts kept in Messages; the CCCD dialog is
+    /// answered with an ID.
     /// </summary>
     public class LuotsTests
     {
-        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        List<string> Messages = new List<string>();
+        MessageBoxes Messages;
         frmBanVeLuots form;
         frmScreen2 screen2;
         string cccd = "001234567890";
 
-        System.Windows.Forms.Timer closer;
-
-        void Sta(Action a)
-        {
-            Exception err = null;
-            var t = new Thread(() =>
-            {
-                try { a(); } catch (Exception e) { err = e; }
-                closer?.Dispose();
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close();
-            });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            t.Join();
-            if (err != null) ExceptionDispatchInfo.Capture(err).Throw();
-        }
-
-        static void Pump(Func<bool> until, int ms = 20000)
-        {
-            var end = DateTime.Now.AddMilliseconds(ms);
-            while (!until() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
-            Assert.True(until(), "timed out: " + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.Name + ":" + f.Visible)));
-        }
-
         /// <summary>Signs in as banve01 at counter Q01 (station 3) and opens the screen with its customer screen shown.</summary>
         void Open()
         {
-            TestBackend.Start();
-            TestBackend.SignIn();
-            GlobalData._setting.StationID = 3;
-            GlobalData._setting.QUAYNUM = "Q01";
-            GlobalData._station = StationBll.GetStationByID(3).station;
-            var lists = StationBll.GetListStationByTuyen();
-            GlobalData.ListGaTuyen2A = lists.tuyen2A;
-            GlobalData.ListGaTuyen31 = lists.tuyen31;
-            closer = new System.Windows.Forms.Timer { Interval = 100 };
-            closer.Tick += (s, e) =>
+            TestBackend.StartAtCounter();
+            Messages = Answer(other: f =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                if (f is frmPrintCCCD3 c && c.Visible && c.txtCCCD.Text == "")
                 {
-                    if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        Messages.Add(string.Join("|", f.GetType().GetFields(All).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f))));
-                        f.Close();
-                    }
-                    else if (f is frmPrintCCCD3 c && c.Visible && c.txtCCCD.Text == "")
-                    {
-                        c.txtCCCD.Text = cccd;
-                        c.btnDongY.PerformClick();
-                    }
+                    c.txtCCCD.Text = cccd;
+                    c.btnDongY.PerformClick();
                 }
-            };
-            closer.Start();
+            });
             screen2 = new frmScreen2();
             screen2.Show();
             form = new frmBanVeLuots(screen2);
@@ -84,18 +40,16 @@ namespace IxroVio.Tests
             Application.DoEvents();
         }
 
-        T Get<T>(string name) => (T)typeof(frmBanVeLuots).GetField(name, All).GetValue(form);
-        OrderTicketItem Order => Get<OrderTicketItem>("_orderTicketItem");
-        void Call(string name, params object[] args) => typeof(frmBanVeLuots).GetMethod(name, All).Invoke(form, args);
+        OrderTicketItem Order => Get<OrderTicketItem>(form, "_orderTicketItem");
 
         /// <summary>Clicks the button of the left panel's group (grpGaDi or grpGaDen) whose item matches.</summary>
         void Click(string grp, string handler, Func<object, bool> tag)
         {
-            var group = (GroupBox)typeof(ucPanelLeftLuots).GetField(grp).GetValue(Get<ucPanelLeftLuots>("ucPanelTrai"));
-            Call(handler, group.Controls.OfType<Button>().First(b => b.Tag != null && tag(b.Tag)), EventArgs.Empty);
+            var group = Get<GroupBox>(Get<ucPanelLeftLuots>(form, "ucPanelTrai"), grp);
+            Call(form, handler, group.Controls.OfType<Button>().First(b => b.Tag != null && tag(b.Tag)), EventArgs.Empty);
         }
 
-        void Mode(string text) => Get<ucPanelLeftLuots>("ucPanelTrai").grpChonMuaTheo.Controls.OfType<RadioButton>().First(r => r.Text == text).Checked = true;
+        void Mode(string text) => Get<ucPanelLeftLuots>(form, "ucPanelTrai").grpChonMuaTheo.Controls.OfType<RadioButton>().First(r => r.Text == text).Checked = true;
 
         [Fact]
         public void CashCCCDSaleIssuesTheTicketWithItsAztecCodeAndShowsItOnTheCustomerScreen()
@@ -104,10 +58,10 @@ namespace IxroVio.Tests
             {
                 Open();
                 Click("grpGaDen", "ButtonTuyenDen_Click", t => ((Line)t).id == 8);
-                Call("BtnXacNhanCCCD_Click", null, EventArgs.Empty);
-                Pump(() => form.ListTicket != null);
+                Call(form, "BtnXacNhanCCCD_Click", null, EventArgs.Empty);
+                Assert.True(WaitFor(() => form.ListTicket != null));
                 var ticket = Assert.Single(form.ListTicket);
-                var step2 = Get<ucVeLuotStep2TM>("ucStepTwoTM");
+                var step2 = Get<ucVeLuotStep2TM>(form, "ucStepTwoTM");
                 Assert.NotNull(step2.pListTicket.Controls.OfType<GroupBox>().Single().Controls.OfType<PictureBox>().Single().Image);
                 var order = QuayVeBll.GetOrderByOrderId(new QuayVeListTicketInput { orderId = Order.OrderId, ticketId = 0, username = "banve01" });
                 Assert.Equal("Đã thanh toán", order.OrderItem.tenStatus);
@@ -123,30 +77,28 @@ namespace IxroVio.Tests
             Sta(() =>
             {
                 Open();
-                Get<ucVeLuotStep1>("ucStepOne").rdPhuongThucCK.Checked = true;
+                Get<ucVeLuotStep1>(form, "ucStepOne").rdPhuongThucCK.Checked = true;
                 Click("grpGaDen", "ButtonTuyenDen_Click", t => ((Line)t).id == 9);
-                Call("BtnXacNhanCCCD_Click", null, EventArgs.Empty);
-                Pump(() => Application.OpenForms.OfType<frmThanhToanQR>().Any(f => f.Visible));
+                Call(form, "BtnXacNhanCCCD_Click", null, EventArgs.Empty);
+                Assert.True(WaitFor(() => Application.OpenForms.OfType<frmThanhToanQR>().Any(f => f.Visible)));
                 var qr = Application.OpenForms.OfType<frmThanhToanQR>().Single();
-                Assert.NotNull(((PictureBox)typeof(frmThanhToanQR).GetField("picQRCode", All).GetValue(qr)).Image);
-                string payUrl = (string)typeof(frmThanhToanQR).GetField("_qrCodeData", All).GetValue(qr);
+                Assert.NotNull(Get<PictureBox>(qr, "picQRCode").Image);
+                string payUrl = Get<string>(qr, "_qrCodeData");
+                new System.Net.WebClient().DownloadString(payUrl); // showing the payment page pays nothing
+                Assert.Equal(0, (int)QuayVeBll.GetOrderByOrderId(new QuayVeListTicketInput { orderId = Order.OrderId, ticketId = 0, username = "banve01" }).OrderItem.orderStatus);
                 Assert.Null(form.ListTicket);
                 new System.Net.WebClient().UploadString(payUrl, string.Empty);
-                Pump(() => form.ListTicket != null && !Application.OpenForms.OfType<frmThanhToanQR>().Any());
+                Assert.True(WaitFor(() => form.ListTicket != null && !Application.OpenForms.OfType<frmThanhToanQR>().Any()));
                 Assert.Single(form.ListTicket);
                 Assert.Contains(Messages, m => m.Contains("thành công"));
-                Assert.Equal("Đã thanh toán", Get<ucVeLuotStep2>("ucStepTwo").lblOrderStatusText.Text);
+                Assert.Equal("Đã thanh toán", Get<ucVeLuotStep2>(form, "ucStepTwo").lblOrderStatusText.Text);
             });
         }
 
         [Fact]
         public void NfcSaleWritesTheTicketToTheCardAndItReadsBack()
         {
-            if (string.IsNullOrEmpty(GlobalData._setting.NFCFOLDER))
-                GlobalData._setting.NFCFOLDER = Path.Combine(Path.GetTempPath(), "nfc-" + Path.GetRandomFileName());
-            NFCCard.LookupCard("Access IS NFC0 0");
-            var reader = typeof(NFCCard).GetField("reader", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            string folder = (string)reader.GetType().GetField("Folder").GetValue(reader);
+            string folder = NfcFolder();
             byte[] id = Enumerable.Range(0xA0, 16).Select(i => (byte)i).ToArray();
             string path = Path.Combine(folder, "luots.card");
             try
@@ -154,13 +106,13 @@ namespace IxroVio.Tests
             Sta(() =>
             {
                 Open();
-                var header = Get<ucPanelHeader>("ucPanelDau");
-                Call("ButtonCatgoryType_Click", header.grpCategoryType.Controls.OfType<Button>().First(b => ((CategoryType)b.Tag).categoryTypeId == 2), EventArgs.Empty);
+                var header = Get<ucPanelHeader>(form, "ucPanelDau");
+                Call(form, "ButtonCatgoryType_Click", header.grpCategoryType.Controls.OfType<Button>().First(b => ((CategoryType)b.Tag).categoryTypeId == 2), EventArgs.Empty);
                 Click("grpGaDen", "ButtonTuyenDen_Click", t => ((Line)t).id == 8);
-                Call("BtnXacNhanNFC_Click", null, EventArgs.Empty);
-                Pump(() => Application.OpenForms.OfType<frmThanhToanNFC>().Any(f => f.Visible));
+                Call(form, "BtnXacNhanNFC_Click", null, EventArgs.Empty);
+                Assert.True(WaitFor(() => Application.OpenForms.OfType<frmThanhToanNFC>().Any(f => f.Visible)));
                 File.WriteAllBytes(path, id.Concat(new byte[58]).ToArray());
-                Pump(() => Messages.Any(m => m.Contains("Ghi thẻ")) && !Application.OpenForms.OfType<frmThanhToanNFC>().Any());
+                Assert.True(WaitFor(() => Messages.Any(m => m.Contains("Ghi thẻ")) && !Application.OpenForms.OfType<frmThanhToanNFC>().Any()));
                 Assert.Contains("Ghi thẻ thành công", Messages.Last());
                 var ticket = Assert.Single(form.ListTicket);
                 byte[] card = File.ReadAllBytes(path);
@@ -210,15 +162,15 @@ namespace IxroVio.Tests
             Sta(() =>
             {
                 Open();
-                Call("BtnXacNhanCCCD_Click", null, EventArgs.Empty);
-                Pump(() => Messages.Count > 0);
+                Call(form, "BtnXacNhanCCCD_Click", null, EventArgs.Empty);
+                Assert.True(WaitFor(() => Messages.Count > 0));
                 Assert.Contains("Bạn chưa chọn nơi đến", Messages.Last());
 
                 Click("grpGaDen", "ButtonTuyenDen_Click", t => ((Line)t).id == 8);
                 var shift = QuayVeBll.CaBanVe_GetItemByNguoiMoCa(new QuayVeDongCaInput { nguoiMoCa = "banve01", id = 0, lyDo = "", createdBy = "banve01", tienMatCuoiCa = 0 }).Item;
                 QuayVeBll.CaBanVe_DongCa(new QuayVeDongCaInput { id = shift.id, nguoiMoCa = "banve01", lyDo = "Kết ca", createdBy = "banve01", tienMatCuoiCa = 0, slPhoiVeCuoiCa = 0 });
-                Call("BtnXacNhanCCCD_Click", null, EventArgs.Empty);
-                Pump(() => Messages.Count > 1);
+                Call(form, "BtnXacNhanCCCD_Click", null, EventArgs.Empty);
+                Assert.True(WaitFor(() => Messages.Count > 1));
                 Assert.Contains("đã được đóng rồi", Messages.Last());
                 Assert.Null(form.ListTicket);
                 Assert.False(Application.OpenForms.OfType<frmPrintCCCD3>().Any());

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Printing;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -11,6 +10,7 @@ using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.QuayVe.reader;
 using Xunit;
+using static IxroVio.Tests.TestForms;
 using ZXing;
 using ZXing.Common;
 
@@ -78,7 +78,7 @@ namespace IxroVio.Tests
             {
                 var form = new frmPrintCCCD();
                 form.Show();
-                var uc = (ucPrintCCCD)Field(form, "ucPrint");
+                var uc = Get<ucPrintCCCD>(form, "ucPrint");
                 void Scan()
                 {
                     uc.txtQRContent.Text = Card;
@@ -89,7 +89,7 @@ namespace IxroVio.Tests
                 Assert.Equal("", uc.txtQRContent.Text);
                 Scan(); // again within 5 s
                 Assert.Equal(job + 1, LastJob());
-                SetField(form, "lastScanTime", DateTime.Now.AddMinutes(-1));
+                Set(form, "lastScanTime", DateTime.Now.AddMinutes(-1));
                 Scan(); // past 5 s, but the card just printed
                 Assert.Equal(job + 1, LastJob());
                 Call(form, "btnNhapLai_Click", uc.btnNhapLai, EventArgs.Empty);
@@ -112,14 +112,14 @@ namespace IxroVio.Tests
                 foreach (int mode in new[] { 0, 1 })
                 {
                     GlobalData._setting.cccdPrintMode = mode;
-                    SetField(form, "lastScanTime", DateTime.Now.AddMinutes(-1));
-                    var buffer = (StringBuilder)Field(form, "buffer");
+                    Set(form, "lastScanTime", DateTime.Now.AddMinutes(-1));
+                    var buffer = Get<StringBuilder>(form, "buffer");
                     buffer.Append(Card);
                     Call(form, "HandleInput", buffer.ToString());
                     buffer.Clear();
                     Assert.True(WaitFor(() => LastJob() == job + 1 + mode));
                 }
-                shown = ((Label)Field(form, "lblContent")).Text;
+                shown = Get<Label>(form, "lblContent").Text;
                 form.Close();
             });
             GlobalData._setting.cccdPrintMode = 1;
@@ -131,29 +131,40 @@ namespace IxroVio.Tests
         [Fact]
         public void KeyMessageFilterTurnsBurstIntoOneLabelAndLetsSlowKeysThrough()
         {
-            var filter = new KeyMessageFilter();
-            int job = LastJob();
-            // The scanner's keys: '|' arrives as Shift + VK_OEM_5.
-            var keys = Card.SelectMany(c => c == '|' ? new[] { 0x10, 0xDC } : new[] { (int)c }).Concat(new[] { 13 }).ToList();
-            Thread.Sleep(100);
-            var swallowed = keys.Select(k => Key(filter, k)).ToList();
-            Assert.False(swallowed[0]);
-            Assert.True(swallowed.Skip(1).All(s => s));
-            Assert.Equal(job + 1, LastJob());
-            Assert.Equal(new[] { CardQR }, Decode(Pdf(job + 1), BarcodeFormat.QR_CODE));
+            Sta(() =>
+            {
+                var filter = new KeyMessageFilter();
+                var form = new Form();
+                var box = new TextBox();
+                form.Controls.Add(box);
+                form.Show();
+                box.Focus();
+                int job = LastJob();
+                // The scanner's keys: '|' arrives as Shift + VK_OEM_5.
+                var keys = Card.SelectMany(c => c == '|' ? new[] { 0x10, 0xDC } : new[] { (int)c }).Concat(new[] { 13 }).ToList();
+                Thread.Sleep(100);
+                var swallowed = keys.Select(k => Key(filter, box, k)).ToList();
+                Assert.True(swallowed.All(s => s));
+                Assert.Equal(job + 1, LastJob());
+                Assert.Equal(new[] { CardQR }, Decode(Pdf(job + 1), BarcodeFormat.QR_CODE));
+                WaitFor(() => false, 200);
+                Assert.Equal("", box.Text);
 
-            Thread.Sleep(100);
-            Assert.False(Key(filter, 'A'));
-            Thread.Sleep(100);
-            Assert.False(Key(filter, 'B'));
-            Thread.Sleep(100);
-            Assert.False(Key(filter, 13));
-            Assert.Equal(job + 1, LastJob());
+                // A key alone goes to its box once 50 ms pass without another; a lone Enter goes on at once.
+                Assert.True(Key(filter, box, 'A'));
+                Assert.True(WaitFor(() => box.Text == "a", 1000), box.Text);
+                Thread.Sleep(100);
+                Assert.True(Key(filter, box, 'B'));
+                Assert.True(WaitFor(() => box.Text == "ab", 1000), box.Text);
+                Thread.Sleep(100);
+                Assert.False(Key(filter, box, 13));
+                Assert.Equal(job + 1, LastJob());
+            });
         }
 
-        static bool Key(KeyMessageFilter filter, int vk)
+        static bool Key(KeyMessageFilter filter, Control target, int vk)
         {
-            Message m = Message.Create(IntPtr.Zero, 256, (IntPtr)vk, IntPtr.Zero);
+            Message m = Message.Create(target.Handle, 256, (IntPtr)vk, IntPtr.Zero);
             return filter.PreFilterMessage(ref m);
         }
 
@@ -193,35 +204,5 @@ namespace IxroVio.Tests
             Directory.Delete(dir, true);
             return texts;
         }
-
-        static bool WaitFor(Func<bool> done, int ms = 30000)
-        {
-            var sw = Stopwatch.StartNew();
-            while (!done())
-            {
-                if (sw.ElapsedMilliseconds > ms)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return true;
-        }
-
-        static void Sta(Action body)
-        {
-            Exception error = null;
-            var t = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            t.Join();
-            if (error != null)
-                throw new Exception("STA thread", error);
-        }
-
-        static object Field(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
-        static void SetField(object o, string name, object value) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-
-        static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
     }
 }

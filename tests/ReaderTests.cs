@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Threading;
 using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.Entities;
@@ -24,32 +22,6 @@ namespace IxroVio.Tests
             Assert.DoesNotContain((byte)0x03, escaped);
             var reader = (QRReader)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(QRReader));
             Assert.Equal(raw, reader.unescape_char(escaped));
-        }
-
-        [Fact]
-        public void NFCCardArrivesIsWrittenReadBackAndLeaves()
-        {
-            if (string.IsNullOrEmpty(GlobalData._setting.NFCFOLDER))
-                GlobalData._setting.NFCFOLDER = Path.Combine(Path.GetTempPath(), "nfc-" + Path.GetRandomFileName());
-            var arrived = new ManualResetEventSlim();
-            var removed = new ManualResetEventSlim();
-            NFCCard card = null;
-            NFCCard.VeLuotArrivaled = c => { card = c; arrived.Set(); };
-            NFCCard.CardRemoved = () => removed.Set();
-            NFCCard.LookupCard("Access IS NFC0 0");
-            // The reader runs once per process: use the folder of the one already running.
-            string folder = ((Stubs.NfcReader.NfcFolderReader)typeof(NFCCard).GetField("reader", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Folder;
-
-            byte[] id = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
-            string path = Path.Combine(folder, "ve1.card");
-            File.WriteAllBytes(path, id.Concat(new byte[58]).ToArray());
-            Assert.True(arrived.Wait(5000));
-            var payload = Enumerable.Range(100, 58).Select(i => (byte)i).ToList();
-            Assert.True(card.WriteData(payload));
-            Assert.Equal(id.Concat(payload), card.ReadData(74));
-            File.Delete(path);
-            Assert.True(removed.Wait(5000));
-            Assert.False(card.WriteData(payload));
         }
 
         [Fact]

@@ -1,18 +1,14 @@
 using SelviDex.Business;
 using SelviDex.QuayVe;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static IxroVio.Tests.TestForms;
 
 namespace IxroVio.Tests
 {
     /// <summary>The start as Program joins it: settings, sign-in form, change password.</summary>
     public class StartTests
     {
-        private static T Field<T>(object form, string name) => (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-
-        private static void Click(object form, string handler) => form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-
         private static frmDangNhap SignInForm(string email, string password)
         {
             TestBackend.Start();
@@ -22,9 +18,9 @@ namespace IxroVio.Tests
             GlobalData._LoginData = null;
             Program.LoadSettings(settings);
             var form = new frmDangNhap();
-            Field<TextBox>(form, "txtEmail").Text = email;
-            Field<TextBox>(form, "txtPassword").Text = password;
-            Click(form, "btnDangNhap_Click");
+            Get<TextBox>(form, "txtEmail").Text = email;
+            Get<TextBox>(form, "txtPassword").Text = password;
+            Call(form, "btnDangNhap_Click", null, EventArgs.Empty);
             return form;
         }
 
@@ -50,7 +46,7 @@ namespace IxroVio.Tests
             var form = SignInForm("banve01@quayve.local", "sai-mat-khau");
             Assert.NotEqual(DialogResult.OK, form.DialogResult);
             Assert.Null(GlobalData._LoginData);
-            Assert.NotEqual(string.Empty, Field<Label>(form, "lblThongBao").Text);
+            Assert.NotEqual(string.Empty, Get<Label>(form, "lblThongBao").Text);
         }
 
         [Fact]
@@ -58,22 +54,22 @@ namespace IxroVio.Tests
         {
             SignInForm("banve02@quayve.local", "123456");
             var dialog = new frmChangePwd();
-            Field<TextBox>(dialog, "txtOldPwd").Text = "123456";
-            Field<TextBox>(dialog, "txtPassword").Text = "12345";
-            Field<TextBox>(dialog, "txtPasswordConfirm").Text = "12345";
-            Click(dialog, "btnLuu_Click");
-            Assert.Equal("Mật khẩu không thể nhỏ hơn 6 kí tự", Field<Label>(dialog, "lblWarning").Text);
+            Get<TextBox>(dialog, "txtOldPwd").Text = "123456";
+            Get<TextBox>(dialog, "txtPassword").Text = "12345";
+            Get<TextBox>(dialog, "txtPasswordConfirm").Text = "12345";
+            Call(dialog, "btnLuu_Click", null, EventArgs.Empty);
+            Assert.Equal("Mật khẩu không thể nhỏ hơn 6 kí tự", Get<Label>(dialog, "lblWarning").Text);
 
-            Field<TextBox>(dialog, "txtPassword").Text = "abcdef";
-            Field<TextBox>(dialog, "txtPasswordConfirm").Text = "abcdef";
-            Click(dialog, "btnLuu_Click");
+            Get<TextBox>(dialog, "txtPassword").Text = "abcdef";
+            Get<TextBox>(dialog, "txtPasswordConfirm").Text = "abcdef";
+            Call(dialog, "btnLuu_Click", null, EventArgs.Empty);
             Assert.Equal(DialogResult.OK, dialog.DialogResult);
 
             GlobalData._LoginData = null;
             var form = new frmDangNhap();
-            Field<TextBox>(form, "txtEmail").Text = "banve02@quayve.local";
-            Field<TextBox>(form, "txtPassword").Text = "abcdef";
-            Click(form, "btnDangNhap_Click");
+            Get<TextBox>(form, "txtEmail").Text = "banve02@quayve.local";
+            Get<TextBox>(form, "txtPassword").Text = "abcdef";
+            Call(form, "btnDangNhap_Click", null, EventArgs.Empty);
             Assert.Equal("banve02", GlobalData._LoginData.data.user.userName);
         }
     }

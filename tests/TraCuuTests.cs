@@ -1,12 +1,11 @@
 using System.Linq;
 using System.Windows.Forms;
-using System.Reflection;
-using System.Threading;
 using SelviDex.Business;
 using SelviDex.Dto.QuayVeSettingDto;
 using SelviDex.Dto.StationDto;
 using SelviDex.Entities;
 using Xunit;
+using static IxroVio.Tests.TestForms;
 
 namespace IxroVio.Tests
 {
@@ -15,82 +14,52 @@ namespace IxroVio.Tests
     {
         const string Cccd = "001099012345"; // seed: ticket 1001 (3→7) was sold with this CCCD, last gate event 170 at station 3
 
-        static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-        static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
-
-        /// <summary>Signs in on a fresh back end, opens frmTraCuu on an STA thread and runs the test on it.
-        /// Message boxes are answered with <paramref name="answer"/>; their texts are collected in <paramref name="boxes"/>.</summary>
-        static void WithForm(System.Action<frmTraCuu> test, System.Collections.Generic.List<string> boxes = null, DialogResult answer = DialogResult.OK)
+        /// <summary>Signs in on a fresh back end, opens frmTraCuu on an STA thread and runs the test on it with the texts of
+        /// the message boxes so far; they are answered with <paramref name="answer"/> where they have that button, else OK.</summary>
+        static void WithForm(System.Action<frmTraCuu, System.Collections.Generic.List<string>> test, DialogResult answer = DialogResult.OK)
         {
-            System.Exception failure = null;
-            var t = new Thread(() =>
+            TestBackend.StartAtCounter();
+            Sta(() =>
             {
-                try
+                using (var boxes = Answer(answer))
+                using (var frm = new frmTraCuu())
                 {
-                    TestBackend.Start();
-                    TestBackend.SignIn();
-                    GlobalData._setting.StationID = 3;
-                    GlobalData._setting.QUAYNUM = "Q01";
-                    GlobalData._station = StationBll.GetStationByID(3).station;
-                    GlobalData.ListGaTuyen2A = StationBll.GetListStationByTuyen().tuyen2A;
-                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                    timer.Tick += (s, e) =>
-                    {
-                        foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                        {
-                            boxes?.Add(Field<string>(box, "msgbox_text"));
-                            box.DialogResult = answer;
-                        }
-                    };
-                    timer.Start();
-                    using (var frm = new frmTraCuu())
-                    {
-                        frm.Show();
-                        Application.DoEvents();
-                        test(frm);
-                        frm.Close();
-                    }
-                    timer.Stop();
+                    frm.Show();
+                    Application.DoEvents();
+                    test(frm, boxes);
+                    frm.Close();
                 }
-                catch (System.Exception ex) { failure = ex; }
             });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            t.Join();
-            if (failure != null)
-                throw new System.Exception(failure.ToString());
         }
 
         static void Search(frmTraCuu frm, string text)
         {
-            Field<ucSearchTicket>(frm, "ucTraCuu").txtOldTicket.Text = text;
+            Get<ucSearchTicket>(frm, "ucTraCuu").txtOldTicket.Text = text;
             Call(frm, "BtnOldTicketSearch_Click", null, System.EventArgs.Empty);
         }
 
         static string Name(int id) => GlobalData.ListGaTuyen2A.Single(x => x.id == id).stationName;
 
-        static bool ConfirmEnabled(frmTraCuu frm) => Field<ucVeLuotStep1BoSung>(frm, "ucStepOne").btnXacNhan.Enabled;
+        static bool ConfirmEnabled(frmTraCuu frm) => Get<ucVeLuotStep1BoSung>(frm, "ucStepOne").btnXacNhan.Enabled;
 
         [Fact]
         public void OldTicketIsSupplementedToAFartherStationAtTheFareDifference()
         {
-            var boxes = new System.Collections.Generic.List<string>();
-            WithForm(frm =>
+            WithForm((frm, boxes) =>
             {
                 Search(frm, "1001");
                 Assert.True(ConfirmEnabled(frm));
-                var search = Field<ucSearchTicket>(frm, "ucTraCuu");
+                var search = Get<ucSearchTicket>(frm, "ucTraCuu");
                 Assert.Equal(Name(3) + "-" + Name(7), search.lblGaDiText.Text);
                 Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>());
 
                 // destination: station 10, farther than the old ticket's 7
-                var grpGaDen = Field<ucPanelLeft>(frm, "ucPanelTrai").grpGaDen;
+                var grpGaDen = Get<ucPanelLeft>(frm, "ucPanelTrai").grpGaDen;
                 var btn10 = grpGaDen.Controls.OfType<Button>().First(b => (b.Tag as Station)?.id == 10);
                 Call(frm, "ButtonGaDen_Click", btn10, System.EventArgs.Empty);
-                var old = Field<QuayVeTicket>(frm, "_oldTicketItem");
+                var old = Get<QuayVeTicket>(frm, "_oldTicketItem");
                 var fare = DanhMucBll.GetPriceByGaDiDen(new ProductPriceGaInput { CategoryType = 1, ProductType = 1, StationFromId = 3, StationToId = 10, LoaiBangGia = 1 }).item.price;
-                var step1 = Field<ucVeLuotStep1BoSung>(frm, "ucStepOne");
+                var step1 = Get<ucVeLuotStep1BoSung>(frm, "ucStepOne");
                 Assert.Equal((fare - old.money).ToString(), step1.txtTicketPrice.Text);
                 Assert.True(fare - old.money > 0);
 
@@ -99,13 +68,8 @@ namespace IxroVio.Tests
                 Assert.Equal("trả lại: " + (50000 - (fare - old.money)).Value.ToString("N0", new System.Globalization.CultureInfo("vi-VN")), step1.lblTraiLai.Text);
 
                 Call(frm, "BtnXacNhan_Click", null, System.EventArgs.Empty);
-                var deadline = System.DateTime.Now.AddSeconds(20);
-                while (Field<ucVeLuotStep2TM>(frm, "ucStepTwoTM") == null && System.DateTime.Now < deadline)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
-                var step2 = Field<ucVeLuotStep2TM>(frm, "ucStepTwoTM");
+                WaitFor(() => Get<ucVeLuotStep2TM>(frm, "ucStepTwoTM") != null);
+                var step2 = Get<ucVeLuotStep2TM>(frm, "ucStepTwoTM");
                 Assert.NotNull(step2);
                 long orderId = long.Parse(step2.txtOrderSearch.Text);
                 Assert.Contains(string.Format("Xuất 1 của yêu cầu {0} vé thành công!", orderId), boxes);
@@ -115,13 +79,13 @@ namespace IxroVio.Tests
                 Assert.Equal(10, issued.stationToId);
                 var card = step2.pListTicket.Controls.OfType<GroupBox>().Single();
                 Assert.Contains(card.Controls.OfType<Label>(), l => l.Text == "Mã vé: " + issued.ticketId + " (B)");
-            }, boxes, DialogResult.Yes);
+            }, DialogResult.Yes);
         }
 
         [Fact]
         public void OldTicketIsFoundByItsCccd()
         {
-            WithForm(frm =>
+            WithForm((frm, _) =>
             {
                 // a second, newer ticket sold to the same CCCD, which has entered at station 3
                 var order = QuayVeBll.XacNhanXuatVe(new QuayVeXacNhanXuatVeInput
@@ -134,20 +98,20 @@ namespace IxroVio.Tests
                 QuayVeBll.XacNhanXuatVeCK_GenTicketTransaction(ticket.ticketId);
 
                 Search(frm, Cccd);
-                var search = Field<ucSearchTicket>(frm, "ucTraCuu");
+                var search = Get<ucSearchTicket>(frm, "ucTraCuu");
                 Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>()); // that ticket's history only
                 Assert.True(ConfirmEnabled(frm));
-                Assert.Equal(ticket.ticketId, Field<OrderTicketItem>(frm, "_orderTicketItem").OldTicketId);
+                Assert.Equal(ticket.ticketId, Get<OrderTicketItem>(frm, "_orderTicketItem").OldTicketId);
             });
         }
 
         [Fact]
         public void NoSupplementAfterAnExitOrOnceSupplemented()
         {
-            WithForm(frm =>
+            WithForm((frm, _) =>
             {
                 Search(frm, "1002"); // seed: last gate event 171 (exit)
-                Assert.Equal(2, Field<ucSearchTicket>(frm, "ucTraCuu").lvTicketTransaction.Items.Count);
+                Assert.Equal(2, Get<ucSearchTicket>(frm, "ucTraCuu").lvTicketTransaction.Items.Count);
                 Assert.False(ConfirmEnabled(frm));
 
                 // ticket 1001 (last gate event 170) once a supplement to stations 10..12 has been sold for it
@@ -158,7 +122,7 @@ namespace IxroVio.Tests
                     listStations = "10,11,12",
                 });
                 Search(frm, "1001");
-                var search = Field<ucSearchTicket>(frm, "ucTraCuu");
+                var search = Get<ucSearchTicket>(frm, "ucTraCuu");
                 Assert.Single(search.lvTicketTransaction.Items.Cast<ListViewItem>());
                 Assert.False(ConfirmEnabled(frm));
 
