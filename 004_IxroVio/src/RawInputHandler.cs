@@ -120,6 +120,12 @@ namespace IxroVio
             {
                 return '\0';
             }
+            return ToChar(vKey, keyboardState);
+        }
+
+        /// <summary>The character of a key with the given keyboard state, '\0' if none (KeyMessageFilter uses it too).</summary>
+        internal static char ToChar(uint vKey, byte[] keyboardState)
+        {
             uint scanCode = MapVirtualKey(vKey, 0);
             StringBuilder sb = new StringBuilder(2);
             if (ToUnicode(vKey, scanCode, keyboardState, sb, sb.Capacity, 0) > 0)

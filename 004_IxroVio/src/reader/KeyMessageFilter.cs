@@ -1,6 +1,5 @@
 using SelviDex.Dto;
 using System;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -11,12 +10,6 @@ namespace IxroVio.reader;
 
 public class KeyMessageFilter : IMessageFilter
 {
-	[DllImport("user32.dll")]
-	private static extern uint MapVirtualKey(uint uCode, uint uMapType);
-
-	[DllImport("user32.dll")]
-	private static extern int ToUnicode(uint wVirtKey, uint wScanCode, byte[] lpKeyState, [Out][MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszBuff, int cchBuff, uint wFlags);
-
 	private StringBuilder qrBuffer = new StringBuilder();
 
 	private DateTime lastKeyTime = DateTime.Now;
@@ -104,11 +97,10 @@ public class KeyMessageFilter : IMessageFilter
 		byte[] keyboardState = new byte[256];
 		keyboardState[16] = (byte)((firstKeyModifiers & Keys.Shift) != 0 ? 0x80 : 0);
 		keyboardState[17] = (byte)((firstKeyModifiers & Keys.Control) != 0 ? 0x80 : 0);
-		uint vKey = (uint)(int)m.WParam;
-		StringBuilder sb = new StringBuilder(2);
-		if (ToUnicode(vKey, MapVirtualKey(vKey, 0), keyboardState, sb, sb.Capacity, 0) > 0)
+		char key = RawInputHandler.ToChar((uint)(int)m.WParam, keyboardState);
+		if (key != '\0')
 		{
-			Message wmChar = Message.Create(m.HWnd, 258, (IntPtr)sb[0], m.LParam);
+			Message wmChar = Message.Create(m.HWnd, 258, (IntPtr)key, m.LParam);
 			control.WindowTarget.OnMessage(ref wmChar);
 		}
 	}
