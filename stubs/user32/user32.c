@@ -5,7 +5,9 @@
  * the <dllmap> in 004_IxroVio/App.config.
  * X11 sends no WM_INPUT, so in this stand-in an HRAWINPUT handle is the address of a RAWINPUT
  * block (its header's dwSize gives its size), which GetRawInputData copies out as Win32 does.
- * Keys map to characters with the US layout; no key is held (GetKeyboardState gives zeros).
+ * Keys map to characters with the US layout, the numeric keypad's with Num Lock on; with Ctrl held
+ * a letter gives its control character (Ctrl+A = 0x01) and other keys none. GetKeyboardState
+ * gives zeros (no key held).
  */
 #include <stdint.h>
 #include <string.h>
@@ -76,6 +78,10 @@ static const struct { uint8_t vk, scan; char normal, shifted; } keys[] = {
     {0xBA, 0x27, ';', ':'}, {0xBB, 0x0D, '=', '+'}, {0xBC, 0x33, ',', '<'}, {0xBD, 0x0C, '-', '_'},
     {0xBE, 0x34, '.', '>'}, {0xBF, 0x35, '/', '?'}, {0xC0, 0x29, '`', '~'}, {0xDB, 0x1A, '[', '{'},
     {0xDC, 0x2B, '\\', '|'}, {0xDD, 0x1B, ']', '}'}, {0xDE, 0x28, '\'', '"'},
+    {0x60, 0x52, '0', '0'}, {0x61, 0x4F, '1', '1'}, {0x62, 0x50, '2', '2'}, {0x63, 0x51, '3', '3'},
+    {0x64, 0x4B, '4', '4'}, {0x65, 0x4C, '5', '5'}, {0x66, 0x4D, '6', '6'}, {0x67, 0x47, '7', '7'},
+    {0x68, 0x48, '8', '8'}, {0x69, 0x49, '9', '9'}, {0x6A, 0x37, '*', '*'}, {0x6B, 0x4E, '+', '+'},
+    {0x6D, 0x4A, '-', '-'}, {0x6E, 0x53, '.', '.'}, {0x6F, 0x35, '/', '/'},
 };
 #define NKEYS (sizeof(keys) / sizeof(keys[0]))
 
@@ -90,18 +96,23 @@ uint32_t MapVirtualKey(uint32_t code, uint32_t mapType)
     return 0;
 }
 
-/* One UTF-16 character for the key with Shift (VK 0x10) and Caps Lock (VK 0x14) of keyState. */
+/* One UTF-16 character for the key with Shift (VK 0x10), Ctrl (VK 0x11) and Caps Lock (VK 0x14)
+ * of keyState. */
 int ToUnicode(uint32_t vk, uint32_t scanCode, const uint8_t *keyState, uint16_t *buff, int cchBuff, uint32_t flags)
 {
     int shift = (keyState[0x10] & 0x80) != 0;
+    int ctrl = (keyState[0x11] & 0x80) != 0;
     int caps = (keyState[0x14] & 0x01) != 0;
     for (unsigned i = 0; i < NKEYS; i++) {
         if (keys[i].vk != vk)
             continue;
         if (cchBuff < 1)
             return 0;
-        int upper = (vk >= 'A' && vk <= 'Z') ? (shift != caps) : shift;
-        buff[0] = (uint16_t)(unsigned char)(upper ? keys[i].shifted : keys[i].normal);
+        int letter = vk >= 'A' && vk <= 'Z';
+        if (ctrl && !letter)
+            return 0;
+        int upper = letter ? (shift != caps) : shift;
+        buff[0] = ctrl ? (uint16_t)(vk - 'A' + 1) : (uint16_t)(unsigned char)(upper ? keys[i].shifted : keys[i].normal);
         if (cchBuff > 1)
             buff[1] = 0;
         return 1;
