@@ -523,32 +523,14 @@ namespace IxroVio
         {
             if ((_orderTicketItem.CategoryItem != null) && (_orderTicketItem.ProductTypeItem != null) && (_orderTicketItem.GaDiItem != null) && (_orderTicketItem.GaDenItem != null))
             {
-                var productPriceRes = DanhMucBll.GetPriceByGaDiDen(new ProductPriceGaInput()
+                ApDungGiaVe(DanhMucBll.GetPriceByGaDiDen(new ProductPriceGaInput()
                 {
                     CategoryType = _orderTicketItem.CategoryItem.categoryTypeId,
                     ProductType = _orderTicketItem.ProductTypeItem.id,
                     StationFromId = _orderTicketItem.GaDiItem.id,
                     StationToId = _orderTicketItem.GaDenItem.id,
                     LoaiBangGia = _orderTicketItem.PaymentMethod
-                });
-                if (productPriceRes != null && productPriceRes.item != null)
-                {
-                    _orderTicketItem.Price = productPriceRes.item.price;
-                    _orderTicketItem.Money = productPriceRes.item.price;
-                    _orderTicketItem.ProductPriceId = productPriceRes.item.id;
-                    ucStepOne.txtTicketPrice.Text = productPriceRes.item.price.ToString();
-                    // The total is the unit price times the copy count. For example, 15000 × 2
-                    // gives "30000", shown without the vi-VN grouping used elsewhere.
-                    ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
-                }
-                else
-                {
-                    // When no price is found, Money is set to 0, but Price and ProductPriceId keep
-                    // their earlier values.
-                    _orderTicketItem.Money = 0;
-                    ucStepOne.txtTicketPrice.Text = "0";
-                    ucStepOne.lblThanhTien.Text = "0";
-                }
+                }));
             }
         }
 
@@ -591,7 +573,8 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Puts a looked-up fare on the order and step one; no fare found gives 0.
+        /// Puts a looked-up fare (station, zone or line) on the order and step one; no fare found
+        /// gives 0.
         /// </summary>
         private void ApDungGiaVe(ProductPriceOutput productPriceRes)
         {
@@ -601,10 +584,14 @@ namespace IxroVio
                 _orderTicketItem.Money = productPriceRes.item.price;
                 _orderTicketItem.ProductPriceId = productPriceRes.item.id;
                 ucStepOne.txtTicketPrice.Text = productPriceRes.item.price.ToString();
+                // The total is the unit price times the copy count. For example, 15000 × 2
+                // gives "30000", shown without the vi-VN grouping used elsewhere.
                 ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
             }
             else
             {
+                // When no price is found, Money is set to 0, but Price and ProductPriceId keep
+                // their earlier values.
                 _orderTicketItem.Money = 0;
                 ucStepOne.txtTicketPrice.Text = "0";
                 ucStepOne.lblThanhTien.Text = "0";

@@ -21,22 +21,7 @@ namespace IxroVio
             /// </summary>
             public Control GetFocusedControl()
             {
-                return GetFocusedControlRecursive(this);
-            }
-
-            private Control GetFocusedControlRecursive(Control parent)
-            {
-                if (parent.Focused)
-                    return parent;
-
-                foreach (Control child in parent.Controls)
-                {
-                    var focused = GetFocusedControlRecursive(child);
-                    if (focused != null)
-                        return focused;
-                }
-
-                return null;
+                return ucVeLuotStep1ChuyenDoi.GetFocusedControlRecursive(this);
             }
 
             private void grpProductInfo_Resize(object sender, EventArgs e)

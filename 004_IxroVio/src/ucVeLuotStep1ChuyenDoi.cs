@@ -28,7 +28,7 @@ namespace IxroVio
         /// Depth-first search over the whole child tree; returns null when nothing inside this
         /// control has focus, e.g. focus sits in another form.
         /// </summary>
-        private Control GetFocusedControlRecursive(Control parent)
+        internal static Control GetFocusedControlRecursive(Control parent)
         {
             if (parent.Focused)
                 return parent;
