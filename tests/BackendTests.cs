@@ -47,6 +47,8 @@ namespace IxroVio.Tests
             TestBackend.Start();
             TestBackend.SignIn();
             var fare = DanhMucBll.GetPriceByGaDiDen(new ProductPriceGaInput { CategoryType = 1, ProductType = 1, LoaiBangGia = 1, StationFromId = 3, StationToId = 7 }).item.price;
+            var reachable = StationBll.GetListGaByPrice(new ListGaPriceInput { CategoryType = 1, ProductType = 1, LoaiBangGia = 1, StationID = 3, Price = fare });
+            Assert.True(reachable.successed && reachable.tuyen2A.Any(x => x.id == 7));
             var all = DanhMucBll.GetAllPriceByProducType(1, 1, 1);
             Assert.True(all.successed);
             Assert.Contains(fare.Value, all.priceList);

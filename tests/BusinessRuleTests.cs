@@ -36,6 +36,7 @@ namespace IxroVio.Tests
             string data = string.Join(sep, new[] { "001099012345", "", "NGUYEN VAN A", "01011990", "Nam", "Ha Noi", "15062021" });
             Assert.Equal("001099012345" + "01011990" + "15062021", Util.ParserCCCD(data));
             Assert.Equal(string.Empty, Util.ParserCCCD(data.Replace("001099012345", "0010990123")));
+            Assert.Equal("001099012345" + "01011990" + "15062021", Util.ParserCCCD("0" + data));
             Assert.Equal(string.Empty, Util.ParserCCCD("001099012345"));
         }
 

@@ -531,14 +531,13 @@ namespace SelviDex.Business
                     var result = JsonSerializer.Deserialize<QuayVeListTicketResponse>(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
                     if (result == null || result.status != 200)
                     {
-                        // Both messages read fromDate.Value and toDate.Value, so a null date
-                        // throws InvalidOperationException here instead of giving the intended
-                        // message. Dates appear as dd-MM-yyyy HH:mm:ss.
-                        throw new Exception(string.Format("Không có vé tu {0} den {1}", input.fromDate.Value.ToString("dd-MM-yyyy HH:mm:ss"), input.toDate.Value.ToString("dd-MM-yyyy HH:mm:ss")));
+                        // In both messages a null date is left blank. Dates appear as
+                        // dd-MM-yyyy HH:mm:ss.
+                        throw new Exception(string.Format("Không có vé tu {0} den {1}", input.fromDate?.ToString("dd-MM-yyyy HH:mm:ss"), input.toDate?.ToString("dd-MM-yyyy HH:mm:ss")));
                     }
                     output.isOK = result.data.Count();
                     output.tickets = result.data.ToList();
-                    output.msg = result.data.Count()<=0 ? string.Format("Không có vé tu {0} den {1}",input.fromDate.Value.ToString("dd-MM-yyyy HH:mm:ss"), input.toDate.Value.ToString("dd-MM-yyyy HH:mm:ss")) : string.Empty;
+                    output.msg = result.data.Count()<=0 ? string.Format("Không có vé tu {0} den {1}",input.fromDate?.ToString("dd-MM-yyyy HH:mm:ss"), input.toDate?.ToString("dd-MM-yyyy HH:mm:ss")) : string.Empty;
                 }
                 else
                 {

@@ -76,9 +76,9 @@ namespace SelviDex.Business
                                 }
                             }
 
-                            // A missing data or station still counts as success, so callers must
+                            // A missing body, data or station still counts as success, so callers must
                             // check station for null even when successed is true.
-                            output.station = result.data != null && result.data.station != null ? result.data.station : null;
+                            output.station = result != null && result.data != null && result.data.station != null ? result.data.station : null;
                             output.successed = true;
                         }
                         else
@@ -125,9 +125,9 @@ namespace SelviDex.Business
 
                         var result = JsonSerializer.Deserialize<ListStationOutput2>(responseContent);
 
-                        // A null body and a non-200 status in the body are both thrown, unlike a
-                        // non-2xx HTTP reply, which only clears successed.
-                        if (result == null || result.status != 200)
+                        // A null body, a non-200 status in the body and a missing data are all thrown,
+                        // unlike a non-2xx HTTP reply, which only clears successed.
+                        if (result == null || result.status != 200 || result.data == null)
                         {
                             throw new Exception($"Khong lay duoc danh sach ga theo tuyen");
                         }
@@ -202,6 +202,7 @@ namespace SelviDex.Business
                             // Stations reachable at the given fare are placed in tuyen2A, so
                             // callers read the result from that list.
                             output.tuyen2A = list;
+                            output.successed = true;
                         }
                         else
                         {

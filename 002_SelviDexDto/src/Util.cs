@@ -42,9 +42,9 @@ public class Util
 
     /// <summary>
     /// Splits the scanned card text on a fixed two-character separator. It needs at least 7 fields,
-    /// with field 0 exactly 12 characters and fields 3 and 6 exactly 8 each. It returns them joined
-    /// as one 28-character string: 12 + 8 + 8. Anything else gives an empty string. A null input
-    /// throws on Split.
+    /// with field 0 at least 12 characters (its last 12 are kept) and fields 3 and 6 exactly 8 each.
+    /// It returns them joined as one 28-character string: 12 + 8 + 8. Anything else gives an empty
+    /// string. A null input throws on Split.
     /// </summary>
     public static string ParserCCCD(string data)
     {
@@ -53,7 +53,7 @@ public class Util
         // With fewer than 7 fields, sResult stays empty and is returned unchanged.
         if (sArr.Length >= 7)
         {
-            if (sArr[0].Length != 12)
+            if (sArr[0].Length < 12)
             {
                 return string.Empty;
             }
