@@ -97,10 +97,12 @@ namespace IxroVio.Tests
             OnForm(f =>
             {
                 var ids = new List<long>();
+                string route = StepOne(f).lblGaDiText.Text; // the line's start and end stations
                 for (int sale = 0; sale < 2; sale++) // the second sale in the same form gets its own QR window
                 {
                     if (sale > 0)
                         Call(f, "BtnQuayLai_Click", null, EventArgs.Empty);
+                    Assert.Equal(route, StepOne(f).lblGaDiText.Text);
                     StepOne(f).rdPhuongThucCK.Checked = true;
                     Call(f, "RadioButtonPhuongThucTT_CheckedChanged", StepOne(f).rdPhuongThucCK, EventArgs.Empty);
                     Assert.Equal(0, Order(f).PaymentMethod);
@@ -127,6 +129,13 @@ namespace IxroVio.Tests
                     Assert.True(ServerOrder(orderId).orderStatus > 0);
                     Assert.NotNull(Assert.Single(Cards(step2.pWebView)).Controls.OfType<PictureBox>().Single().Image);
                 }
+
+                // A wallet request that fails shows its error and opens no QR window.
+                Call(f, "BtnQuayLai_Click", null, EventArgs.Empty);
+                QuayVeBll.UserApiUrl = TestBackend.BaseUrl + "/api/none";
+                var failed = Run(() => Call(f, "BtnXacNhan_Click", StepOne(f).btnXacNhan, EventArgs.Empty), ms: 2000);
+                Assert.StartsWith("Lỗi: ", Assert.Single(failed));
+                Assert.Empty(Application.OpenForms.OfType<frmThanhToanQR>());
             });
         }
 

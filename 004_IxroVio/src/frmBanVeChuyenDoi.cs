@@ -82,11 +82,11 @@ namespace IxroVio
                 else
                 {
                     // Reached when no zones came back. The form stops loading only if the service
-                    // also reported a failure (isOK <= 0). An empty but successful reply carries
-                    // on with the current GlobalData.ListZone.
-                    if (lstZones.isOK <= 0)
+                    // gave no reply or reported a failure (isOK <= 0). An empty but successful
+                    // reply carries on with the current GlobalData.ListZone.
+                    if (lstZones == null || lstZones.isOK <= 0)
                     {
-                        MessageBox.Show("Lỗi: " + lstZones.msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Lỗi: " + lstZones?.msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                 }
@@ -121,11 +121,11 @@ namespace IxroVio
                 }
                 else
                 {
-                    // Also checks the zone reply, not the category reply, so an empty category
-                    // list with a successful zone call still goes on to register the scanner.
-                    if (lstZones.isOK <= 0)
+                    // A failed category call (no reply or not successed) stops loading; an empty
+                    // but successful category list still goes on to register the scanner.
+                    if (lstCatogryType == null || !lstCatogryType.successed)
                     {
-                        MessageBox.Show("Lỗi: " + lstZones.msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Lỗi: " + lstCatogryType?.errorMessage, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                 }
@@ -200,7 +200,7 @@ namespace IxroVio
         {
             try
             {
-                frmPrintCCCD3 frmPrintCCCD3 = new frmPrintCCCD3();
+                using frmPrintCCCD3 frmPrintCCCD3 = new frmPrintCCCD3();
                 frmPrintCCCD3.ShowDialog();
                 if (frmPrintCCCD3.DialogResult == DialogResult.OK)
                 {
@@ -738,8 +738,9 @@ namespace IxroVio
                             pictureBox.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             if (ticket.qrCodeArrayByte != null && ticket.qrCodeArrayByte.Any())
                             {
-                                var bitmap = TicketToAztechCode(ticket.qrCodeArrayByte);
-                                // The image shown is a new Bitmap copied from the rendered one.
+                                using var bitmap = TicketToAztechCode(ticket.qrCodeArrayByte);
+                                // The image shown is a new Bitmap copied from the rendered one,
+                                // which is then disposed.
                                 pictureBox.Image = new Bitmap((Image)bitmap);
                                 pictureBox.Refresh();
                             }
@@ -2392,9 +2393,9 @@ namespace IxroVio
         {
             try
             {
-                // Printing needs a printer configured and at least one loaded ticket. Each ticket
-                // prints on its own, in list order.
-                if (string.IsNullOrEmpty(GlobalData._setting.TicketPrinterName))
+                // Printing needs the printer that print uses (PrinterName) configured and at least
+                // one loaded ticket. Each ticket prints on its own, in list order.
+                if (string.IsNullOrEmpty(GlobalData._setting.PrinterName))
                 {
                     MessageBox.Show("Chưa có cấu hình máy in", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
@@ -2481,12 +2482,13 @@ namespace IxroVio
             return base.ProcessCmdKey(ref msg, keyData);
         }
         /// <summary>
-        /// WM_INPUT messages are handed to the raw-input handler and then still passed to the base
-        /// procedure, so normal message handling continues.
+        /// WM_INPUT messages are handed to the raw-input handler while there is one (Load creates
+        /// it, FormClosing drops it) and then still passed to the base procedure, so normal
+        /// message handling continues.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == RawInputHandler.WM_INPUT)
+            if (m.Msg == RawInputHandler.WM_INPUT && _rawInput != null)
             {
                 _rawInput.ProcessRawInput(m.LParam);
             }

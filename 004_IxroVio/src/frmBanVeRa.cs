@@ -613,10 +613,10 @@ namespace IxroVio
                             pictureBox.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             if (ticket.qrCodeArrayByte != null && ticket.qrCodeArrayByte.Any())
                             {
-                                // The Aztec bitmap is copied into a new Bitmap before being shown.
-                                // TicketToAztechCode returns null when the pixel copy fails, and
-                                // new Bitmap(null) then throws.
-                                Bitmap ouputBitmap = TicketToAztechCode(ticket.qrCodeArrayByte);
+                                // The Aztec bitmap is copied into a new Bitmap before being shown,
+                                // and then disposed. TicketToAztechCode returns null when the pixel
+                                // copy fails, and new Bitmap(null) then throws.
+                                using Bitmap ouputBitmap = TicketToAztechCode(ticket.qrCodeArrayByte);
                                 pictureBox.Image = new Bitmap(ouputBitmap);
                                 pictureBox.Refresh();
                             }
@@ -664,8 +664,9 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Resets per-order fields and fills step-one labels. When ListGa has items, the route
-        /// label becomes the first and last of ListGa instead of the start–end pair.
+        /// Resets per-order fields and fills step-one labels. When ListGa has more than one
+        /// station, the route label becomes the first and last of ListGa instead of the start–end
+        /// pair; the single current station that Load leaves in ListGa keeps the start–end pair.
         /// </summary>
         private void InitOrderTicketData() 
         {
@@ -681,7 +682,7 @@ namespace IxroVio
             ucStepOne.lblGaDiText.Text = _orderTicketItem.GaDiItem != null ? _orderTicketItem.GaDiItem.stationName : string.Empty;
             ucStepOne.lblGaDiText.Text += _orderTicketItem.GaDenItem != null ?  ("-"+_orderTicketItem.GaDenItem.stationName) : string.Empty;
             string ListSations = string.Empty;
-            if (_orderTicketItem.ListGa != null && _orderTicketItem.ListGa.Any())
+            if (_orderTicketItem.ListGa != null && _orderTicketItem.ListGa.Count > 1)
             {
                 ListSations = _orderTicketItem.ListGa[0].stationName +"-"+ _orderTicketItem.ListGa[_orderTicketItem.ListGa.Count - 1].stationName;
             }
@@ -1214,7 +1215,7 @@ namespace IxroVio
             {
                 output = res.isOK.Value;
             }
-            else if (res.isOK <= 0)
+            else if (res != null && res.isOK <= 0)
             {
                 MessageBox.Show(res.msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return output = 0;
@@ -1339,8 +1340,8 @@ namespace IxroVio
                                 }
                                 MessageBox.Show(strMessage, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }));
-                            // After the error box the form is brought back to the front, but
-                            // execution continues to the QR screen and the polling below.
+                            // After the error box the form is brought back to the front, and
+                            // neither the QR screen nor the polling below is started.
                             this.BeginInvoke(new Action(() =>
                             {
                                 this.WindowState = FormWindowState.Normal;
@@ -1348,9 +1349,8 @@ namespace IxroVio
                                 this.Activate();
                                 this.Focus();
                             }));
+                            return;
                         }
-                        // resMoMo is dereferenced here with no null check; if the payment request
-                        // returned null, this line throws and the outer catch shows the message.
                         string strQrData = !string.IsNullOrEmpty(resMoMo.qrCodeUrl) ? resMoMo.qrCodeUrl : string.Empty;
                         InitScreenThanhToanCK(strQrData);
                         // The poll runs off the UI thread so the QR form and this form stay
@@ -1608,15 +1608,15 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Prints every ticket in ListTicket. It needs a configured TicketPrinterName and a
-        /// non-empty ListTicket, which is null right after step one or two is built until tickets
-        /// load.
+        /// Prints every ticket in ListTicket. It needs a configured PrinterName (the printer
+        /// GlobalData._QRPrinter prints on) and a non-empty ListTicket, which is null right after
+        /// step one or two is built until tickets load.
         /// </summary>
         private void doPrint2()
         {
             try
             {
-                if (string.IsNullOrEmpty(GlobalData._setting.TicketPrinterName))
+                if (string.IsNullOrEmpty(GlobalData._setting.PrinterName))
                 {
                     this.Invoke(new Action(() =>
                     {
