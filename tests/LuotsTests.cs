@@ -63,6 +63,9 @@ namespace IxroVio.Tests
                 var ticket = Assert.Single(form.ListTicket);
                 var step2 = Get<ucVeLuotStep2TM>(form, "ucStepTwoTM");
                 Assert.NotNull(step2.pListTicket.Controls.OfType<GroupBox>().Single().Controls.OfType<PictureBox>().Single().Image);
+                var lines = step2.pListTicket.Controls.OfType<GroupBox>().Single().Controls.OfType<Label>().ToList();
+                Assert.Equal(lines.Count, lines.Select(l => l.Top).Distinct().Count()); // no line of the card covers another
+                Assert.All(lines, l => Assert.True(l.Bottom <= l.Parent.Height));
                 var order = QuayVeBll.GetOrderByOrderId(new QuayVeListTicketInput { orderId = Order.OrderId, ticketId = 0, username = "banve01" });
                 Assert.Equal("Đã thanh toán", order.OrderItem.tenStatus);
                 Assert.Equal(cccd, Order.CCCD);
@@ -153,6 +156,8 @@ namespace IxroVio.Tests
                 var byStation = DanhMucBll.GetPriceByGaDiDen(new ProductPriceGaInput { CategoryType = cat, ProductType = product, LoaiBangGia = 1, StationFromId = 3, StationToId = 9 });
                 Assert.Equal(byStation.item.price, Order.Money);
                 Assert.True(Order.Money > 0 && byLine.item.price != byStation.item.price);
+                Get<ucVeLuotStep1>(form, "ucStepOne").txtSoBanIn.Text = "3";
+                Assert.Equal((byStation.item.price * 3).ToString(), Get<ucVeLuotStep1>(form, "ucStepOne").lblThanhTien.Text);
             });
         }
 

@@ -173,8 +173,10 @@ namespace IxroVio
                             if (str != null && str.Any())
                             {
                                 var barCodeImg = TicketToAztechCode(str);
-                                // The PictureBox gets its own copy of the generated bitmap.
+                                // The PictureBox gets its own copy of the generated bitmap, and
+                                // the generated one is released.
                                 pb.Image = new Bitmap(barCodeImg);
+                                barCodeImg.Dispose();
                                 pb.Refresh();
                             }
                             gb.Controls.Add(pb);
@@ -245,8 +247,9 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Same card layout as LoadTicketOrderFromDatatabse, but it uses the given list, which
-        /// becomes ListTicket. A null or empty list returns before the panels are cleared.
+        /// Same card contents as LoadTicketOrderFromDatatabse on taller cards, but it uses the
+        /// given list, which becomes ListTicket. A null or empty list returns before the panels
+        /// are cleared.
         /// </summary>
         public void LoadTicketOrderToPrint(List<QuayVeTicket> tickets, bool IsXuatVe = false)
         {
@@ -255,7 +258,7 @@ namespace IxroVio
                 return;
             }
             int LineWidth = 200;
-            int LineHeight = 220;
+            int LineHeight = 240;
             int startPoint = 20;
             int leftMargin = 5;
             int topMargin = 10;
@@ -321,7 +324,8 @@ namespace IxroVio
                             // Center the image horizontally
                             int imgXStep = (gb.ClientSize.Width - imgWidth) / 2; // Center it horizontally
                             // Here the image starts at 30, not 20. Lines then follow at 180 for
-                            // the type and 200 for the validity and the amount.
+                            // the type, 200 for the validity and 220 for the amount, so these
+                            // cards are 240 high.
                             int imgYStep = 2 * topMargin + 10; // Position it below the label with a 10px margin
                                                                // Set the size and location of the PictureBox
                             pb.Size = new System.Drawing.Size(imgWidth, imgHeight);
@@ -336,6 +340,7 @@ namespace IxroVio
                             {
                                 var barCodeImg = TicketToAztechCode(str);
                                 pb.Image = new Bitmap(barCodeImg);
+                                barCodeImg.Dispose();
                                 pb.Refresh();
                             }
                             gb.Controls.Add(pb);
@@ -372,7 +377,7 @@ namespace IxroVio
                             Label lableTicketSoLuongText = new Label();
                             lableTicketSoLuongText.AutoSize = true;
                             int lableTicketSoLuongX = leftMargin;
-                            int lableTicketSoLuongY = lableHalfTicketStepY + 2 * topMargin;
+                            int lableTicketSoLuongY = lableTicketTimeStepY + 2 * topMargin;
 
                             lableTicketSoLuongText.Font = new Font("Segoe UI", fontSize);
                             lableTicketSoLuongText.Location = new System.Drawing.Point(lableTicketSoLuongX, lableTicketSoLuongY);

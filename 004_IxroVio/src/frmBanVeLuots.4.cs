@@ -197,7 +197,7 @@ namespace IxroVio
                 // Get data from ucStepOne and make data completely right
                 _orderTicketItem.Money = string.IsNullOrEmpty(ucStepOne.txtTicketPrice.Text) ? 0 : long.Parse(ucStepOne.txtTicketPrice.Text);
                 // Total equals the per-ticket price times the ticket count, e.g. 15000 × 3 =
-                // 45000. It is recomputed only when the price text changes.
+                // 45000. It is recomputed when the price or the count text changes.
                 ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
             }
         }
@@ -229,6 +229,7 @@ namespace IxroVio
             {
                 // This is the value that sticks. It always follows what the textbox finally holds.
                 _orderTicketItem.SoBanIn = string.IsNullOrEmpty(ucStepOne.txtSoBanIn.Text) ? 1 : int.Parse(ucStepOne.txtSoBanIn.Text);
+                ucStepOne.lblThanhTien.Text = (_orderTicketItem.Money * _orderTicketItem.SoBanIn).ToString();
             }
         }
 
@@ -393,6 +394,7 @@ namespace IxroVio
                 // ShowDialog blocks until the clerk closes the confirmation, so the lambda below
                 // runs only afterwards.
                 _frmConfirm.ShowDialog();
+                _frmConfirm.Dispose();
                 // Queued with BeginInvoke so it runs after the modal loop has unwound. Toggling
                 // TopMost forces this form back to the foreground, then releases always-on-top.
                 this.BeginInvoke(new Action(() =>
@@ -453,9 +455,9 @@ namespace IxroVio
                     MessageBox.Show($"Tài khoản {objCaBanVeIn.nguoiMoCa} được giao ca bán vé {objCaBanVe.Item.caBanVeSo} không thuộc quầy {GlobalData._setting.QUAYNUM}. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                // ID-card purchases must print exactly one ticket. Both 0 and any count above 1
-                // are refused.
-                if (_orderTicketItem.SoBanIn == 0 || _orderTicketItem.SoBanIn > 1)
+                // ID-card purchases must print exactly one ticket. A count of 0 or less and any
+                // count above 1 are refused.
+                if (_orderTicketItem.SoBanIn <= 0 || _orderTicketItem.SoBanIn > 1)
                 {
                     MessageBox.Show($"Mua vé theo căn cước chỉ được xuất một vé một lần. Vui lòng kiểm tra lại! ", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -505,6 +507,7 @@ namespace IxroVio
                 // Blocks until the ID-card dialog closes. Focus is then restored as in the cash
                 // path.
                 _frmConfirmCCCD.ShowDialog();
+                _frmConfirmCCCD.Dispose();
                 this.BeginInvoke(new Action(() =>
                 {
                     // Bước 2.1: Nếu đang bị minimize thì phục hồi

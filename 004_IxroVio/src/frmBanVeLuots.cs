@@ -534,9 +534,7 @@ namespace IxroVio
             rdGa.Top = 25;
             rdGa.Left = rdZone.Left + textSize2.Width + 20;
             rdGa.Checked = false;
-            // This line sets the Zone radio again, not rdGa, so Ga keeps the default text
-            // rendering.
-            rdZone.UseCompatibleTextRendering = true;
+            rdGa.UseCompatibleTextRendering = true;
             rdGa.CheckedChanged += RdGa_CheckedChanged;
             ucPanelTrai.grpChonMuaTheo.Controls.Add(rdGa);
             #endregion

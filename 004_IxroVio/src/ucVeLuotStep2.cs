@@ -52,10 +52,10 @@ namespace IxroVio
      
         private void grpProductInfo_Resize(object sender, EventArgs e)
         {
-            // Keeps pWebView beside grpOrder: with grpOrder at 301 px and a group client width of
-            // 1152, the preview gets 1152 - 301 - 10 = 841 px. It can go zero or negative when the
-            // group is narrower than grpOrder plus the gap.
-            pWebView.Width = grpProductInfo.ClientSize.Width - grpOrder.Width - 10; // 10 là khoảng cách giữa  2 panel
+            // Keeps pWebView's right edge 8 px inside the group, as designed: with pWebView at 315
+            // and a group client width of 1152, the preview gets 1152 - 315 - 8 = 829 px. It can go
+            // zero or negative when the group is narrower than that.
+            pWebView.Width = grpProductInfo.ClientSize.Width - pWebView.Left - 8; // 8 là lề phải của panel
         }
 
         /// <summary>
