@@ -132,6 +132,7 @@ namespace IxroVio
         }
         void BuildCalendar()
         {
+            foreach (Control c in tblDays.Controls.Cast<Control>().ToArray()) c.Dispose();
             tblDays.Controls.Clear();
 
             // The flag must be set before the combo indexes change, because each change raises

@@ -74,15 +74,24 @@ namespace IxroVio
                     // Order matters. The script is registered only after the WebView2 core exists,
                     // and before Navigate, so the report page's first document already sees the
                     // tokens.
+                    // Its errors come after Load has returned, so it shows them itself.
                     async void LoadWebViewAsync()
                     {
-                        await webBrowser.EnsureCoreWebView2Async(null, null);
+                        try
+                        {
+                            await webBrowser.EnsureCoreWebView2Async(null, null);
 
-                        await webBrowser.CoreWebView2.AddScriptToExecuteOnDocumentCreatedAsync(script);
+                            await webBrowser.CoreWebView2.AddScriptToExecuteOnDocumentCreatedAsync(script);
 
-                        webBrowser.ZoomFactor = 1;
+                            webBrowser.ZoomFactor = 1;
 
-                        webBrowser.CoreWebView2.Navigate(Url);
+                            webBrowser.CoreWebView2.Navigate(Url);
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            GlobalData._log.Error(ex);
+                        }
                     }
 
                     LoadWebViewAsync();
@@ -98,7 +107,8 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Removes the stored tokens from the WebView2 profile when the form closes. Errors are
+        /// Removes the stored tokens from the WebView2 profile when the form closes. The close
+        /// waits for the clear and is made again once it has run, without this handler. Errors are
         /// swallowed so closing is never blocked.
         /// </summary>
         private async void frmReportDoanhThu_FormClosing(object sender, FormClosingEventArgs e)
@@ -109,12 +119,18 @@ namespace IxroVio
 
                 if (webBrowser != null && webBrowser.CoreWebView2 != null)
                 {
+                    e.Cancel = true;
+                    FormClosing -= frmReportDoanhThu_FormClosing;
                     await webBrowser.CoreWebView2.ExecuteScriptAsync("localStorage.clear();");
                 }
             }
             catch (Exception)
             {
 
+            }
+            if (e.Cancel)
+            {
+                BeginInvoke(new Action(Close));
             }
         }
 

@@ -78,6 +78,7 @@ namespace IxroVio
             const int maxItemPerRow = 5; // Số lượng Item mỗi row            
 
             // xóa thông tin hóa đơn đang in trước đó
+            foreach (Control c in Controls.Cast<Control>().ToArray()) c.Dispose();
             Controls.Clear();
 
             var panelTicket = new Panel { Dock = DockStyle.Fill, AutoScroll = true, BackColor = System.Drawing.Color.White};
@@ -145,7 +146,7 @@ namespace IxroVio
                         // Without payload bytes the box is added but stays blank.
                         if (ticket.qrCodeArrayByte != null && ticket.qrCodeArrayByte.Any())
                         {
-                            Bitmap img = TicketToAztechCode(ticket.qrCodeArrayByte);
+                            using Bitmap img = TicketToAztechCode(ticket.qrCodeArrayByte);
                             pictureBoxQRCode.Image = new Bitmap(img);
                             pictureBoxQRCode.Refresh();
                             pictureBoxQRCode.Update();
@@ -261,6 +262,7 @@ namespace IxroVio
             if (_CountLimit <= 0)
             {
                 timer1.Stop();
+                return;
             }
             _CountLimit--;
 

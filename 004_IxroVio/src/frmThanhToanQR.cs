@@ -43,10 +43,10 @@ namespace IxroVio
             {
                 if (!string.IsNullOrEmpty(_qrCodeData))
                 {
-                    QRCodeGenerator qrGenerator = new QRCodeGenerator();
+                    using QRCodeGenerator qrGenerator = new QRCodeGenerator();
                     string data = _qrCodeData;
-                    QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
-                    QRCode qrCode = new QRCode(qrCodeData);
+                    using QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
+                    using QRCode qrCode = new QRCode(qrCodeData);
                     Bitmap qrCodeImage = qrCode.GetGraphic(5);
 
                     // Hiển thị mã QR lên PictureBox

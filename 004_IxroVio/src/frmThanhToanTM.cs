@@ -101,9 +101,7 @@ namespace IxroVio
         }
         private void btnNotDongY_Click(object sender, EventArgs e)
         {
-            // Close below raises FormClosing, which raises OnCloseForm again, so subscribers of
-            // OnCloseForm receive it twice from this button.
-            OnCloseForm?.Invoke(this, this.DialogResult);
+            // Close below raises FormClosing, which raises OnCloseForm.
             this.Close();
         }
 

@@ -122,8 +122,13 @@ namespace IxroVio
                     // coordinates, because the popup is a separate top-level form.
                     popupForm.Location = new Point(loc.X, loc.Y + this.Height + 2);
 
-                    // Form mất tiêu điểm thì tự đóng
-                    popupForm.Deactivate += (s, ev) => popupForm.Close();
+                    // Form mất tiêu điểm thì tự đóng; not for a press on the button, whose click
+                    // closes it (closed here, the click would open a new one).
+                    popupForm.Deactivate += (s, ev) =>
+                    {
+                        if (!btnShowCalendar.RectangleToScreen(btnShowCalendar.ClientRectangle).Contains(Cursor.Position))
+                            popupForm.Close();
+                    };
 
                     popupForm.Show();
                 }
