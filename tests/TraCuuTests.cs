@@ -15,10 +15,12 @@ namespace IxroVio.Tests
         const string Cccd = "001099012345"; // seed: ticket 1001 (3→7) was sold with this CCCD, last gate event 170 at station 3
 
         /// <summary>Signs in on a fresh back end, opens frmTraCuu on an STA thread and runs the test on it with the texts of
-        /// the message boxes so far; they are answered with <paramref name="answer"/> where they have that button, else OK.</summary>
-        static void WithForm(System.Action<frmTraCuu, System.Collections.Generic.List<string>> test, DialogResult answer = DialogResult.OK)
+        /// the message boxes so far; they are answered with <paramref name="answer"/> where they have that button, else OK.
+        /// <paramref name="line"/> changes the signed-in counter's stations before the form opens.</summary>
+        static void WithForm(System.Action<frmTraCuu, System.Collections.Generic.List<string>> test, DialogResult answer = DialogResult.OK, System.Action line = null)
         {
             TestBackend.StartAtCounter();
+            line?.Invoke();
             Sta(() =>
             {
                 using (var boxes = Answer(answer))
@@ -48,6 +50,7 @@ namespace IxroVio.Tests
             WithForm((frm, boxes) =>
             {
                 Search(frm, "1001");
+                Assert.Empty(boxes); // the station grids end in a "..." filler cell
                 Assert.True(ConfirmEnabled(frm));
                 var search = Get<ucSearchTicket>(frm, "ucTraCuu");
                 Assert.Equal(Name(3) + "-" + Name(7), search.lblGaDiText.Text);
@@ -58,10 +61,19 @@ namespace IxroVio.Tests
                 var btn10 = grpGaDen.Controls.OfType<Button>().First(b => (b.Tag as Station)?.id == 10);
                 Call(frm, "ButtonGaDen_Click", btn10, System.EventArgs.Empty);
                 var old = Get<QuayVeTicket>(frm, "_oldTicketItem");
-                var fare = DanhMucBll.GetPriceByGaDiDen(new ProductPriceGaInput { CategoryType = 1, ProductType = 1, StationFromId = 3, StationToId = 10, LoaiBangGia = 1 }).item.price;
+                System.Func<int, long?> fareOf = category => DanhMucBll.GetPriceByGaDiDen(new ProductPriceGaInput { CategoryType = category, ProductType = 1, StationFromId = 3, StationToId = 10, LoaiBangGia = 1 }).item.price;
+                var fare = fareOf(1);
                 var step1 = Get<ucVeLuotStep1BoSung>(frm, "ucStepOne");
                 Assert.Equal((fare - old.money).ToString(), step1.txtTicketPrice.Text);
                 Assert.True(fare - old.money > 0);
+
+                // another passenger category is priced again: a student's fare to 10 is below the old ticket's
+                var categories = Get<ucPanelHeader>(frm, "ucPanelDau").grpCategoryType.Controls.OfType<Button>();
+                Call(frm, "ButtonCatgoryType_Click", categories.First(b => ((CategoryType)b.Tag).categoryTypeId == 2), System.EventArgs.Empty);
+                Assert.True(fareOf(2) < old.money);
+                Assert.Equal("0", step1.txtTicketPrice.Text);
+                Call(frm, "ButtonCatgoryType_Click", categories.First(b => ((CategoryType)b.Tag).categoryTypeId == 1), System.EventArgs.Empty);
+                Assert.Equal((fare - old.money).ToString(), step1.txtTicketPrice.Text);
 
                 step1.txtNhanTienMat.Text = "50000";
                 Call(frm, "TinhLaiTienTraLai");
@@ -79,7 +91,22 @@ namespace IxroVio.Tests
                 Assert.Equal(10, issued.stationToId);
                 var card = step2.pListTicket.Controls.OfType<GroupBox>().Single();
                 Assert.Contains(card.Controls.OfType<Label>(), l => l.Text == "Mã vé: " + issued.ticketId + " (B)");
-            }, DialogResult.Yes);
+
+                // the ticket goes to the ticket printer, whatever the other printer is called
+                int shown = boxes.Count;
+                string printer = GlobalData._setting.PrinterName;
+                GlobalData._setting.TicketPrinterName = "PDF";
+                GlobalData._setting.PrinterName = "Khong co may in";
+                Call(frm, "btnPrint_Click", null, System.EventArgs.Empty);
+                GlobalData._setting.PrinterName = printer;
+                Assert.Equal(shown, boxes.Count);
+
+                // back to step one, where an old ticket is searched again on the station grid
+                Call(frm, "BtnQuayLai_Click", null, System.EventArgs.Empty);
+                Search(frm, "1001");
+                Assert.Equal(shown, boxes.Count);
+                Assert.True(Get<ucPanelLeft>(frm, "ucPanelTrai").Visible);
+            }, DialogResult.Yes, () => GlobalData.ListGaTuyen2A = GlobalData.ListGaTuyen2A.Take(11).ToList()); // 11 stations
         }
 
         [Fact]

@@ -289,9 +289,9 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Step two for the e-wallet flow. The left, right and step-one panels are disposed and set
-        /// to null, so any later code that touches them must check for null. Tickets are then
-        /// loaded into pWebView.
+        /// Step two for the e-wallet flow. The right and step-one panels are disposed and set to
+        /// null, so any later code that touches them must check for null. The left panel is only
+        /// hidden, and going back shows it again. Tickets are then loaded into pWebView.
         /// </summary>
         public void LoadStepTwo()
         {
@@ -304,15 +304,11 @@ namespace IxroVio
             if (this.ucPanelTrai != null)
             {
                 this.ucPanelTrai.Visible = false;
-                this.ucPanelTrai.Dispose();
-                this.ucPanelTrai = null;
             }
 
             if (this.pBodyLeft != null)
             {
                 this.pBodyLeft.Visible = false;
-                this.pBodyLeft.Dispose();
-                this.pBodyLeft = null;
             }
 
             if (this.ucStepOne != null)
@@ -365,15 +361,11 @@ namespace IxroVio
             if (this.ucPanelTrai != null)
             {
                 this.ucPanelTrai.Visible = false;
-                this.ucPanelTrai.Dispose();
-                this.ucPanelTrai = null;
             }
 
             if (this.pBodyLeft != null)
             {
                 this.pBodyLeft.Visible = false;
-                this.pBodyLeft.Dispose();
-                this.pBodyLeft = null;
             }
 
             if (this.ucStepOne != null)
@@ -1104,6 +1096,7 @@ namespace IxroVio
                 if (b != null)
                 {
                     _orderTicketItem.CategoryItem = (CategoryType)b.Tag;
+                    InitOrderMoneyByGaDiDen();
                     if (_orderTicketItem.CategoryItem.categoryTypeId == 3)
                     {
                         _orderTicketItem.Money = 0;
@@ -1446,12 +1439,11 @@ namespace IxroVio
                             _orderTicketItem.GaDiItem = TicketStationTo;
                             foreach (var con in this.ucPanelTrai.grpGaDi.Controls)
                             {
-                                // The casts assume every control in grpGaDi is a Button with a
-                                // non-null Station tag. The "..." filler cells have a null tag,
-                                // and station.id would throw on them.
+                                // The casts assume every control in grpGaDi is a Button. The "..."
+                                // filler cells have a null tag and are never the boarding station.
                                 System.Windows.Forms.Button b = con as System.Windows.Forms.Button;
                                 Station station = (Station)b.Tag;
-                                if (TicketStationTo != null && station.id == TicketStationTo.id)
+                                if (TicketStationTo != null && station != null && station.id == TicketStationTo.id)
                                 {
                                     b.BackColor = SystemColors.ActiveCaption;
                                     this.ucStepOne.lblGaDiText.Text = TicketStationTo.stationName;
@@ -1738,6 +1730,7 @@ namespace IxroVio
                                     }
                                     MessageBox.Show(msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }));
+                                return;
                             }
                             if (string.IsNullOrEmpty(resMoMo.payUrl) && !string.IsNullOrEmpty(resMoMo.message))
                             {
@@ -1785,7 +1778,18 @@ namespace IxroVio
                             });
                         }
                     }));
-                });
+                }).ContinueWith(t =>
+                {
+                    // A failure on the pool thread (the order service unreachable, say) closes the
+                    // processing form and is shown, as the catch below does on the UI thread.
+                    GlobalData._log.Error(t.Exception);
+                    this.Invoke(new Action(() =>
+                    {
+                        frm.Close();
+                        frm.Dispose();
+                        MessageBox.Show(t.Exception.InnerException.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }));
+                }, TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (Exception ex)
             {
@@ -2123,9 +2127,9 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Rebuilds step one and restores the payment radio from PaymentMethod. Checking the radio
-        /// reruns the pricing handler. The national ID is cleared so the next order does not
-        /// inherit it.
+        /// Shows the station panel again, rebuilds step one and restores the payment radio from
+        /// PaymentMethod. Checking the radio reruns the pricing handler. The national ID is
+        /// cleared so the next order does not inherit it.
         /// </summary>
         private void BtnQuayLai_Click(object sender, EventArgs e)
         {
@@ -2139,6 +2143,8 @@ namespace IxroVio
                 {
                     this.ucStepTwo.Dispose();
                 }
+                this.pBodyLeft.Visible = true;
+                this.ucPanelTrai.Visible = true;
                 LoadStepOne();
                 if (_orderTicketItem.PaymentMethod == 0)
                 {
@@ -2330,7 +2336,7 @@ namespace IxroVio
         }
         /// <summary>
         /// The payload is decoded the same way as TicketToAztechCode. It is then printed on
-        /// PrinterName, which is not the TicketPrinterName checked by the caller.
+        /// TicketPrinterName, the printer the caller checks.
         /// </summary>
         private void print(string strContentQR)
         {
@@ -2343,7 +2349,7 @@ namespace IxroVio
 
             try
             {
-                printerName = GlobalData._setting.PrinterName;
+                printerName = GlobalData._setting.TicketPrinterName;
                 QRAztechPrinter aztechPrinter = new QRAztechPrinter(dataConvert, printerName);
                 aztechPrinter.Print();
             }
