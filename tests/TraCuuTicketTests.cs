@@ -102,7 +102,7 @@ namespace IxroVio.Tests
         }
 
         [Fact]
-        public void SearchOverTwoDaysIsRefused()
+        public void SearchOverTwoDaysIsRefusedAndAFailedSearchIsReported()
         {
             TestBackend.StartAtCounter();
             Sta(() =>
@@ -114,6 +114,15 @@ namespace IxroVio.Tests
                 Call(frm, "fnTracuuTicket_Click");
                 Assert.Equal(new[] { "Bạn không được tìm kiếm quá 2 ngày từ ngày bắt đầu đến ngày kết thúc." }, seen);
                 Assert.Empty(Get<Panel>(frm, "pListTicket").Controls);
+
+                seen.Dispose();
+                Get<ucTouchDateTimePicker>(frm, "pickerFromDate").SelectedDate = DateTime.Now.AddDays(-1);
+                QuayVeBll.AdminApiUrl = "http://127.0.0.1:1/api/admin"; // the server cannot be reached
+                seen = Answer(DialogResult.No);
+                Call(frm, "fnTracuuTicket_Click");
+                Assert.True(WaitFor(() => seen.Count == 2), string.Join("; ", seen));
+                Assert.StartsWith("Lỗi: ", seen[1]);
+                QuayVeBll.AdminApiUrl = TestBackend.BaseUrl + "/api/admin";
                 frm.Close();
             });
         }
@@ -131,6 +140,9 @@ namespace IxroVio.Tests
                 Call(log, "btnOldTicketSearch_Click", null, EventArgs.Empty);
                 Assert.Equal(t.tenGaDi + "-" + t.tenGaDen, log.lblGaDiText.Text);
                 Assert.Equal(new[] { Name(14) + "/Vào ga", Name(20) + "/Ra ga" }, log.lvTicketTransaction.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text + "/" + i.SubItems[2].Text));
+                log.txtOldTicket.Text = "999998"; // no such ticket: nothing of 1002 stays shown
+                Call(log, "btnOldTicketSearch_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "...", "...", "...", "...", "..." }, new[] { log.lblOldTicketStatusText, log.lblGaDiText, log.lblLoaiText, log.lblMoney, log.lblValidDateText }.Select(l => l.Text));
 
                 // a scanned paper ticket the server does not know: its own dates, in order
                 var from = new DateTime(2030, 1, 2, 8, 0, 0);

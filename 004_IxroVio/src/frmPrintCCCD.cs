@@ -58,6 +58,7 @@ namespace IxroVio
         {
             ucPrint.txtQRContent.Text = string.Empty;
             ucPrint.txtContent.Text = string.Empty;
+            ucPrint.picQRCode.Image?.Dispose();
             ucPrint.picQRCode.Image = null;
             ucPrint.txtQRContent.Focus();
         }
@@ -133,10 +134,11 @@ namespace IxroVio
                 // throws, and the catch below reports it as a format error.
                 qrCodeContent = lstContent[0] + lstContent[3] + lstContent[6];
 
-                QRCodeGenerator qrCodeGenerator = new QRCodeGenerator();
+                using QRCodeGenerator qrCodeGenerator = new QRCodeGenerator();
                 QRCodeData qrCodeData = qrCodeGenerator.CreateQrCode(qrCodeContent, QRCodeGenerator.ECCLevel.Q);
                 qrCode = new QRCode(qrCodeData);
                 Bitmap qrCodeImage = qrCode.GetGraphic(5);
+                ucPrint.picQRCode.Image?.Dispose();
                 ucPrint.picQRCode.Image = qrCodeImage;
                 ucPrint.txtContent.Text = qrCodeContent;
             }
@@ -153,6 +155,8 @@ namespace IxroVio
             try
             {
                 printerName = GetPrinterName();
+                // GetPrinterName has already warned when it gives no printer; nothing is printed.
+                if (string.IsNullOrEmpty(printerName)) return;
             }
             catch (Exception ex)
             {

@@ -434,7 +434,7 @@ namespace IxroVio
                 }
                 qrCodeContent = lstContent[0] + lstContent[3] + lstContent[6];
 
-                QRCodeGenerator qrCodeGenerator = new QRCodeGenerator();
+                using QRCodeGenerator qrCodeGenerator = new QRCodeGenerator();
                 QRCodeData qrCodeData = qrCodeGenerator.CreateQrCode(qrCodeContent, QRCodeGenerator.ECCLevel.Q);
                 qrCode = new QRCode(qrCodeData);
                 
@@ -446,6 +446,7 @@ namespace IxroVio
                     this.Invoke(new Action(() => {
                         Bitmap qrCodeImage = qrCode.GetGraphic(5);
                         picQRCode.SizeMode = PictureBoxSizeMode.Zoom;
+                        picQRCode.Image?.Dispose();
                         picQRCode.Image = qrCodeImage;
                         picQRCode.Refresh();
                         lblContent.Text = qrCodeContent;
@@ -531,7 +532,7 @@ namespace IxroVio
                 }
                 qrCodeContent = lstContent[0] + lstContent[3] + lstContent[6];
 
-                QRCodeGenerator qrCodeGenerator = new QRCodeGenerator();
+                using QRCodeGenerator qrCodeGenerator = new QRCodeGenerator();
                 QRCodeData qrCodeData = qrCodeGenerator.CreateQrCode(qrCodeContent, QRCodeGenerator.ECCLevel.Q);
                 qrCode = new QRCode(qrCodeData);
 
@@ -541,6 +542,7 @@ namespace IxroVio
                     this.Invoke(new Action(() => {
                         Bitmap qrCodeImage = qrCode.GetGraphic(5);
                         picQRCode.SizeMode = PictureBoxSizeMode.Zoom;
+                        picQRCode.Image?.Dispose();
                         picQRCode.Image = qrCodeImage;
                         picQRCode.Refresh();
                         lblContent.Text = qrCodeContent;
@@ -561,6 +563,7 @@ namespace IxroVio
                 int moduleCount = qrCodeData.ModuleMatrix.Count;
                 int totalQR = sizeOfQR * RESOLUTION;
                 int lableW = siteWidth * RESOLUTION;
+                int lableH = siteHeight * RESOLUTION;
                 int mWidthB = totalQR / moduleCount;
                 // After these three clamps the module width is always 5 or 6 dots. A computed 1–4
                 // becomes 5, and anything above 6 becomes 6. For example, totalQR 160 with a
@@ -569,12 +572,14 @@ namespace IxroVio
                 if (mWidthB <= 4) mWidthB = 5;
                 if (mWidthB > 6) mWidthB = 6;
                 int QRWidthOut = mWidthB * moduleCount;
-                // This centres the printed QR across the label width. With lableW 320 and
-                // QRWidthOut 5 × 29 = 145, the start is (320 − 145) / 2 = 87.
-                int QRStartY = (lableW - QRWidthOut) / 2; 
-                // This shifts the start by (2 × 8) − 3 = 13 dots, so the example start becomes
-                // 100. The same value is used for both X and Y in the QRCODE command.
+                // This centres the printed QR across the label width and down its height. With
+                // lableW 320 and QRWidthOut 5 × 29 = 145, the X start is (320 − 145) / 2 = 87.
+                int QRStartX = (lableW - QRWidthOut) / 2;
+                int QRStartY = (lableH - QRWidthOut) / 2; 
+                // This shifts each start by (2 × 8) − 3 = 13 dots, so the example X start becomes
+                // 100.
                 int backWardX = (2 * RESOLUTION) - 3;
+                QRStartX = QRStartX + backWardX;
                 QRStartY = QRStartY + backWardX;
 
                 // The command string is sent raw to the printer, and each line must end with CRLF.
@@ -587,7 +592,7 @@ namespace IxroVio
                     "REFERENCE 0,0\r\n" +
                     "DIRECTION 1\r\n" +
                     "CLS\r\n" +
-                    $"QRCODE {QRStartY},{QRStartY},L,{mWidthB},A,0,\"{qrCodeContent}\"\r\n" +
+                    $"QRCODE {QRStartX},{QRStartY},L,{mWidthB},A,0,\"{qrCodeContent}\"\r\n" +
                     "PRINT 1\r\n";
                 QRCodeRawPrinterHelper.SendStringToPrinter(printerName, zplContent);
             }

@@ -147,7 +147,7 @@ namespace IxroVio
         /// </summary>
         private void btnQuetCCCD_Click(object sender, EventArgs e)
         {
-            frmPrintCCCD3 frm = new frmPrintCCCD3();
+            using frmPrintCCCD3 frm = new frmPrintCCCD3();
             frm.ShowDialog();
             if (frm.DialogResult != DialogResult.OK) return;
             txtTicket.Text = frm._CCCD;
@@ -346,9 +346,9 @@ namespace IxroVio
         private static readonly TimeSpan debounce = TimeSpan.FromSeconds(2);
         /// <summary>
         /// Lays out one 200 x 200 card per ticket. The column count is the panel's client width
-        /// divided by 210, so the 889-pixel designer width gives 4 columns. Rows are rounded up: 9
-        /// tickets in 4 columns need 3 rows, and row r starts at r*200+20. The panel is cleared
-        /// first, so an empty or null list leaves it blank.
+        /// divided by 210, at least 1, so the 889-pixel designer width gives 4 columns. Rows are
+        /// rounded up: 9 tickets in 4 columns need 3 rows, and row r starts at r*200+20. The panel
+        /// is cleared first, so an empty or null list leaves it blank.
         /// </summary>
         public void LoadTicketOrderFromDatatabse(List<QuayVeTicket> lst)
         {
@@ -359,7 +359,7 @@ namespace IxroVio
             int _margin = 10;
             int numberOfColumn = 4;
             pListTicket.Controls.Clear();
-            numberOfColumn = this.pListTicket.ClientSize.Width / (buttonWidth + _margin);
+            numberOfColumn = Math.Max(1, this.pListTicket.ClientSize.Width / (buttonWidth + _margin));
 
             if (lst != null && lst.Any())
             {
@@ -761,20 +761,34 @@ namespace IxroVio
                 }
                 // ListTicket is assigned on the worker thread before the UI is redrawn. Print and
                 // search handlers both overwrite it, so whichever finishes last decides what is
-                // printed.
+                // printed. A failed query is reported on the UI thread, as the catch below does.
                 Task.Run(() =>
                  {
-                     var res = QuayVeBll.ListTicketByDate(input);
-                     ListTicket = res.tickets;
-
-                     // This guard keeps Invoke from running on a form that was closed while the
-                     // request was in flight.
-                     if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                     try
                      {
-                         this.Invoke((Action)(() =>
+                         var res = QuayVeBll.ListTicketByDate(input);
+                         ListTicket = res.tickets;
+
+                         // This guard keeps Invoke from running on a form that was closed while the
+                         // request was in flight.
+                         if (this != null && this.IsHandleCreated && !this.IsDisposed)
                          {
-                             LoadTicketOrderFromDatatabse(res.tickets);
-                         }));
+                             this.Invoke((Action)(() =>
+                             {
+                                 LoadTicketOrderFromDatatabse(res.tickets);
+                             }));
+                         }
+                     }
+                     catch (Exception ex)
+                     {
+                         GlobalData._log.Error(ex);
+                         if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                         {
+                             this.Invoke((Action)(() =>
+                             {
+                                 MessageBox.Show("Lỗi: " + ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                             }));
+                         }
                      }
                  });
             }

@@ -280,11 +280,15 @@ namespace IxroVio
 
                 #region clear danh sách giao dịch của vé
                 lvTicketTransaction.Clear();
+                lblOldTicketStatusText.Text = "...";
+                lblGaDiText.Text = "...";
+                lblLoaiText.Text = "...";
+                lblMoney.Text = "...";
+                lblValidDateText.Text = "...";
                 #endregion
                 // Tra cứu vé
                 var ticketModel = QuayVeBll.ListTicketByOrderId(sendModel);
-                // When nothing is found, the old labels stay visible; only the history list was
-                // cleared above.
+                // When nothing is found, the labels keep the "..." set above.
                 if (ticketModel != null && ticketModel.isOK > 0 && ticketModel.tickets != null && ticketModel.tickets.Any())
                 {
                     // Thong tin ve
@@ -655,7 +659,7 @@ namespace IxroVio
             }
             catch (Exception ex)
             {
-                ShowSystemNotification("Cảnh báo", ex.Message);
+                this.BeginInvoke(new Action(() => ShowSystemNotification("Cảnh báo", ex.Message)));
                 GlobalData._log.Error(ex);
             }
         }
@@ -867,14 +871,16 @@ namespace IxroVio
                 {
                     lastInsertTime = DateTime.Now; // reset debounce
 
-                    ShowSystemNotification("Thiết bị mới được cắm", string.Join(", ", SerialPort.GetPortNames()));
+                    // The watcher raises this on its own thread: the notification and the status
+                    // buttons are posted to the UI thread, which has the message loop they need.
+                    this.BeginInvoke(new Action(() => ShowSystemNotification("Thiết bị mới được cắm", string.Join(", ", SerialPort.GetPortNames()))));
 
                     // Kiểm ra portcom và mở lại kết nối
                     InitSettingEMV_QRCOMPORT();
                     // lúc này mới chạy khởi tạo phụ trợ thẻ
                     this.InitReaderDevice();
 
-                    ResetQR_EMVStatus();
+                    this.BeginInvoke(new Action(ResetQR_EMVStatus));
 
                 }
             }
@@ -894,7 +900,7 @@ namespace IxroVio
                 {
                     lastRemoveTime = DateTime.Now; // reset debounce
 
-                    ShowSystemNotification("Thiết bị vừa bị rút", string.Join(", ", SerialPort.GetPortNames()));
+                    this.BeginInvoke(new Action(() => ShowSystemNotification("Thiết bị vừa bị rút", string.Join(", ", SerialPort.GetPortNames()))));
 
                     // Duyệt các cổng để tìm cổng không còn tồn tại
                     var sDeviceList = SerialPort.GetPortNames() ?? Array.Empty<string>();
@@ -906,10 +912,10 @@ namespace IxroVio
                         if (qrReader != null)
                         {
                             qrReader.DisposeReader();
-                            // Status is cleared before ResetQR_EMVStatus so the button shows
-                            // "off". The field is set to null only afterwards.
+                            // Status is cleared before ResetQR_EMVStatus is posted, so the button
+                            // shows "off" whether it runs before or after the field is set to null.
                             qrReader.Status = false;
-                            ResetQR_EMVStatus();
+                            this.BeginInvoke(new Action(ResetQR_EMVStatus));
                             qrReader = null;
                         }
                     }
@@ -919,7 +925,7 @@ namespace IxroVio
                         {
                             emvReader.DisposeReader();
                             emvReader.Status = false;
-                            ResetQR_EMVStatus();
+                            this.BeginInvoke(new Action(ResetQR_EMVStatus));
                             emvReader = null;
                         }
                     }
@@ -937,7 +943,8 @@ namespace IxroVio
         /// <param name="message"></param>
         public static void ShowSystemNotification(string title, string message)
         {
-            // A new tray icon is created on every call. It is freed only by the timer below.
+            // A new tray icon is created on every call. It is freed only by the timer below, which
+            // ticks only on the UI thread, so the device watchers post their calls there.
             NotifyIcon notifyIcon = new NotifyIcon
             {
                 Icon = System.Drawing.SystemIcons.Information,
