@@ -250,9 +250,9 @@ namespace IxroVio
                         // responsive while the customer pays.
                         Task.Run(() =>
                         {
-                            // At most 10 polls, about 10 seconds. After that the loop stops even
-                            // if payment has not arrived.
-                            for (var i = 0; i < 10; i++)
+                            // Up to 1000 one-second polls, about 16–17 minutes, before the loop
+                            // gives up.
+                            for (var i = 0; i < 1000; i++)
                             {
                                 QuayVeListTicketInput inputOrder = new QuayVeListTicketInput
                                 {
@@ -277,7 +277,7 @@ namespace IxroVio
                                         // Invoke blocks until this lambda has run, so setting the
                                         // captured counter here ends the loop after the current
                                         // sleep.
-                                        i = 10;
+                                        i = 1000;
                                     }));
                                 }
                                 Thread.Sleep(1000);
@@ -326,8 +326,7 @@ namespace IxroVio
 
         /// <summary>
         /// Same flow as the cash or transfer confirm handler, except that a citizen ID is checked
-        /// first and stored with the order. The transfer poll here runs longer and announces
-        /// success.
+        /// first and stored with the order. The transfer poll here also announces success.
         /// </summary>
         private void _frmConfirmCCCD_OnXacNhan(object sender, string CCCD)
         {

@@ -157,7 +157,9 @@ namespace IxroVio
 
                         // Polls the order once a second, for at most 1000 attempts (about 16-17
                         // minutes), until its status becomes positive. The loop runs off the UI
-                        // thread, so every control access inside it goes through Invoke.
+                        // thread, so every control access inside it goes through Invoke. It
+                        // polls this order's ID, not whichever order the screen holds later.
+                        long? OrderId = _orderTicketItem.OrderId;
                         Task.Run(() =>
                         {
                             for (int i = 0; i < 1000; i++)
@@ -167,7 +169,7 @@ namespace IxroVio
                                 QuayVeListTicketInput pIn = new QuayVeListTicketInput
                                 {
                                     ticketId = 0,
-                                    orderId = _orderTicketItem.OrderId,
+                                    orderId = OrderId,
                                     username = GlobalData._LoginData.data.user.userName
                                 };
                                 var resOrder1 = QuayVeBll.GetOrderByOrderId(pIn);
@@ -492,9 +494,8 @@ namespace IxroVio
             string strValue = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(lstBytes.ToArray());
             try
             {
-                // Uses PrinterName here, while btnPrint_Click checks TicketPrinterName before
-                // calling.
-                string ticketPrinterName = GlobalData._setting.PrinterName;
+                // The ticket printer that btnPrint_Click checks before calling.
+                string ticketPrinterName = GlobalData._setting.TicketPrinterName;
 
                 var _qr2 = new QRAztechPrinter(strValue, ticketPrinterName);
                 _qr2.Print();
