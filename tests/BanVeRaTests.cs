@@ -68,6 +68,15 @@ namespace IxroVio.Tests
                 Assert.Equal(fare, Order(f).Money);
                 Assert.Equal(fare.ToString(), StepOne(f).txtTicketPrice.Text);
 
+                using (var tm = new frmThanhToanTM(Order(f), GlobalData.ListGaTuyen2A)) // "Đóng" tells its subscribers once
+                {
+                    int closes = 0;
+                    tm.OnCloseForm += (s, e) => closes++;
+                    tm.Show();
+                    tm.btnNotDongY.PerformClick();
+                    Assert.Equal(1, closes);
+                }
+
                 var boxes = Run(() => Call(f, "BtnXacNhan_Click", StepOne(f).btnXacNhan, EventArgs.Empty), ms: 2500);
                 Assert.Equal(new string[0], boxes); // no shift/price error and no printer error from the print a second later
 

@@ -71,6 +71,9 @@ namespace IxroVio.Tests
                 Assert.Equal(cccd, Order.CCCD);
                 Assert.Equal(Order.ProductTypeItem.days ?? 0, (ticket.validUntil.Value.Date - ticket.validFrom.Value.Date).Days);
                 Assert.Contains(screen2.Controls.OfType<Panel>().Single().Controls.OfType<GroupBox>(), g => g.Controls.OfType<Label>().Any(l => l.Text == "Mã vé:" + ticket.ticketId));
+                var shown = screen2.Controls.OfType<Panel>().Single();
+                screen2.LoadTicketOrderToPrint(form.ListTicket); // the next list releases the one shown
+                Assert.True(shown.IsDisposed);
             });
         }
 
@@ -95,6 +98,24 @@ namespace IxroVio.Tests
                 Assert.Single(form.ListTicket);
                 Assert.Contains(Messages, m => m.Contains("thành công"));
                 Assert.Equal("Đã thanh toán", Get<ucVeLuotStep2>(form, "ucStepTwo").lblOrderStatusText.Text);
+            });
+        }
+
+        [Fact]
+        public void TransferSaleConfirmedInTheDialogCompletesWhenPaidAfterTenSeconds()
+        {
+            Sta(() =>
+            {
+                Open();
+                Get<ucVeLuotStep1>(form, "ucStepOne").rdPhuongThucCK.Checked = true;
+                Click("grpGaDen", "ButtonTuyenDen_Click", t => ((Line)t).id == 9);
+                using (Answer(other: f => { if (f is frmThanhToanTM c && c.Visible && c.btnDongY.Enabled) c.btnDongY.PerformClick(); }))
+                    Call(form, "BtnXacNhan_Click", null, EventArgs.Empty);
+                Assert.True(WaitFor(() => Application.OpenForms.OfType<frmThanhToanQR>().Any(f => f.Visible)));
+                string payUrl = Get<string>(Application.OpenForms.OfType<frmThanhToanQR>().Single(), "_qrCodeData");
+                Assert.False(WaitFor(() => form.ListTicket != null, 11000));
+                new System.Net.WebClient().UploadString(payUrl, string.Empty);
+                Assert.True(WaitFor(() => form.ListTicket != null && !Application.OpenForms.OfType<frmThanhToanQR>().Any()));
             });
         }
 
@@ -130,6 +151,52 @@ namespace IxroVio.Tests
             });
             }
             finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void TransferNfcSaleStartedAgainWritesEachOrdersTicketToItsOwnCard()
+        {
+            string folder = NfcFolder();
+            string a = Path.Combine(folder, "a.card"), b = Path.Combine(folder, "b.card"), aside = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            byte[] blankA = Enumerable.Range(0xA0, 16).Select(i => (byte)i).Concat(new byte[58]).ToArray();
+            byte[] blankB = Enumerable.Range(0xB0, 16).Select(i => (byte)i).Concat(new byte[58]).ToArray();
+            try
+            {
+            Sta(() =>
+            {
+                Open();
+                var header = Get<ucPanelHeader>(form, "ucPanelDau");
+                Call(form, "ButtonCatgoryType_Click", header.grpCategoryType.Controls.OfType<Button>().First(x => ((CategoryType)x.Tag).categoryTypeId == 2), EventArgs.Empty);
+                Get<ucVeLuotStep1>(form, "ucStepOne").rdPhuongThucCK.Checked = true;
+                Click("grpGaDen", "ButtonTuyenDen_Click", t => ((Line)t).id == 8);
+                var payUrls = new List<string>();
+                foreach (var card in new[] { a, b })
+                {
+                    Call(form, "BtnXacNhanNFC_Click", null, EventArgs.Empty);
+                    Assert.True(WaitFor(() => Application.OpenForms.OfType<frmThanhToanNFC>().Any(f => f.Visible)));
+                    File.WriteAllBytes(card, card == a ? blankA : blankB);
+                    Assert.True(WaitFor(() => Application.OpenForms.OfType<frmThanhToanQR>().Any(f => f.Visible) && !Application.OpenForms.OfType<frmThanhToanNFC>().Any()));
+                    payUrls.Add(Get<string>(Application.OpenForms.OfType<frmThanhToanQR>().Single(), "_qrCodeData"));
+                    if (card == a)
+                    {
+                        // Card A is taken off for the second sale and laid back once card B is on the reader.
+                        File.Move(a, aside);
+                        Thread.Sleep(500);
+                        Call(form, "BtnQuayLai_Click", null, EventArgs.Empty);
+                    }
+                }
+                File.Move(aside, a);
+                Func<int> writes = () => Messages.Count(m => m.StartsWith("Ghi thẻ"));
+                new System.Net.WebClient().UploadString(payUrls[1], string.Empty);
+                Assert.True(WaitFor(() => writes() > 0));
+                Assert.False(WaitFor(() => writes() > 1, 3000));
+                Assert.Equal(blankA, File.ReadAllBytes(a));
+                new System.Net.WebClient().UploadString(payUrls[0], string.Empty);
+                Assert.True(WaitFor(() => writes() > 1));
+                Assert.Equal(Convert.FromBase64String(form.ListTicket.Single().qrCodeArrayNFC).Skip(16), File.ReadAllBytes(a).Skip(16));
+            });
+            }
+            finally { File.Delete(a); File.Delete(b); File.Delete(aside); }
         }
 
         [Fact]

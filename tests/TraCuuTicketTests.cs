@@ -116,6 +116,13 @@ namespace IxroVio.Tests
                 Assert.Empty(Get<Panel>(frm, "pListTicket").Controls);
 
                 seen.Dispose();
+                using (var calendar = new TouchCalendar()) // another month releases the old month's day cells
+                {
+                    var days = Get<TableLayoutPanel>(calendar, "tblDays");
+                    var day = days.Controls[days.Controls.Count - 1];
+                    calendar.SetDate(DateTime.Today.AddMonths(1));
+                    Assert.True(day.IsDisposed);
+                }
                 Get<ucTouchDateTimePicker>(frm, "pickerFromDate").SelectedDate = DateTime.Now.AddDays(-1);
                 QuayVeBll.AdminApiUrl = "http://127.0.0.1:1/api/admin"; // the server cannot be reached
                 seen = Answer(DialogResult.No);

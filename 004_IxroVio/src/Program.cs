@@ -18,7 +18,7 @@ namespace IxroVio
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             LoadSettings(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "appsettings.json"));
-            GlobalData._QRPrinter = new QRAztechPrinter(string.Empty, GlobalData._setting.PrinterName);
+            GlobalData._QRPrinter = new QRAztechPrinter(string.Empty, GlobalData._setting.TicketPrinterName);
             XmlConfigurator.Configure(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
             Application.AddMessageFilter(new reader.KeyMessageFilter());
             DialogResult result = DialogResult.Retry;

@@ -8,7 +8,7 @@ namespace IxroVio
     /// Prints ticket Aztec codes with System.Drawing.Printing on a named printer. The data is the
     /// ticket payload after Helper.EscapeChar, one char per byte (ISO-8859-1), drawn as the forms'
     /// TicketToAztechCode draws it. Print prints this ticket; PrintTickets prints one page per
-    /// ticket (GlobalData._QRPrinter, made at start on the PrinterName printer). A page is
+    /// ticket (GlobalData._QRPrinter, made at start on the TicketPrinterName printer). A page is
     /// TicketWidth × TicketHeight (hundredths of an inch) when those settings are set, the code
     /// drawn 150 square at (siteWidth, siteHeight).
     /// </summary>

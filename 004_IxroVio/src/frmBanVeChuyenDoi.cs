@@ -2393,9 +2393,9 @@ namespace IxroVio
         {
             try
             {
-                // Printing needs the printer that print uses (PrinterName) configured and at least
-                // one loaded ticket. Each ticket prints on its own, in list order.
-                if (string.IsNullOrEmpty(GlobalData._setting.PrinterName))
+                // Printing needs a printer configured and at least one loaded ticket. Each ticket
+                // prints on its own, in list order.
+                if (string.IsNullOrEmpty(GlobalData._setting.TicketPrinterName))
                 {
                     MessageBox.Show("Chưa có cấu hình máy in", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
@@ -2433,7 +2433,7 @@ namespace IxroVio
 
             try
             {
-                strPrinterName = GlobalData._setting.PrinterName;
+                strPrinterName = GlobalData._setting.TicketPrinterName;
                 QRAztechPrinter qRAztechPrinter = new QRAztechPrinter(textStringDS, strPrinterName);
                 qRAztechPrinter.Print();
             }

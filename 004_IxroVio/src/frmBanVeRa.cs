@@ -1595,7 +1595,7 @@ namespace IxroVio
             var aztecEncode = Encoding.GetEncoding(28591).GetString(outArray.ToArray());
             try
             {
-                name = GlobalData._setting.PrinterName;
+                name = GlobalData._setting.TicketPrinterName;
                 QRAztechPrinter pkScanner = new QRAztechPrinter(aztecEncode, name);
                 pkScanner.Print();
             }
@@ -1608,7 +1608,7 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Prints every ticket in ListTicket. It needs a configured PrinterName (the printer
+        /// Prints every ticket in ListTicket. It needs a configured TicketPrinterName (the printer
         /// GlobalData._QRPrinter prints on) and a non-empty ListTicket, which is null right after
         /// step one or two is built until tickets load.
         /// </summary>
@@ -1616,7 +1616,7 @@ namespace IxroVio
         {
             try
             {
-                if (string.IsNullOrEmpty(GlobalData._setting.PrinterName))
+                if (string.IsNullOrEmpty(GlobalData._setting.TicketPrinterName))
                 {
                     this.Invoke(new Action(() =>
                     {
@@ -1677,7 +1677,7 @@ namespace IxroVio
 
             try
             {
-                string name = GlobalData._setting.PrinterName; 
+                string name = GlobalData._setting.TicketPrinterName; 
                 GlobalData._QRPrinter.PrintTickets(aztecEncodes);
             }
             catch (Exception ex)

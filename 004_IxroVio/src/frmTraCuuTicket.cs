@@ -957,7 +957,7 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Prints a single payload on the printer named in PrinterName, with the same byte
+        /// Prints a single payload on the printer named in TicketPrinterName, with the same byte
         /// conversion as print2. Errors are logged and shown on the calling thread.
         /// </summary>
         private void print(string strContentQR)
@@ -974,7 +974,7 @@ namespace IxroVio
 
             try
             {
-                printer = GlobalData._setting.PrinterName;
+                printer = GlobalData._setting.TicketPrinterName;
                 QRAztechPrinter printThread = new(strByteToStr, printer);
                 printThread.Print();
                 return;
@@ -1082,7 +1082,7 @@ namespace IxroVio
 
             try
             {
-                string printer = GlobalData._setting.PrinterName;
+                string printer = GlobalData._setting.TicketPrinterName;
                 GlobalData._QRPrinter.PrintTickets(_lstCodeTicket);
             }
             catch (Exception ex)
