@@ -55,7 +55,7 @@ namespace SelviDex.Business
                 return rs;
             }
 
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "QuayVe/UpdateNFCDeviceToOrder";
             // With a base of "X", the action becomes "X/QuayVe/UpdateNFCDeviceToOrder".
@@ -68,7 +68,7 @@ namespace SelviDex.Business
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.PostAsync(apiUrl, content).GetAwaiter().GetResult();
 
@@ -125,7 +125,7 @@ namespace SelviDex.Business
                 return rs;
             }
 
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "QuayVe/XacNhanXuatVe";
             var apiUrl = string.Format((AdminApiUrl + "/{0}"), action);
@@ -136,7 +136,7 @@ namespace SelviDex.Business
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.PostAsync(apiUrl, content).GetAwaiter().GetResult();
 
@@ -187,7 +187,7 @@ namespace SelviDex.Business
                 return rs;
             }
 
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             // The endpoint is the "CK" variant even though the method name lacks it.
             var action = string.Format("QuayVe/XacNhanXuatVeCK_GenTicket?OrderId={0}", OrderId);
@@ -196,7 +196,7 @@ namespace SelviDex.Business
             {
                 using var client = new HttpClient();
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.GetAsync(apiUrl).GetAwaiter().GetResult();
 
@@ -247,7 +247,7 @@ namespace SelviDex.Business
                 return rs;
             }
 
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             // A null TicketId is sent as an empty value.
             var action = string.Format("QuayVe/XacNhanXuatVeCK_GenTicketTransaction?XacNhanXuatVeCK_GenTicketTransaction={0}", TicketId);
@@ -256,7 +256,7 @@ namespace SelviDex.Business
             {
                 using var client = new HttpClient();
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.GetAsync(apiUrl).GetAwaiter().GetResult();
 
@@ -308,7 +308,7 @@ namespace SelviDex.Business
                 return rs;
             }
 
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "Payment/CreatePaymentUrlMoMoWeb";
             var apiUrl = string.Format((UserApiUrl + "/{0}"), action);
@@ -319,7 +319,7 @@ namespace SelviDex.Business
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.PostAsync(apiUrl, content).GetAwaiter().GetResult();
 
@@ -364,7 +364,7 @@ namespace SelviDex.Business
                 rs.msg = "Bạn chưa đăng nhập";
                 return rs;
             }
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "QuayVe/GetOrderByOrderId";
             var apiUrl = string.Format((AdminApiUrl + "/{0}"), action);
@@ -375,7 +375,7 @@ namespace SelviDex.Business
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.PostAsync(apiUrl, content).GetAwaiter().GetResult();
 
@@ -433,7 +433,7 @@ namespace SelviDex.Business
                 output.msg = "Khong co thong tin dang nhap";
                 return output;
             }
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "QuayVe/ListTicketByOrderId";
             var apiUrl = string.Format((AdminApiUrl + "/{0}"), action);
@@ -444,7 +444,7 @@ namespace SelviDex.Business
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.PostAsync(apiUrl, content).GetAwaiter().GetResult();
 
@@ -503,7 +503,7 @@ namespace SelviDex.Business
                 output.msg = "Khong co thong tin dang nhap";
                 return output;
             }
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "QuayVe/ListTicketByDate";
             var apiUrl = string.Format((AdminApiUrl + "/{0}"), action);
@@ -514,7 +514,7 @@ namespace SelviDex.Business
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.PostAsync(apiUrl, content).GetAwaiter().GetResult();
 
@@ -552,9 +552,8 @@ namespace SelviDex.Business
             return output;
         }
         /// <summary>
-        /// Lists the usage transactions of one ticket. On success, isOK carries the requested
-        /// ticketId, not a count. It is therefore nonzero for any nonzero id, even when the list is
-        /// empty; callers must check transactions or msg.
+        /// Lists the usage transactions of one ticket. On success, isOK is the number of
+        /// transactions, so it is 0 when the list is empty; callers must check transactions or msg.
         /// </summary>
         public static QuayVeListTicketTransactionOutput TicketTransactionByTicketId(QuayVeListTicketInput input)
         {
@@ -575,7 +574,7 @@ namespace SelviDex.Business
                 return output;
             }
 
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "QuayVe/TicketTransactionByTicketId";
             var apiUrl = string.Format((AdminApiUrl + "/{0}"), action);
@@ -586,7 +585,7 @@ namespace SelviDex.Business
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.PostAsync(apiUrl, content).GetAwaiter().GetResult();
 
@@ -643,7 +642,7 @@ namespace SelviDex.Business
                 return output;
             }
 
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "QuayVe/GetListLichSuDiLaiByHmac";
             var apiUrl = string.Format((AdminApiUrl + "/{0}"), action);
@@ -654,7 +653,7 @@ namespace SelviDex.Business
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var response = client.PostAsync(apiUrl, content).GetAwaiter().GetResult();
 
@@ -674,10 +673,9 @@ namespace SelviDex.Business
                     {
                         throw new Exception("Khong lay duoc danh sach ga theo tuyen");
                     }
-                    // data must be non-null here. The emptiness test that follows only guards the
-                    // count.
+                    // data must be non-null here.
                     output.transactions = result.data.ToList();
-                    output.isOK = (output.transactions != null && output.transactions.Any()) ? output.transactions.Count() : 0;
+                    output.isOK = output.transactions.Count;
                     output.msg = result.data.Count() <= 0 ? "Không có thông tin sử dụng của thể EMV" : string.Empty;
                 }
                 else
@@ -719,7 +717,7 @@ namespace SelviDex.Business
                 return rs;
             }
 
-            var new_token = InitSettingBll.LoginData.data.accessToken;
+            var token = InitSettingBll.LoginData.data.accessToken;
 
             var action = "QuayVe/GetListZone";
             var apiUrl = string.Format((AdminApiUrl + "/{0}"), action);
@@ -728,7 +726,7 @@ namespace SelviDex.Business
                 using var client = new HttpClient();
 
                 // Nếu cần gửi token trong header:
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", new_token);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 // POST with no body; the endpoint takes no input.
                 var response = client.PostAsync(apiUrl, null).GetAwaiter().GetResult();
