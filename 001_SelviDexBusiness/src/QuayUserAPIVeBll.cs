@@ -496,8 +496,8 @@ namespace SelviDex.Business
             return outputMsg;
         }
         /// <summary>
-        /// On success isOK is set to the requested ticketId, not to a count. It is non-zero
-        /// whenever a non-zero ticket id was asked for, even when no transactions came back.
+        /// On success isOK is the number of transactions returned, so 0 means either failure or an
+        /// empty list. Callers tell the two apart by msg.
         /// </summary>
         public static QuayVeListTicketTransactionOutput TicketTransactionByTicketId(QuayVeListTicketInput input)
         {
@@ -537,7 +537,7 @@ namespace SelviDex.Business
                         var result = JsonSerializer.Deserialize<IEnumerable<QuayVeTicketTransaction>>(responseData);
                         if (result == null)
                         {
-                            throw new Exception(string.Format("Khong lay duoc danh sach ga theo tuyen"));
+                            throw new Exception("Khong lay duoc danh sach ga theo tuyen");
                         }
                         outputMsg.transactions = result.ToList();
                         outputMsg.isOK = outputMsg.transactions.Count;
@@ -598,12 +598,11 @@ namespace SelviDex.Business
                         var result = JsonSerializer.Deserialize<IEnumerable<QuayVeEMVTransaction>>(responseData);
                         if (result == null)
                         {
-                            throw new Exception(string.Format("Khong lay duoc danh sach ga theo tuyen"));
+                            throw new Exception("Khong lay duoc danh sach ga theo tuyen");
                         }
                         outputMsg.transactions = result.ToList();
-                        // ToList never returns null, so this is simply the list count.
-                        outputMsg.isOK = outputMsg.transactions != null && outputMsg.transactions.Any() ? outputMsg.transactions.Count() : 0;
-                        outputMsg.msg = result.Count() <= 0 ? string.Format("Không có thông tin sử dụng của thể EMV") : string.Empty;
+                        outputMsg.isOK = outputMsg.transactions.Count;
+                        outputMsg.msg = result.Count() <= 0 ? "Không có thông tin sử dụng của thể EMV" : string.Empty;
                     }
                     else
                     {
@@ -665,7 +664,7 @@ namespace SelviDex.Business
 
                         if (result == null)
                         {
-                            throw new Exception(string.Format("Không lấy được danh sách Zone"));
+                            throw new Exception("Không lấy được danh sách Zone");
                         }
                         else
                         {

@@ -34,7 +34,7 @@ namespace SelviDex.Business
             else
             {
                 var token = InitSettingBll.LoginData.data.accessToken;
-                var url = $"QuayVe/GetStationByID";
+                var url = "QuayVe/GetStationByID";
                 // AdminApiUrl must have no trailing slash: a base of "host" gives
                 // "host/QuayVe/GetStationByID".
                 var requestUrl = string.Format((AdminApiUrl + "/{0}"), url);
@@ -105,7 +105,7 @@ namespace SelviDex.Business
             var output = new ListStationOutput();
             string? token = String.Empty;
 
-            var url = $"QuayVe/GetAllStationByTuyen";
+            var url = "QuayVe/GetAllStationByTuyen";
             var requestUrl = string.Format((AdminApiUrl + "/{0}"), url);
                try
                {
@@ -129,7 +129,7 @@ namespace SelviDex.Business
                         // unlike a non-2xx HTTP reply, which only clears successed.
                         if (result == null || result.status != 200 || result.data == null)
                         {
-                            throw new Exception($"Khong lay duoc danh sach ga theo tuyen");
+                            throw new Exception("Khong lay duoc danh sach ga theo tuyen");
                         }
                         // Both line lists come from the wrapper's data and are copied over as they
                         // are.
@@ -168,7 +168,7 @@ namespace SelviDex.Business
             {
                 var token = InitSettingBll.LoginData.data.accessToken;
 
-                var url = $"QuayVe/GetListGaByPrice";
+                var url = "QuayVe/GetListGaByPrice";
                 var requestUrl = string.Format((AdminApiUrl + "/{0}"), url);
                 try
                 {
