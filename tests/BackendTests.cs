@@ -36,7 +36,7 @@ namespace IxroVio.Tests
             var order = QuayVeBll.XacNhanXuatVe(Sale(1, 12000));
             Assert.Equal(0, order.isOK);
             Assert.Contains("Unauthorized", order.msg);
-            Assert.False(DanhMucBll.GetAlLines().successed);
+            Assert.False(DanhMucBll.GetAllLines().successed);
             Assert.Equal(0, AuthenBll.fnChangePassword(new ChangePasswordInput { CurrentPassword = "123456", NewPassword = "654321", ConfirmNewPassword = "654321" }).status);
         }
 

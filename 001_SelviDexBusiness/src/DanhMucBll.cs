@@ -18,7 +18,7 @@ namespace SelviDex.Business
     {
         public static string AdminApiUrl { get; set; }    
 
-        public static LineOutput GetAlLines()
+        public static LineOutput GetAllLines()
         {
             var output = new LineOutput();
             // Checked before any request so a missing sign-in is reported as a result, not as a

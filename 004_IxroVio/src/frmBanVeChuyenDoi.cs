@@ -72,7 +72,7 @@ namespace IxroVio
                 currStationTuyen2A = GlobalData.ListGaTuyen2A;
                 currStationTuyen31 = GlobalData.ListGaTuyen31;
 
-                var lnLines = DanhMucBll.GetAlLines();
+                var lnLines = DanhMucBll.GetAllLines();
                 if (lnLines != null && lnLines.lineEntities != null && lnLines.lineEntities.Any()) GlobalData.ListTuyen = lnLines.lineEntities;
                 var lstZones = QuayVeBll.GetListZone();
                 if (lstZones != null && lstZones.ZoneItems != null && lstZones.ZoneItems.Any())

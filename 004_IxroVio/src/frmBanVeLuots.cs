@@ -103,7 +103,7 @@ namespace IxroVio
                 // here.
                 currListSation = GlobalData.ListGaTuyen2A;
                 
-                var lines = DanhMucBll.GetAlLines();
+                var lines = DanhMucBll.GetAllLines();
                 // The cached line list is replaced only when the call returns at least one line,
                 // so an empty or failed result keeps whatever was cached before.
                 if (lines != null && lines.lineEntities != null && lines.lineEntities.Any())
