@@ -123,7 +123,7 @@ namespace SelviDex.Business
                         // Đọc phản hồi từ API và chuyển đổi thành thông tin phù hợp để xử lý 
                         string responseContent = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 
-                        var result = JsonSerializer.Deserialize<ListStationOutput2>(responseContent);
+                        var result = JsonSerializer.Deserialize<ListStationDataWrap>(responseContent);
 
                         // A null body, a non-200 status in the body and a missing data are all thrown,
                         // unlike a non-2xx HTTP reply, which only clears successed.

@@ -884,7 +884,7 @@ namespace IxroVio
         private void InitOrderTicketData()
         {
             _orderTicketItem.ValidFrom = DateTime.Now;
-            _orderTicketItem.ValidUtil = DateTime.Now;
+            _orderTicketItem.ValidUntil = DateTime.Now;
             _orderTicketItem.SoBanIn = 1;
             _orderTicketItem.OrderId = 0;
             _orderTicketItem.OrderStatus = string.Empty;
@@ -1636,16 +1636,16 @@ namespace IxroVio
                 if (_orderTicketItem.ProductTypeItem.days > 0)
                 {
 
-                    _orderTicketItem.ValidUtil = DateTime.Now.AddDays(_orderTicketItem.ProductTypeItem.days.Value);
+                    _orderTicketItem.ValidUntil = DateTime.Now.AddDays(_orderTicketItem.ProductTypeItem.days.Value);
                 }
                 else if (_orderTicketItem.ProductTypeItem.months > 0)
                 {
 
-                    _orderTicketItem.ValidUtil = DateTime.Now.AddMonths(_orderTicketItem.ProductTypeItem.months.Value);
+                    _orderTicketItem.ValidUntil = DateTime.Now.AddMonths(_orderTicketItem.ProductTypeItem.months.Value);
                 }
                 else
                 {
-                    _orderTicketItem.ValidUtil = _orderTicketItem.ValidFrom;
+                    _orderTicketItem.ValidUntil = _orderTicketItem.ValidFrom;
                 }
                 // Runs after the validity is computed and sets both validity fields back to now.
                 // The values entered in the date pickers are what get sent.
@@ -2143,13 +2143,13 @@ namespace IxroVio
             // The dates sent are the ones in the pickers, not the ones set by the product-type
             // handler.
             _orderTicketItem.ValidFrom = ucStepOne.ucNgayHieuLuc.SelectedDate;
-            _orderTicketItem.ValidUtil = ucStepOne.ucNgayHetHieuLuc.SelectedDate;
+            _orderTicketItem.ValidUntil = ucStepOne.ucNgayHetHieuLuc.SelectedDate;
             var inp = new SelviDex.Dto.QuayVeSettingDto.QuayVeXacNhanXuatVeInput();
             inp.paymentMethod = _orderTicketItem.PaymentMethod;
             inp.stationId = _orderTicketItem.GaDiItem.id;
             inp.stationToId = _orderTicketItem.GaDenItem.id;
             inp.validFrom = _orderTicketItem.ValidFrom;
-            inp.validUntil = _orderTicketItem.ValidUtil;
+            inp.validUntil = _orderTicketItem.ValidUntil;
             inp.inOut = 0;
             inp.oldTicketId = 0;
             inp.amountPaid = _orderTicketItem.Money;

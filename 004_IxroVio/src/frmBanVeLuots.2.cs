@@ -498,7 +498,7 @@ namespace IxroVio
         private void InitOrderTicketData()
         {
             _orderTicketItem.ValidFrom = DateTime.Now;
-            _orderTicketItem.ValidUtil = _orderTicketItem.ProductTypeItem?.days > 0 ? _orderTicketItem.ValidFrom.Value.AddDays(_orderTicketItem.ProductTypeItem.days.Value) : _orderTicketItem.ProductTypeItem?.months > 0 ? _orderTicketItem.ValidFrom.Value.AddMonths(_orderTicketItem.ProductTypeItem.months.Value) : _orderTicketItem.ValidFrom;
+            _orderTicketItem.ValidUntil = _orderTicketItem.ProductTypeItem?.days > 0 ? _orderTicketItem.ValidFrom.Value.AddDays(_orderTicketItem.ProductTypeItem.days.Value) : _orderTicketItem.ProductTypeItem?.months > 0 ? _orderTicketItem.ValidFrom.Value.AddMonths(_orderTicketItem.ProductTypeItem.months.Value) : _orderTicketItem.ValidFrom;
             _orderTicketItem.SoBanIn = 1;
             _orderTicketItem.OrderId = 0;
             _orderTicketItem.OrderStatus = string.Empty;

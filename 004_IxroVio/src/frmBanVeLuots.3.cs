@@ -434,15 +434,15 @@ namespace IxroVio
                 _orderTicketItem.ValidFrom = DateTime.Now;
                 if (_orderTicketItem.ProductTypeItem.days > 0)
                 {
-                    _orderTicketItem.ValidUtil = DateTime.Now.AddDays(_orderTicketItem.ProductTypeItem.days.Value);
+                    _orderTicketItem.ValidUntil = DateTime.Now.AddDays(_orderTicketItem.ProductTypeItem.days.Value);
                 }
                 else if (_orderTicketItem.ProductTypeItem.months > 0)
                 {
-                    _orderTicketItem.ValidUtil = DateTime.Now.AddMonths(_orderTicketItem.ProductTypeItem.months.Value);
+                    _orderTicketItem.ValidUntil = DateTime.Now.AddMonths(_orderTicketItem.ProductTypeItem.months.Value);
                 }
                 else
                 {
-                    _orderTicketItem.ValidUtil = _orderTicketItem.ValidFrom;
+                    _orderTicketItem.ValidUntil = _orderTicketItem.ValidFrom;
                 }
 
 

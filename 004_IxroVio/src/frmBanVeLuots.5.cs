@@ -46,7 +46,7 @@ namespace IxroVio
                 nguoiThanhToan = GlobalData._LoginData.data.user.userName,
                 soBanIn = _orderTicketItem.SoBanIn,
                 validFrom = _orderTicketItem.ValidFrom,
-                validUntil = _orderTicketItem.ValidUtil,
+                validUntil = _orderTicketItem.ValidUntil,
                 oldTicketId = 0,
                 inOut = 0,
                 CaBanVe = CaBanVe,

@@ -671,7 +671,7 @@ namespace IxroVio
         private void InitOrderTicketData() 
         {
             _orderTicketItem.ValidFrom = DateTime.Now;
-            _orderTicketItem.ValidUtil = DateTime.Now;
+            _orderTicketItem.ValidUntil = DateTime.Now;
             _orderTicketItem.SoBanIn = 1;
             _orderTicketItem.OrderId = 0;
             _orderTicketItem.OrderStatus = string.Empty;
@@ -1150,7 +1150,7 @@ namespace IxroVio
                 nguoiThanhToan = GlobalData._LoginData.data.user.userName,
                 soBanIn = _orderTicketItem.SoBanIn,
                 validFrom = _orderTicketItem.ValidFrom,
-                validUntil = _orderTicketItem.ValidUtil,
+                validUntil = _orderTicketItem.ValidUntil,
                 oldTicketId = 0,
                 inOut = 0,
                 CaBanVe = CaBanVe,

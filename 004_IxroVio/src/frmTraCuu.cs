@@ -826,7 +826,7 @@ namespace IxroVio
         private void InitOrderTicketData()
         {
             _orderTicketItem.ValidFrom = DateTime.Now;
-            _orderTicketItem.ValidUtil = DateTime.Now;
+            _orderTicketItem.ValidUntil = DateTime.Now;
             _orderTicketItem.SoBanIn = 1;
             _orderTicketItem.OrderId = 0;
             _orderTicketItem.OrderStatus = string.Empty;
@@ -2028,7 +2028,7 @@ namespace IxroVio
             input.nguoiThanhToan = GlobalData._LoginData.data.user.userName;
             input.soBanIn = _orderTicketItem.SoBanIn;
             input.validFrom = _orderTicketItem.ValidFrom;
-            input.validUntil = _orderTicketItem.ValidUtil;
+            input.validUntil = _orderTicketItem.ValidUntil;
             input.oldTicketId = _oldTicketItem.ticketId;
             // inOut is always sent as 0. Combined with oldTicketId, that makes the new ticket show
             // as "(B)" in the lists.

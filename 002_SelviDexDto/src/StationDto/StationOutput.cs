@@ -50,7 +50,7 @@ namespace SelviDex.Dto.StationDto
     /// <summary>
     /// status is non-nullable here, unlike the other envelopes, so a missing value reads as 0.
     /// </summary>
-    public class ListStationOutput2
+    public class ListStationDataWrap
     {
         public ListStationData data { get; set; }
         public int status { get; set; }
@@ -70,22 +70,19 @@ namespace SelviDex.Dto.StationDto
     
     //Input cho API dung
 
+    /// <summary>
+    /// Working state of a ticket being built at the counter, covering route, price, payment and
+    /// print options, before it is mapped to QuayVeXacNhanXuatVeInput.
+    /// </summary>
     public class OrderTicketItem
     {
-        /// <summary>
-        /// Working state of a ticket being built at the counter, covering route, price, payment and
-        /// print options, before it is mapped to QuayVeXacNhanXuatVeInput.
-        /// </summary>
         public Int32? HinhThucMua { get; set; }
         public Int32? KieuTinhTien { get; set; }
 
         public Int64? OrderId { get; set; }
         public string OrderStatus { get; set; }
         public DateTime? ValidFrom { get; set; }
-        /// <summary>
-        /// The property name is ValidUtil, not ValidUntil. Keep that spelling wherever it is bound.
-        /// </summary>
-        public DateTime? ValidUtil { get; set; }
+        public DateTime? ValidUntil { get; set; }
         public Station GaDiItem { get; set; }
         public List<Station> ListGa { get; set; }
         public Station GaDenItem { get; set; }
