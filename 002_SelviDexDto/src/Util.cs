@@ -65,8 +65,7 @@ public class Util
             {
                 return string.Empty;
             }
-            string so = string.Empty;
-            so = sArr[0];
+            string so = sArr[0];
             if (sArr[0].Length > 12)
             {
                 so = sArr[0].Substring(sArr[0].Length - 12);
