@@ -2036,12 +2036,12 @@ namespace IxroVio
                     MessageBox.Show(string.Format("Tài khoản {0} chưa được mở ca bán vé. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", _iput.nguoiMoCa), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                if (checkCashier.Item.trangThai == (int)EnumHelper.StateCaBanVe.Close)
+                if (checkCashier.Item.trangThai == (int)TrangThaiBanVe.DongCa)
                 {
                     MessageBox.Show(string.Format("Tài khoản {0} được giao ca bán vé {1} đã được đóng rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", _iput.nguoiMoCa, checkCashier.Item.caBanVeSo), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                if (checkCashier.Item.trangThai == (int)EnumHelper.StateCaBanVe.Cancel)
+                if (checkCashier.Item.trangThai == (int)TrangThaiBanVe.HuyCa)
                 {
                     MessageBox.Show(string.Format("Tài khoản {0} được giao ca bán vé {1} đã được hủy rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", _iput.nguoiMoCa, checkCashier.Item.caBanVeSo), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
