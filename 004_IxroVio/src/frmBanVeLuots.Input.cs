@@ -8,7 +8,7 @@ using SelviDex.Entities;
 
 namespace IxroVio
 {
-    public partial class frmBanVeLuots : System.Windows.Forms.Form
+    public partial class frmBanVeLuots : Form
     {
         /// <summary>
         /// Clearing the zone and KieuTinhTien first means a sender that is not a Button leaves no
@@ -278,11 +278,11 @@ namespace IxroVio
             {
                 // HinhThucMua 2 lists stations by departure and destination station, 3 by line.
                 // Any other value lists them by zone.
-                if (_orderTicketItem.HinhThucMua == 2)
+                if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                 {
                     InitDanhSachGaLenXuongByGaDiDen();
                 }
-                else if (_orderTicketItem.HinhThucMua == 3)
+                else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN)
                 {
                     InitDanhSachGaLenXuongByTuyen();
                 }
@@ -351,13 +351,13 @@ namespace IxroVio
                 // For cash sales with more than one screen, a read-only copy of the confirmation
                 // is shown on the second screen. Its buttons are hidden, so only the clerk's
                 // dialog can confirm.
-                if (_orderTicketItem.PaymentMethod == 1 && screens.Count() > 1)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat && screens.Count() > 1)
                 {
                     #region Hien thi tren man hinh thu 2
                     if (_frmConfirm2 != null && IsFormOpen("frmThanhToanTM"))
                         _frmConfirm2.Close();
                     _frmConfirm2 = new frmThanhToanTM(_orderTicketItem, currListSation);
-                    _frmConfirm2.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == 1 ? "tiền mặt" : "chuyển khoản");
+                    _frmConfirm2.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat ? "tiền mặt" : "chuyển khoản");
                     _frmConfirm2.lblConfirm.Text = string.Empty;
                     _frmConfirm2.btnDongY.Visible = false;
                     _frmConfirm2.btnNotDongY.Visible = false;
@@ -375,7 +375,7 @@ namespace IxroVio
                 if (_frmConfirm != null && IsFormOpen("frmThanhToanTM"))
                     _frmConfirm.Close();
                 _frmConfirm = new frmThanhToanTM(_orderTicketItem, currListSation);
-                _frmConfirm.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == 1 ? "tiền mặt" : "chuyển khoản");
+                _frmConfirm.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat ? "tiền mặt" : "chuyển khoản");
                 _frmConfirm.lblConfirm.Text = string.Empty;
                 // Fresh handlers are attached to each new form instance. Closing the previous form
                 // first keeps two live dialogs from both raising OnXacNhan.
@@ -399,11 +399,11 @@ namespace IxroVio
                 // TopMost forces this form back to the foreground, then releases always-on-top.
                 this.BeginInvoke(new Action(() =>
                 {
-                    // Bước 2.1: Nếu đang bị minimize thì phục hồi
+                    // Nếu đang bị minimize thì phục hồi
                     if (this.WindowState == FormWindowState.Minimized)
                         this.WindowState = FormWindowState.Normal;
 
-                    // Bước 2.2: Đưa form lên trên cùng (Z-order)
+                    // Đưa form lên trên cùng (Z-order)
                     this.TopMost = true;
                     this.Activate();
                     this.BringToFront();
@@ -459,7 +459,7 @@ namespace IxroVio
                 // count above 1 are refused.
                 if (_orderTicketItem.SoBanIn <= 0 || _orderTicketItem.SoBanIn > 1)
                 {
-                    MessageBox.Show($"Mua vé theo căn cước chỉ được xuất một vé một lần. Vui lòng kiểm tra lại! ", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show("Mua vé theo căn cước chỉ được xuất một vé một lần. Vui lòng kiểm tra lại! ", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                 if (_orderTicketItem.GaDenItem == null)
@@ -468,13 +468,13 @@ namespace IxroVio
                     return;
                 }
                 // Same second-screen customer copy as the cash/transfer path.
-                if (_orderTicketItem.PaymentMethod == 1 && screens.Count() > 1)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat && screens.Count() > 1)
                 {
                     #region Hien thi tren man hinh thu 2
                     if (_frmConfirm2 != null && IsFormOpen("frmThanhToanTM"))
                         _frmConfirm2.Close();
                     _frmConfirm2 = new frmThanhToanTM(_orderTicketItem, currListSation);
-                    _frmConfirm2.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == 1 ? "tiền mặt" : "chuyển khoản");
+                    _frmConfirm2.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat ? "tiền mặt" : "chuyển khoản");
                     _frmConfirm2.lblConfirm.Text = string.Empty;
                     _frmConfirm2.btnDongY.Visible = false;
                     _frmConfirm2.btnNotDongY.Visible = false;
@@ -491,7 +491,7 @@ namespace IxroVio
                     _frmConfirmCCCD.Close();
                 // Uses frmPrintCCCD3 with its own handlers in place of frmThanhToanTM.
                 _frmConfirmCCCD = new frmPrintCCCD3(_orderTicketItem, currListSation);
-                _frmConfirmCCCD.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == 1 ? "tiền mặt" : "chuyển khoản");
+                _frmConfirmCCCD.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat ? "tiền mặt" : "chuyển khoản");
                 _frmConfirmCCCD.OnXacNhan += _frmConfirmCCCD_OnXacNhan;
                 _frmConfirmCCCD.OnCloseForm += _frmConfirmCCCD_OnCloseForm;
                 if (screens.Count() > 0)
@@ -510,11 +510,11 @@ namespace IxroVio
                 _frmConfirmCCCD.Dispose();
                 this.BeginInvoke(new Action(() =>
                 {
-                    // Bước 2.1: Nếu đang bị minimize thì phục hồi
+                    // Nếu đang bị minimize thì phục hồi
                     if (this.WindowState == FormWindowState.Minimized)
                         this.WindowState = FormWindowState.Normal;
 
-                    // Bước 2.2: Đưa form lên trên cùng (Z-order)
+                    // Đưa form lên trên cùng (Z-order)
                     this.TopMost = true;
                     this.Activate();
                     this.BringToFront();

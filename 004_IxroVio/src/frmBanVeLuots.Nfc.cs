@@ -17,11 +17,11 @@ namespace IxroVio
     public partial class frmBanVeLuots : Form
     {
         /// <summary>
-        /// Dẫn đến form thanh toán QR
+        /// Tạo đơn hàng, hiển thị vé và ghi vé vào thẻ NFC; chỉ mở cửa sổ thanh toán QR khi chuyển khoản.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="card"></param>
-        private void _frmConfirmNFC_OnXacNhan(object sender, SelviDex.QuayVe.reader.NFCCard card)
+        private void _frmConfirmNFC_OnXacNhan(object sender, NFCCard card)
         {
             try
             {
@@ -31,7 +31,7 @@ namespace IxroVio
                 // identified, so the form is closed and no order is created.
                 if (string.IsNullOrEmpty(_orderTicketItem.NFC_DeviceID))
                 {
-                    MessageBox.Show($"Bạn chưa đặt thẻ NFC vào đầu đọc", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Bạn chưa đặt thẻ NFC vào đầu đọc", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     _frmconfirmNFC.Close();
                     return;
                 }
@@ -75,7 +75,7 @@ namespace IxroVio
                     // queued for printing and written to the card at once. PaymentMethod 0 goes
                     // through the MoMo request and polling below; any other value does nothing
                     // further.
-                    if (_orderTicketItem.PaymentMethod == 1)
+                    if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                     {
                         this.Invoke(new Action(() =>
                         {
@@ -102,21 +102,21 @@ namespace IxroVio
                                     {
                                         this.Invoke(new Action(() =>
                                         {
-                                            MessageBox.Show($"Ghi thẻ thành công", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                            MessageBox.Show("Ghi thẻ thành công", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                         }));
                                     }
                                     else
                                     {
                                         this.Invoke(new Action(() =>
                                         {
-                                            MessageBox.Show($"Ghi thẻ không thành công", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                            MessageBox.Show("Ghi thẻ không thành công", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                         }));
                                     }
                                 }
                             }
                         }));
                     }
-                    else if (_orderTicketItem.PaymentMethod == 0)
+                    else if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                     {
                         this.Invoke(new Action(() =>
                         {
@@ -143,7 +143,7 @@ namespace IxroVio
                                 {
                                     if (resMoMo.resultCode != 0)
                                     {
-                                        msg = $"Lỗi: " + resMoMo.message;
+                                        msg = "Lỗi: " + resMoMo.message;
                                     }
                                 }
                                 MessageBox.Show(msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -212,14 +212,14 @@ namespace IxroVio
                                                         {
                                                             this.Invoke(new Action(() =>
                                                             {
-                                                                MessageBox.Show($"Ghi thẻ thành công", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                                MessageBox.Show("Ghi thẻ thành công", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                                             }));
                                                         }
                                                         else
                                                         {
                                                             this.Invoke(new Action(() =>
                                                             {
-                                                                MessageBox.Show($"Ghi thẻ không thành công", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                                MessageBox.Show("Ghi thẻ không thành công", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                                             }));
                                                         }
                                                     }
@@ -238,7 +238,7 @@ namespace IxroVio
                 {
                     this.Invoke(new Action(() =>
                     {
-                        MessageBox.Show($"Không xác nhận thanh toán thành công", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Không xác nhận thanh toán thành công", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }));
                 }
             }
@@ -332,12 +332,12 @@ namespace IxroVio
                 // Disposes whichever step-two control matches the payment method, then rebuilds
                 // step one and restores the radio choice, so the clerk returns with the same
                 // method selected.
-                if (_orderTicketItem.PaymentMethod == 1) ucStepTwoTM.Dispose();
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat) ucStepTwoTM.Dispose();
                 else ucStepTwo.Dispose();
 
                 LoadStepOne();
 
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     ucStepOne.rdPhuongThucCK.Checked = true;
                     ucStepOne.rdPhuongThucTM.Checked = false;
@@ -366,29 +366,29 @@ namespace IxroVio
         {
             try
             {
-                long _orderId = 0;
-                if (_orderTicketItem.PaymentMethod == 0)
+                long orderId = 0;
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     // long.Parse throws on empty or non-numeric input; the catch below turns that
                     // into a message box.
-                    _orderId = long.Parse(ucStepTwo.txtOrderSearch.Text);
+                    orderId = long.Parse(ucStepTwo.txtOrderSearch.Text);
                 }
                 else
                 {
-                    _orderId = long.Parse(ucStepTwoTM.txtOrderSearch.Text);
+                    orderId = long.Parse(ucStepTwoTM.txtOrderSearch.Text);
                 }
                 // Zero or negative ids are ignored silently with no server call.
-                if (_orderId <= 0) return;
-                var qr = new QuayVeListTicketInput
+                if (orderId <= 0) return;
+                var orderInput = new QuayVeListTicketInput
                 {
-                    orderId = _orderId,
+                    orderId = orderId,
                     ticketId = 0,
                     username = GlobalData._LoginData.data.user.userName,
                 };
-                var resOrder = QuayVeBll.GetOrderByOrderId(qr);
+                var resOrder = QuayVeBll.GetOrderByOrderId(orderInput);
                 if (resOrder == null || resOrder.OrderItem == null)
                 {
-                    string msg = $"Không lấy được thông tin yêu cầu {_orderId} thành công";
+                    string msg = $"Không lấy được thông tin yêu cầu {orderId} thành công";
                     if (resOrder != null)
                     {
                         if (resOrder.isOK <= 0)
@@ -399,7 +399,7 @@ namespace IxroVio
                     MessageBox.Show(msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     ucStepTwo.lblOrderStatusText.Text = resOrder.OrderItem.tenStatus;
                 }
@@ -408,7 +408,7 @@ namespace IxroVio
                     ucStepTwoTM.lblOrderStatusText.Text = resOrder.OrderItem.tenStatus;
                 }
 
-                LoadTicketOrderFromDatatabse(qr.orderId.Value, false);
+                LoadTicketOrderFromDatatabse(orderInput.orderId.Value, false);
 
             }
             catch (Exception ex)
@@ -488,7 +488,6 @@ namespace IxroVio
         {
             // Thao tác trên tập bytearray
             byte[] arr = Convert.FromBase64String(strContentQR);
-            string strHex = BitConverter.ToString(arr);
             List<byte> lstBytes = new List<byte>();
             Helper.EscapeChar(arr.ToList(), lstBytes);
             string strValue = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(lstBytes.ToArray());
@@ -497,8 +496,8 @@ namespace IxroVio
                 // The ticket printer that btnPrint_Click checks before calling.
                 string ticketPrinterName = GlobalData._setting.TicketPrinterName;
 
-                var _qr2 = new QRAztechPrinter(strValue, ticketPrinterName);
-                _qr2.Print();
+                var printer = new QRAztechPrinter(strValue, ticketPrinterName);
+                printer.Print();
             }
             catch (Exception ex)
             {
@@ -536,12 +535,12 @@ namespace IxroVio
                 }
                 else
                 {
-                    if (res.Item.trangThai == 2)
+                    if (res.Item.trangThai == (short)TrangThaiBanVe.DongCa)
                     {
                         MessageBox.Show($"Tài khoản {p1.nguoiMoCa} được giao ca bán vé {res.Item.caBanVeSo} đã được đóng rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
                     }
-                    if (res.Item.trangThai == 3)
+                    if (res.Item.trangThai == (short)TrangThaiBanVe.HuyCa)
                     {
                         MessageBox.Show($"Tài khoản {p1.nguoiMoCa} được giao ca bán vé {res.Item.caBanVeSo} đã được hủy rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
@@ -555,7 +554,7 @@ namespace IxroVio
                 // Exactly one copy is allowed; both 0 and more than 1 are rejected.
                 if (_orderTicketItem.SoBanIn == 0 || _orderTicketItem.SoBanIn > 1)
                 {
-                    MessageBox.Show($"Mua vé theo căn cước chỉ được xuất một vé một lần. Vui lòng kiểm tra lại! ", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show("Mua vé theo căn cước chỉ được xuất một vé một lần. Vui lòng kiểm tra lại! ", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                 if (_orderTicketItem.GaDenItem == null)
@@ -585,28 +584,28 @@ namespace IxroVio
                 }
                 // For categories other than type 3, the amount must be present and above 1000;
                 // exactly 1000 is also rejected.
-                if (_orderTicketItem.CategoryItem.categoryTypeId != 3 && (!_orderTicketItem.Money.HasValue || (_orderTicketItem.Money.HasValue && _orderTicketItem.Money.Value <= 1000)))
+                if (_orderTicketItem.CategoryItem.categoryTypeId != CategoryType.Free && (!_orderTicketItem.Money.HasValue || (_orderTicketItem.Money.HasValue && _orderTicketItem.Money.Value <= 1000)))
                 {
                     MessageBox.Show("Đối tượng mua vé là thường hoặc ưu đãi số tiền không thể nhỏ hơn 1.000 VNĐ", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 // For category type 3, a positive amount is rejected; a missing amount or zero
                 // passes.
-                if (_orderTicketItem.CategoryItem.categoryTypeId == 3 && (_orderTicketItem.Money.HasValue && _orderTicketItem.Money.Value > 0))
+                if (_orderTicketItem.CategoryItem.categoryTypeId == CategoryType.Free && (_orderTicketItem.Money.HasValue && _orderTicketItem.Money.Value > 0))
                 {
                     MessageBox.Show("Đối tượng mua vé là miễn phí số tiền không thể lớn hơn không", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 // For cash with a second screen, a confirmation form without buttons is shown
                 // there, centred, for display only.
-                if (_orderTicketItem.PaymentMethod == 1 && screens.Count() > 1)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat && screens.Count() > 1)
                 {
                     if (_frmConfirm2 != null && IsFormOpen("frmThanhToanTM"))
                     {
                         _frmConfirm2.Close();
                     }
                     _frmConfirm2 = new frmThanhToanTM(_orderTicketItem, currListSation);
-                    _frmConfirm2.Text = $"Xác nhận thanh toán {(_orderTicketItem.PaymentMethod == 1 ? "tiền mặt" : "chuyển khoản")}";
+                    _frmConfirm2.Text = $"Xác nhận thanh toán {(_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat ? "tiền mặt" : "chuyển khoản")}";
                     _frmConfirm2.lblConfirm.Text = string.Empty;
                     _frmConfirm2.btnDongY.Visible = false;
                     _frmConfirm2.btnNotDongY.Visible = false;
@@ -626,7 +625,7 @@ namespace IxroVio
                     _frmconfirmNFC.Close();
                 }
                 _frmconfirmNFC = new frmThanhToanNFC(_orderTicketItem, currListSation, CaBanVeId, false);
-                _frmconfirmNFC.Text = $"Xác nhận thanh toán {(_orderTicketItem.PaymentMethod == 1 ? "tiền mặt" : "chuyển khoản")}";
+                _frmconfirmNFC.Text = $"Xác nhận thanh toán {(_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat ? "tiền mặt" : "chuyển khoản")}";
                 _frmconfirmNFC.OnXacNhan += _frmConfirmNFC_OnXacNhan;
                 _frmconfirmNFC.OnCloseForm += _frmConfirmNFC_OnCloseForm;
                 _frmconfirmNFC.OnFormThanhToanQR += _frmconfirmNFC_OnFormThanhToanQR;

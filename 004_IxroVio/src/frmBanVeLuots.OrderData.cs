@@ -20,10 +20,8 @@ namespace IxroVio
         /// </summary>
         private Bitmap TicketToAztechCode(string qrCodeArrayByte)
         {
-            Bitmap bitmap = null;
             int barWidth = 150;
             var ticketByte = Convert.FromBase64String(qrCodeArrayByte);
-            BitConverter.ToString(ticketByte);
             List<byte> listToByte = new List<byte>();
             Helper.EscapeChar(ticketByte.ToList(), listToByte);
             // ISO-8859-1 maps every byte 0–255 to exactly one char. This keeps the escaped bytes
@@ -32,7 +30,7 @@ namespace IxroVio
             string codeString = iso.GetString(listToByte.ToArray());
             // Margin 0 with PureBarcode gives only the symbol with no quiet zone or text, so the
             // PictureBox can zoom it to fill its 150x150 area.
-            BarcodeWriterPixelData width = new BarcodeWriterPixelData
+            BarcodeWriterPixelData writer = new BarcodeWriterPixelData
             {
                 Format = BarcodeFormat.AZTEC,
                 Options = new EncodingOptions
@@ -43,7 +41,7 @@ namespace IxroVio
                     PureBarcode = true
                 }
             };
-            var pixelData = width.Write(codeString);
+            var pixelData = writer.Write(codeString);
             // Format32bppRgb matches the 4 bytes per pixel in the writer's pixel buffer, so one
             // Marshal.Copy of Pixels.Length fills the whole locked area.
             Bitmap bitMap = new Bitmap(pixelData.Width, pixelData.Height, PixelFormat.Format32bppRgb);
@@ -51,11 +49,11 @@ namespace IxroVio
                  ImageLockMode.WriteOnly, PixelFormat.Format32bppRgb);
             try
             {
-                System.Runtime.InteropServices.Marshal.Copy(pixelData.Pixels, 0, bitMapData.Scan0, pixelData.Pixels.Length);
+                Marshal.Copy(pixelData.Pixels, 0, bitMapData.Scan0, pixelData.Pixels.Length);
             }
             catch
             {
-                return bitmap;
+                return null;
             }
             finally
             {
@@ -88,7 +86,7 @@ namespace IxroVio
             // Payment method 1 lays out 4 cards per row in ucStepTwoTM.pListTicket. Any other
             // value lays out 3 per row in ucStepTwo.pWebView. The panel is cleared first so a
             // reload does not stack new cards over the old ones.
-            if (this._orderTicketItem.PaymentMethod == 1)
+            if (this._orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
             {
                 lineCount = 4;
                 ucStepTwoTM.pListTicket.Controls.Clear();
@@ -102,7 +100,6 @@ namespace IxroVio
             var ticketResult = QuayVeBll.ListTicketByOrderId(quayVeListTicket);
             if (ticketResult.isOK > 0 && ticketResult.tickets != null && ticketResult.tickets.Any())
             {
-                int top = 0;
                 ListTicket = ticketResult.tickets;
                 // Rounds the row count up. For example, 7 tickets at 3 per row give 7/3 = 2 rows
                 // plus 1 for the remainder, so 3 rows.
@@ -113,7 +110,6 @@ namespace IxroVio
                     // Row i sits at i*220+20. Row 0 is at y=20 and row 1 at y=240, so each
                     // 220-high card sits directly below the one above it.
                     int yStep = i * LineHeight + startPoint;
-                    top += yStep > 0 ? LineHeight : yStep;
                     for (int j = 0; j < lineCount; j++)
                     {
                         int currIndex = i * lineCount + j;
@@ -190,7 +186,7 @@ namespace IxroVio
                             lableNumberHalfTicket.Font = new Font("Segoe UI", fontSize);
 
                             lableNumberHalfTicket.Location = new System.Drawing.Point(lableHalfTicketStepX, lableHalfTicketStepY);
-                            lableNumberHalfTicket.Text = "Loại: " + ticketItem.productTypeName; ;
+                            lableNumberHalfTicket.Text = "Loại: " + ticketItem.productTypeName;
 
                             lableNumberHalfTicket.Anchor = AnchorStyles.Top | AnchorStyles.Left;
 
@@ -232,7 +228,7 @@ namespace IxroVio
                             // Add the Label to the GroupBox
                             gb.Controls.Add(lableTicketSoLuongText);
                             // Add the GroupBox to the Form
-                            if (_orderTicketItem.PaymentMethod == 1)
+                            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                             {
                                 ucStepTwoTM.pListTicket.Controls.Add(gb);
                             }
@@ -263,7 +259,7 @@ namespace IxroVio
             int leftMargin = 5;
             int topMargin = 10;
             int lineCount = 3;
-            if (this._orderTicketItem.PaymentMethod == 1)
+            if (this._orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
             {
                 lineCount = 4;
                 ucStepTwoTM.pListTicket.Controls.Clear();
@@ -275,14 +271,12 @@ namespace IxroVio
 
             if (tickets != null && tickets.Any())
             {
-                int top = 0;
                 ListTicket = tickets;
                 int count = ListTicket.Count / lineCount;
                 count = tickets.Count % lineCount != 0 ? count + 1 : count;
                 for (int i = 0; i < count; i++)
                 {
                     int yStep = i * LineHeight + startPoint;
-                    top += yStep > 0 ? LineHeight : yStep;
                     for (int j = 0; j < lineCount; j++)
                     {
                         int currIndex = i * lineCount + j;
@@ -353,7 +347,7 @@ namespace IxroVio
 
                             lableNumberHalfTicket.Font = new Font("Segoe UI", fontSize);
                             lableNumberHalfTicket.Location = new System.Drawing.Point(lableHalfTicketStepX, lableHalfTicketStepY);
-                            lableNumberHalfTicket.Text = "Loại: " + ticketItem.productTypeName; ;
+                            lableNumberHalfTicket.Text = "Loại: " + ticketItem.productTypeName;
 
                             lableNumberHalfTicket.Anchor = AnchorStyles.Top | AnchorStyles.Left;
 
@@ -388,7 +382,7 @@ namespace IxroVio
                             // Add the Label to the GroupBox
                             gb.Controls.Add(lableTicketSoLuongText);
                             // Add the GroupBox to the Form
-                            if (_orderTicketItem.PaymentMethod == 1)
+                            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                             {
                                 ucStepTwoTM.pListTicket.Controls.Add(gb);
                             }
@@ -412,7 +406,7 @@ namespace IxroVio
             ucPanelDau.grpCategoryType.Controls.Clear();
             ucPanelDau.grpProductType.Controls.Clear();
             int count = 0;
-            foreach (var categoryType in lstCatogryTypes.Items.Where(m => m.categoryTypeId != 3))
+            foreach (var categoryType in lstCatogryTypes.Items.Where(m => m.categoryTypeId != CategoryType.Free))
             {
                 var btncto = new System.Windows.Forms.Button();
                 btncto.Width = buttonWidth;
@@ -846,7 +840,7 @@ namespace IxroVio
                     {
                         foreach (var v in GlobalData.ListGaTuyen2A)
                         {
-                            var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id).FirstOrDefault(); ;
+                            var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id).FirstOrDefault();
                             if (exist == null)
                             {
                                 _orderTicketItem.ListGa.Add(v);
@@ -935,7 +929,7 @@ namespace IxroVio
             _orderTicketItem.ListGa.Clear();
             if (lst == null || !lst.Any())
             {
-                var v = SelviDex.Business.StationBll.GetListGaByPrice(new SelviDex.Dto.StationDto.ListGaPriceInput()
+                var v = StationBll.GetListGaByPrice(new ListGaPriceInput()
                 {
                     StationID = _orderTicketItem.GaDiItem.id,
                     CategoryType = _orderTicketItem.CategoryItem.categoryTypeId,

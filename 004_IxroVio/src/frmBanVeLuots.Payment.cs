@@ -107,7 +107,7 @@ namespace IxroVio
             }
             // Non-free riders must pay strictly more than 1000, so an amount of exactly 1000 is
             // rejected, and so is a null amount.
-            if (param.categoryTypeId != (int)CategoryType.Free)
+            if (param.categoryTypeId != CategoryType.Free)
             {
                 if (param.amountPaid == null || param.amountPaid <= 1000)
                 {
@@ -117,7 +117,7 @@ namespace IxroVio
             }
             // Free riders must not pay anything above zero. A null amount passes this check
             // because the comparison with null is false.
-            if (param.categoryTypeId == (int)CategoryType.Free)
+            if (param.categoryTypeId == CategoryType.Free)
             {
                 if (param.amountPaid > 0)
                 {

@@ -313,7 +313,7 @@ namespace IxroVio
             }
         }
 
-        // Hiển thị mục loại vé, trên buýt, dưới buýt, sự kiện
+        // Hiển thị mục đối tượng: người lớn, sinh viên, người già, trẻ em, trẻ em dưới 4 tuổi, người khuyết tật
         private void ButtonCatgoryType_Click(object sender, EventArgs e)
         {
             try
@@ -326,7 +326,7 @@ namespace IxroVio
                     // Category 3 forces cash, resets the amount, clears the line destination,
                     // disables NFC issuing and rebuilds the line pickers. Category 2 enables NFC
                     // and category 1 disables it. Any other id leaves the NFC button as it was.
-                    if (_orderTicketItem.CategoryItem.categoryTypeId == 3)
+                    if (_orderTicketItem.CategoryItem.categoryTypeId == CategoryType.Free)
                     {
                         _orderTicketItem.Money = 0;
                         ucStepOne.rdPhuongThucTM.Checked = true;
@@ -349,7 +349,7 @@ namespace IxroVio
                     // The pickers are then rebuilt by fare basis: 1 is zone, 2 is station and 3 is
                     // line. When category 3 and basis 3 are both set, the line buttons are rebuilt
                     // twice.
-                    if (_orderTicketItem.HinhThucMua == 1)
+                    if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_ZONE)
                     {
                         _orderTicketItem.Money = 0;
                         _orderTicketItem.ZoneDenItem = null;
@@ -357,14 +357,14 @@ namespace IxroVio
                         ucStepOne.lblThanhTien.Text = "0";
                         InitButtonZone();
                     }
-                    else if (_orderTicketItem.HinhThucMua == 2)
+                    else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                     {
                         InitButtonGa();
                         // Only the station basis recalculates the fare straight away. The zone and
                         // line paths reset the amount and wait for a destination to be picked.
                         InitOrderMoneyByGaDiDen();
                     }
-                    else if (_orderTicketItem.HinhThucMua == 3)
+                    else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN)
                     {
                         _orderTicketItem.Money = 0;
                         ucStepOne.rdPhuongThucTM.Checked = true;
@@ -391,34 +391,34 @@ namespace IxroVio
                     }
                 }
             }
-            catch (global::System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show("Lỗi: " + ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 GlobalData._log.Error(ex);
             }
         }
 
-        // Hiển thị mục đối tượng: người lớn, sinh viên, người già, trẻ em, trẻ em dưới 4 tuổi, người khuyết tật
+        // Hiển thị mục loại vé, trên buýt, dưới buýt, sự kiện
         private void RadioButton_CheckedChanged(object sender, EventArgs e)
         {
             RadioButton rb = sender as RadioButton;
             // CheckedChanged fires both on the radio being unchecked and on the one being checked.
-            // Only the newly checked passenger type is handled, so the work runs once per change.
+            // Only the newly checked ticket type is handled, so the work runs once per change.
             if (rb.Checked)
             {
                 // The Tag must be a ProductType, because days and months are read from it further
                 // down.
                 _orderTicketItem.ProductTypeItem = (rb.Tag as ProductType);
 
-                if (_orderTicketItem.HinhThucMua == 1)
+                if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_ZONE)
                 {
                     InitButtonZone();
                 }
-                else if (_orderTicketItem.HinhThucMua == 2)
+                else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                 {
                     InitButtonGa();
                 }
-                else if (_orderTicketItem.HinhThucMua == 3)
+                else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN)
                 {
                     InitButtonTuyen();
                 }
@@ -467,21 +467,21 @@ namespace IxroVio
                     if (rb.Name == nameof(ucStepOne.rdPhuongThucTM))
                     {
                         // PaymentMethod 1 means cash and 0 means transfer.
-                        this._orderTicketItem.PaymentMethod = 1; // tiền mặt
+                        this._orderTicketItem.PaymentMethod = (int)PaymentMethod.TienMat; // tiền mặt
                         // The change is recalculated before the pickers are rebuilt, so it uses
                         // the amount held before this switch.
                         TinhLaiTienTraLai();
-                        if (_orderTicketItem.HinhThucMua == 1)
+                        if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_ZONE)
                         {
                             InitButtonZone();
                             InitOrderMoneyByZone();
                         }
-                        else if (_orderTicketItem.HinhThucMua == 2)
+                        else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                         {
                             InitButtonGa();
                             InitOrderMoneyByGaDiDen();
                         }
-                        else if (_orderTicketItem.HinhThucMua == 3)
+                        else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN)
                         {
                             InitButtonTuyen();
                             InitOrderMoneyByTuyen();
@@ -489,7 +489,7 @@ namespace IxroVio
                     }
                     else
                     {
-                        this._orderTicketItem.PaymentMethod = 0; // chuyển khoản
+                        this._orderTicketItem.PaymentMethod = (int)PaymentMethod.ChuyenKhoan; // chuyển khoản
                         TinhLaiTienTraLai();
                         // For transfer, the cash-received box is set to 0 and the change label
                         // shows "...".
@@ -498,17 +498,17 @@ namespace IxroVio
 
                         // Both payment methods rebuild the pickers for the current basis and then
                         // reprice. If the basis is not 1, 2 or 3, only the payment fields change.
-                        if (_orderTicketItem.HinhThucMua == 1)
+                        if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_ZONE)
                         {
                             InitButtonZone();
                             InitOrderMoneyByZone();
                         }
-                        else if (_orderTicketItem.HinhThucMua == 2)
+                        else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                         {
                             InitButtonGa();
                             InitOrderMoneyByGaDiDen();
                         }
-                        else if (_orderTicketItem.HinhThucMua == 3)
+                        else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN)
                         {
                             InitButtonTuyen();
                             InitOrderMoneyByTuyen();
@@ -516,7 +516,7 @@ namespace IxroVio
                     }
                 }
             }
-            catch (global::System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 GlobalData._log.Error(ex);
@@ -530,7 +530,7 @@ namespace IxroVio
             {
                 // The basis is set whenever this event fires, whether the radio is being checked
                 // or unchecked. The order of firing decides which basis is left in place.
-                this._orderTicketItem.HinhThucMua = 2; // ga
+                this._orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_GA; // ga
                 this._orderTicketItem.TuyenDiItem = null;
                 this._orderTicketItem.TuyenDenItem = null;
                 this._orderTicketItem.ListGa = null;
@@ -543,7 +543,7 @@ namespace IxroVio
                 ucPanelTrai.grpGaDen.Controls.Clear();
                 InitButtonGa();
             }
-            catch (global::System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 GlobalData._log.Error(ex);
@@ -557,7 +557,7 @@ namespace IxroVio
             {
                 // Clearing the station ends before InitButtonZone matters, because that builder
                 // clears ListGa and both stations as well.
-                this._orderTicketItem.HinhThucMua = 1; // zone
+                this._orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_ZONE; // zone
                 this._orderTicketItem.GaDiItem = null;
                 this._orderTicketItem.GaDenItem = null;
                 this._orderTicketItem.ListGa = null;
@@ -569,7 +569,7 @@ namespace IxroVio
 
                 InitButtonZone();
             }
-            catch (global::System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 GlobalData._log.Error(ex);
@@ -581,7 +581,7 @@ namespace IxroVio
         {
             try
             {
-                this._orderTicketItem.HinhThucMua = 3; // tuyến
+                this._orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_TUYEN; // tuyến
                 this._orderTicketItem.GaDiItem = null;
                 this._orderTicketItem.GaDenItem = null;
                 this._orderTicketItem.ListGa = null;
@@ -592,7 +592,7 @@ namespace IxroVio
 
                 InitButtonTuyen();
             }
-            catch (global::System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 GlobalData._log.Error(ex);
@@ -634,7 +634,7 @@ namespace IxroVio
                     }
                 }
             }
-            catch (global::System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 GlobalData._log.Error(ex);
@@ -672,7 +672,7 @@ namespace IxroVio
                     }
                 }
             }
-            catch (global::System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 GlobalData._log.Error(ex);

@@ -25,11 +25,11 @@ namespace IxroVio
         public bool _bNFCPrint = false;
         Screen[] screens;
         /// <summary>
-        /// Cash-payment confirm dialog for single-journey tickets; the second field is the
-        /// monthly-ticket counterpart.
+        /// Cash-payment confirm dialog for single-journey tickets; the second field is a
+        /// read-only copy of it shown on the second (customer) screen.
         /// </summary>
         private frmThanhToanTM? _frmConfirm; // vé lượt
-        private frmThanhToanTM? _frmConfirm2; // vé tháng
+        private frmThanhToanTM? _frmConfirm2; // bản hiển thị trên màn hình 2
         private frmPrintCCCD3 _frmConfirmCCCD;
         private frmPrintCCCD3 _frmConfirmCCCD2;
         private frmThanhToanNFC? _frmconfirmNFC;
@@ -88,7 +88,7 @@ namespace IxroVio
                 _orderTicketItem = new OrderTicketItem();
                 // New orders start on payment method 1 with fare type 0 and pricing by line,
                 // matching the "Tuyến" radio that LoadPanelLeft creates already checked.
-                _orderTicketItem.PaymentMethod = 1;
+                _orderTicketItem.PaymentMethod = (int)PaymentMethod.TienMat;
                 _orderTicketItem.KieuTinhTien = 0;
                 _orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_TUYEN;
                 _orderTicketItem.IsKhachCKTKCongTy = false;
@@ -277,8 +277,7 @@ namespace IxroVio
             }
             else
             {
-                List<Station> lstGa = null;
-                InitDanhSachGaLenXuongByPrice(lstGa);
+                InitDanhSachGaLenXuongByPrice(null);
             }
         }
 
