@@ -59,10 +59,10 @@ namespace IxroVio
                 // A fresh order model for this form. PaymentMethod 1 selects the TM layout
                 // (ucStepTwoTM, 4 tickets per row) throughout the form.
                 _orderTicketItem = new SelviDex.Dto.StationDto.OrderTicketItem();
-                _orderTicketItem.PaymentMethod = 1;
+                _orderTicketItem.PaymentMethod = (int)PaymentMethod.TienMat;
 
                 _orderTicketItem.KieuTinhTien = 0;
-                _orderTicketItem.HinhThucMua = 1;
+                _orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_ZONE;
 
                 LoadStepOne();
                 LoadPanelLeft();
@@ -94,25 +94,25 @@ namespace IxroVio
 
                 var lstCatogryType = SelviDex.Business.DanhMucBll.GetAllCategoryType();
 
-                // This overrides the value set earlier, so on load the purchase mode is always 3
-                // and only the line buttons (InitButtonTuyen) are built. Branches 1 and 2 below
-                // are reached only if this line changes.
-                _orderTicketItem.HinhThucMua = 3;
+                // This overrides the value set earlier, so on load the purchase mode is always
+                // THEO_TUYEN and only the line buttons (InitButtonTuyen) are built. The THEO_ZONE
+                // and THEO_GA branches below are reached only if this line changes.
+                _orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_TUYEN;
                 if (lstCatogryType != null && lstCatogryType.Items != null && lstCatogryType.Items.Any())
                 {
                     InitButtonCategory(lstCatogryType);
 
-                    // Mode 1 builds zone buttons, mode 2 builds station buttons, and mode 3 builds
-                    // line buttons.
-                    if (_orderTicketItem.HinhThucMua == 1)
+                    // THEO_ZONE builds zone buttons, THEO_GA builds station buttons, and THEO_TUYEN
+                    // builds line buttons.
+                    if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_ZONE)
                     {
                         InitButtonZone();
                     }
-                    else if (_orderTicketItem.HinhThucMua == 2)
+                    else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                     {
                         InitButtonGa();
                     }
-                    else if (_orderTicketItem.HinhThucMua == 3)
+                    else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN)
                     {
                         InitButtonTuyen();
                     }
@@ -178,16 +178,15 @@ namespace IxroVio
             // other value asks the server for stations by price.
             if (_orderTicketItem.KieuTinhTien == 0)
             {
-                if (_orderTicketItem.HinhThucMua == 1) InitDanhSachGaLenXuongByZone();
-                else if (_orderTicketItem.HinhThucMua == 2) InitDanhSachGaLenXuongByGaDiDen();
-                else if (_orderTicketItem.HinhThucMua == 3) InitDanhSachGaLenXuongByTuyen();
+                if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_ZONE) InitDanhSachGaLenXuongByZone();
+                else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA) InitDanhSachGaLenXuongByGaDiDen();
+                else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN) InitDanhSachGaLenXuongByTuyen();
             }
             else
             {
                 // A null list makes InitDanhSachGaLenXuongByPrice fetch the stations from the
                 // server.
-                List<Station> lst = null;
-                InitDanhSachGaLenXuongByPrice(lst);
+                InitDanhSachGaLenXuongByPrice(null);
             }
 
         }
@@ -475,7 +474,7 @@ namespace IxroVio
 
             var pixelData = writer.Write(textStringDS);
 
-            // 2. Convert ZXing.PixelData to Bitmap
+            // Convert ZXing.PixelData to Bitmap
             var bitmapData = new Bitmap(pixelData.Width, pixelData.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
             var bitmapDataLock = bitmapData.LockBits(
                 new Rectangle(0, 0, pixelData.Width, pixelData.Height),
@@ -512,23 +511,23 @@ namespace IxroVio
             {
                 return;
             }
-            SelviDex.Dto.QuayVeSettingDto.QuayVeListTicketInput obj = new SelviDex.Dto.QuayVeSettingDto.QuayVeListTicketInput();
-            obj.orderId = OrderId;
-            obj.ticketId = 0;
+            SelviDex.Dto.QuayVeSettingDto.QuayVeListTicketInput ticketInput = new SelviDex.Dto.QuayVeSettingDto.QuayVeListTicketInput();
+            ticketInput.orderId = OrderId;
+            ticketInput.ticketId = 0;
             // The ticket query is sent with the logged-in user's name.
-            obj.username = GlobalData._LoginData.data.user.userName;
+            ticketInput.username = GlobalData._LoginData.data.user.userName;
             #region Loa vé
             int w_Item = 200;
             int h_Item = 220;
             int pad = 20;
             int PadColumn = 5;
-            int _num = 3;
+            int cardsPerRow = 3;
             int Topic = 10;
             // PaymentMethod 1 puts 4 cards per row into the TM panel. Any other value puts 3 per
             // row into ucStepTwo.pWebView. Only the target panel is cleared.
-            if (_orderTicketItem.PaymentMethod == 1)
+            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
             {
-                _num = 4;
+                cardsPerRow = 4;
                 ucStepTwoTM.pListTicket.Controls.Clear();
             }
             else
@@ -537,26 +536,26 @@ namespace IxroVio
             }
 
             #endregion
-            var isOk = QuayVeBll.ListTicketByOrderId(obj);
-            if (isOk.isOK > 0 && isOk.tickets != null && isOk.tickets.Any())
+            var ticketResult = QuayVeBll.ListTicketByOrderId(ticketInput);
+            if (ticketResult.isOK > 0 && ticketResult.tickets != null && ticketResult.tickets.Any())
             {
                 int sumWidth = 0;
                 // Keeps the loaded tickets so that Print sends these same tickets.
-                ListTicket = isOk.tickets;
+                ListTicket = ticketResult.tickets;
                 // The row count is rounded up. For example, 7 tickets at 4 per row gives 7/4 = 1,
                 // plus 1 for the remainder, so 2 rows.
-                int maxRow = isOk.tickets.Count() / _num;//so dong
-                maxRow = isOk.tickets.Count() % _num == 0 ? maxRow : maxRow + 1;
+                int maxRow = ticketResult.tickets.Count() / cardsPerRow;//so dong
+                maxRow = ticketResult.tickets.Count() % cardsPerRow == 0 ? maxRow : maxRow + 1;
                 for (int i = 0; i < maxRow; i++)//i la dong, j la cot
                 {
                     // Card at row i, column j sits at (j*200+10, i*220+20). For example, the
                     // second card of the second row is at (210, 240).
                     var y = i * h_Item + pad;
                     sumWidth += y > 0 ? h_Item : y;
-                    for (int j = 0; j < _num; j++)//j la cot
+                    for (int j = 0; j < cardsPerRow; j++)//j la cot
                     {
-                        var index = (i * _num + j);
-                        var ticket = index < isOk.tickets.Count() ? isOk.tickets[index] : null;
+                        var index = (i * cardsPerRow + j);
+                        var ticket = index < ticketResult.tickets.Count() ? ticketResult.tickets[index] : null;
                         if (ticket != null)
                         {
                             var x0 = j * w_Item + Topic;
@@ -602,8 +601,7 @@ namespace IxroVio
                             if (ticket.qrCodeArrayByte != null && ticket.qrCodeArrayByte.Any())
                             {
                                 QRCoder.QRCodeGenerator qrGenerator = new QRCoder.QRCodeGenerator();
-                                string strContent = ticket.qrCodeData;
-                                QRCoder.QRCodeData qrCodeData = qrGenerator.CreateQrCode(strContent, QRCoder.QRCodeGenerator.ECCLevel.Q);
+                                QRCoder.QRCodeData qrCodeData = qrGenerator.CreateQrCode(ticket.qrCodeData, QRCoder.QRCodeGenerator.ECCLevel.Q);
                                 QRCoder.QRCode qrCode = new QRCoder.QRCode(qrCodeData);
                                 Bitmap qrCodeImage = qrCode.GetGraphic(5);
                                 pictureBox.Image = qrCodeImage;
@@ -640,7 +638,7 @@ namespace IxroVio
                             label3.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             groupBox.Controls.Add(label3);
                             #endregion
-                            if (_orderTicketItem.PaymentMethod == 1)
+                            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                             {
                                 ucStepTwoTM.pListTicket.Controls.Add(groupBox);
                             }
@@ -669,11 +667,11 @@ namespace IxroVio
             int h_Item = 220;
             int pad = 20;
             int PadColumn = 5;
-            int _num = 3;
+            int cardsPerRow = 3;
             int Topic = 10;
-            if (_orderTicketItem.PaymentMethod == 1)
+            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
             {
-                _num = 4;
+                cardsPerRow = 4;
                 ucStepTwoTM.pListTicket.Controls.Clear();
             }
             else
@@ -687,15 +685,15 @@ namespace IxroVio
                 int sumWidth = 0;
                 // Replaces the ticket list that Print uses.
                 ListTicket = tickets;
-                int maxRow = ListTicket.Count() / _num;
-                maxRow = tickets.Count() % _num == 0 ? maxRow : maxRow + 1;
+                int maxRow = ListTicket.Count() / cardsPerRow;
+                maxRow = tickets.Count() % cardsPerRow == 0 ? maxRow : maxRow + 1;
                 for (int i = 0; i < maxRow; i++)//i la dong, j la cot
                 {
                     var y = i * h_Item + pad;
                     sumWidth += y > 0 ? h_Item : y;
-                    for (int j = 0; j < _num; j++)//j la cot
+                    for (int j = 0; j < cardsPerRow; j++)//j la cot
                     {
-                        var index = (i * _num + j);
+                        var index = (i * cardsPerRow + j);
                         var ticket = index < ListTicket.Count() ? ListTicket[index] : null;
                         if (ticket != null)
                         {
@@ -741,7 +739,7 @@ namespace IxroVio
                                 using var bitmap = TicketToAztechCode(ticket.qrCodeArrayByte);
                                 // The image shown is a new Bitmap copied from the rendered one,
                                 // which is then disposed.
-                                pictureBox.Image = new Bitmap((Image)bitmap);
+                                pictureBox.Image = new Bitmap(bitmap);
                                 pictureBox.Refresh();
                             }
 
@@ -771,7 +769,7 @@ namespace IxroVio
                             label3.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             groupBox.Controls.Add(label3);
                             #endregion
-                            if (_orderTicketItem.PaymentMethod == 1)
+                            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                             {
                                 ucStepTwoTM.pListTicket.Controls.Add(groupBox);
                             }
@@ -848,8 +846,8 @@ namespace IxroVio
                     for (int j = 0; j < itemsPerRow; j++)
                     {
                         var index1 = i * itemsPerRow + j;
-                        var ticket = index1 < lnProductTypes.Items.Count() ? lnProductTypes.Items[index1] : null;
-                        if (ticket != null)
+                        var productType = index1 < lnProductTypes.Items.Count() ? lnProductTypes.Items[index1] : null;
+                        if (productType != null)
                         {
                             RadioButton rd = new RadioButton();
                             // Names repeat the column index, so names can repeat across rows.
@@ -858,13 +856,13 @@ namespace IxroVio
                             rd.Location = new System.Drawing.Point(horizontalPadding, verticalPadding);
                             rd.Font = new System.Drawing.Font(rd.Font.FontFamily, 8, rd.Font.Style);
                             rd.UseCompatibleTextRendering = true;
-                            rd.Text = ticket.typeName;
-                            rd.Tag = ticket;
+                            rd.Text = productType.typeName;
+                            rd.Tag = productType;
                             // The product with id 11 starts checked. If several items had id 11,
                             // the last one would stay selected in the order model.
-                            rd.Checked = (ticket.id == 11);
+                            rd.Checked = (productType.id == 11);
                             var s2 = TextRenderer.MeasureText(rd.Text, rd.Font);
-                            _orderTicketItem.ProductTypeItem = ticket.id == 11 ? ticket : _orderTicketItem.ProductTypeItem;
+                            _orderTicketItem.ProductTypeItem = productType.id == 11 ? productType : _orderTicketItem.ProductTypeItem;
                             rd.CheckedChanged += new EventHandler(RadioButton_CheckedChanged);
                             ucPanelDau.grpProductType.Controls.Add(rd);
                             // The next radio button starts after this one's measured text width
@@ -1120,7 +1118,7 @@ namespace IxroVio
                     {
                         foreach (var v in GlobalData.ListGaTuyen2A)
                         {
-                            var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id).FirstOrDefault(); ;
+                            var exist = _orderTicketItem.ListGa.Where(m => m.id == v.id).FirstOrDefault();
                             if (exist == null)
                             {
                                 _orderTicketItem.ListGa.Add(v);
@@ -1209,7 +1207,7 @@ namespace IxroVio
             _orderTicketItem.ListGa.Clear();
             if (lst == null || !lst.Any())
             {
-                var v = SelviDex.Business.StationBll.GetListGaByPrice(new SelviDex.Dto.StationDto.ListGaPriceInput()
+                var stationsByPrice = SelviDex.Business.StationBll.GetListGaByPrice(new SelviDex.Dto.StationDto.ListGaPriceInput()
                 {
                     StationID = _orderTicketItem.GaDiItem.id,
                     CategoryType = _orderTicketItem.CategoryItem.categoryTypeId,
@@ -1217,9 +1215,9 @@ namespace IxroVio
                     LoaiBangGia = _orderTicketItem.PaymentMethod,
                     Price = _orderTicketItem.Money
                 });
-                if (v.tuyen2A != null && v.tuyen2A.Any())
+                if (stationsByPrice.tuyen2A != null && stationsByPrice.tuyen2A.Any())
                 {
-                    lst = v.tuyen2A;
+                    lst = stationsByPrice.tuyen2A;
                 }
             }
             // The list from the server (or the one passed in) replaces the one that was just
@@ -1566,19 +1564,19 @@ namespace IxroVio
                     if (clickedButton != null)
                     {
                         _orderTicketItem.CategoryItem = clickedButton.Tag as CategoryType;
-                        if (_orderTicketItem.CategoryItem.categoryTypeId == 3)
+                        if (_orderTicketItem.CategoryItem.categoryTypeId == CategoryType.Free)
                         {
                             _orderTicketItem.Money = 0;//Doi tuong mien phi
                             InitButtonTuyen();
                         }
                         clickedButton.BackColor = System.Drawing.SystemColors.ActiveCaption;
                         // In zone mode the price is reset to 0 after the zone buttons are rebuilt.
-                        if (_orderTicketItem.HinhThucMua == 1)
+                        if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_ZONE)
                         {
                             InitButtonZone();
                             _orderTicketItem.Money = 0;
                         }
-                        else if (_orderTicketItem.HinhThucMua == 2)
+                        else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                         {
                             InitButtonGa();
                         }
@@ -1616,15 +1614,15 @@ namespace IxroVio
             if (radioButton.Checked)
             {
                 _orderTicketItem.ProductTypeItem = radioButton.Tag as ProductType;
-                if (_orderTicketItem.HinhThucMua == 1)
+                if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_ZONE)
                 {
                     InitButtonZone();
                 }
-                else if (_orderTicketItem.HinhThucMua == 2)
+                else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                 {
                     InitButtonGa();
                 }
-                else if (_orderTicketItem.HinhThucMua == 3)
+                else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN)
                 {
                     InitButtonTuyen();
                 }
@@ -1660,7 +1658,7 @@ namespace IxroVio
         {
             try
             {
-                _orderTicketItem.HinhThucMua = 2;
+                _orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_GA;
                 _orderTicketItem.TuyenDiItem = null;
                 _orderTicketItem.TuyenDenItem = null;
                 _orderTicketItem.ListGa = null;
@@ -1680,7 +1678,7 @@ namespace IxroVio
         {
             try
             {
-                _orderTicketItem.HinhThucMua = 1;
+                _orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_ZONE;
                 _orderTicketItem.GaDiItem = null;
                 _orderTicketItem.GaDenItem = null;
                 _orderTicketItem.ListGa = null;
@@ -1699,7 +1697,7 @@ namespace IxroVio
         {
             try
             {
-                _orderTicketItem.HinhThucMua = 3;
+                _orderTicketItem.HinhThucMua = (int)_PriceRule.THEO_TUYEN;
                 _orderTicketItem.GaDiItem = null;
                 _orderTicketItem.GaDenItem = null;
                 _orderTicketItem.ListGa = null;
@@ -1810,8 +1808,7 @@ namespace IxroVio
                 {
                     if (clickedButton != null)
                     {
-                        SelviDex.Dto.QuayVeSettingDto.QuayVeZone _zone = clickedButton.Tag as SelviDex.Dto.QuayVeSettingDto.QuayVeZone;
-                        _orderTicketItem.ZoneDiItem = _zone;
+                        _orderTicketItem.ZoneDiItem = clickedButton.Tag as SelviDex.Dto.QuayVeSettingDto.QuayVeZone;
                         clickedButton.BackColor = System.Drawing.SystemColors.ActiveCaption;
 
                         InitDanhSachGaLenXuongByZone();
@@ -1888,8 +1885,7 @@ namespace IxroVio
                 {
                     if (clickedButton != null)
                     {
-                        SelviDex.Entities.Line _line = clickedButton.Tag as SelviDex.Entities.Line;
-                        _orderTicketItem.TuyenDiItem = _line;
+                        _orderTicketItem.TuyenDiItem = clickedButton.Tag as SelviDex.Entities.Line;
                         clickedButton.BackColor = System.Drawing.SystemColors.ActiveCaption;
 
                         InitDanhSachGaLenXuongByTuyen();
@@ -1927,8 +1923,7 @@ namespace IxroVio
                 {
                     if (clickedButton != null)
                     {
-                        SelviDex.Entities.Line _line = clickedButton.Tag as SelviDex.Entities.Line;
-                        _orderTicketItem.TuyenDenItem = _line;
+                        _orderTicketItem.TuyenDenItem = clickedButton.Tag as SelviDex.Entities.Line;
                         clickedButton.BackColor = System.Drawing.SystemColors.ActiveCaption;
 
                         InitDanhSachGaLenXuongByTuyen();
@@ -1978,18 +1973,18 @@ namespace IxroVio
         }
 
         /// <summary>
-        /// Re-lays out the station list for the new width. Mode 2 uses the station range, mode 3
-        /// the lines; every other mode uses the zones.
+        /// Re-lays out the station list for the new width. THEO_GA uses the station range,
+        /// THEO_TUYEN the lines; every other mode uses the zones.
         /// </summary>
         private void grpDanhSachGaLenXuong_Resize(object sender, EventArgs e)
         {
             try
             {
-                if (_orderTicketItem.HinhThucMua == 2)
+                if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_GA)
                 {
                     InitDanhSachGaLenXuongByGaDiDen();
                 }
-                else if (_orderTicketItem.HinhThucMua == 3)
+                else if (_orderTicketItem.HinhThucMua == (int)_PriceRule.THEO_TUYEN)
                 {
                     InitDanhSachGaLenXuongByTuyen();
                 }
@@ -2023,32 +2018,32 @@ namespace IxroVio
                 // Looks up the shift that the logged-in user opened. Issuing is blocked when there
                 // is no shift, when it is closed or cancelled, or when it belongs to a different
                 // counter number than this station's QUAYNUM.
-                SelviDex.Dto.QuayVeSettingDto.QuayVeDongCaInput _iput = new SelviDex.Dto.QuayVeSettingDto.QuayVeDongCaInput();
-                _iput.nguoiMoCa = GlobalData._LoginData.data.user.userName;
-                _iput.id = 0;
-                _iput.lyDo = string.Empty;
-                _iput.createdBy = GlobalData._LoginData.data.user.userName;
-                _iput.tienMatCuoiCa = 0;
+                SelviDex.Dto.QuayVeSettingDto.QuayVeDongCaInput caBanVeInput = new SelviDex.Dto.QuayVeSettingDto.QuayVeDongCaInput();
+                caBanVeInput.nguoiMoCa = GlobalData._LoginData.data.user.userName;
+                caBanVeInput.id = 0;
+                caBanVeInput.lyDo = string.Empty;
+                caBanVeInput.createdBy = GlobalData._LoginData.data.user.userName;
+                caBanVeInput.tienMatCuoiCa = 0;
 
-                var checkCashier = SelviDex.Business.QuayVeBll.CaBanVe_GetItemByNguoiMoCa(_iput);
+                var checkCashier = SelviDex.Business.QuayVeBll.CaBanVe_GetItemByNguoiMoCa(caBanVeInput);
                 if (checkCashier == null || checkCashier.isOK <= 0 || checkCashier.Item == null)
                 {
-                    MessageBox.Show(string.Format("Tài khoản {0} chưa được mở ca bán vé. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", _iput.nguoiMoCa), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(string.Format("Tài khoản {0} chưa được mở ca bán vé. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", caBanVeInput.nguoiMoCa), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                 if (checkCashier.Item.trangThai == (int)TrangThaiBanVe.DongCa)
                 {
-                    MessageBox.Show(string.Format("Tài khoản {0} được giao ca bán vé {1} đã được đóng rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", _iput.nguoiMoCa, checkCashier.Item.caBanVeSo), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(string.Format("Tài khoản {0} được giao ca bán vé {1} đã được đóng rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", caBanVeInput.nguoiMoCa, checkCashier.Item.caBanVeSo), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                 if (checkCashier.Item.trangThai == (int)TrangThaiBanVe.HuyCa)
                 {
-                    MessageBox.Show(string.Format("Tài khoản {0} được giao ca bán vé {1} đã được hủy rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", _iput.nguoiMoCa, checkCashier.Item.caBanVeSo), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(string.Format("Tài khoản {0} được giao ca bán vé {1} đã được hủy rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", caBanVeInput.nguoiMoCa, checkCashier.Item.caBanVeSo), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                 if (!checkCashier.Item.quayVe_Number.Equals(GlobalData._setting.QUAYNUM))
                 {
-                    MessageBox.Show(string.Format("Tài khoản {0} được giao ca bán vé {1} không thuộc quầy {2}. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", _iput.nguoiMoCa, checkCashier.Item.caBanVeSo, GlobalData._setting.QUAYNUM), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(string.Format("Tài khoản {0} được giao ca bán vé {1} không thuộc quầy {2}. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", caBanVeInput.nguoiMoCa, checkCashier.Item.caBanVeSo, GlobalData._setting.QUAYNUM), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                 #endregion Kiểm tra tài khoản mở ca bán vé
@@ -2074,7 +2069,7 @@ namespace IxroVio
 
                 if (_orderTicketItem.OrderId == null || _orderTicketItem.OrderId <= 0)
                 {
-                    MessageBox.Show(string.Format("Không xác nhận được yêu cầu xuất vé. Vui lòng kiểm tra lại"), "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Không xác nhận được yêu cầu xuất vé. Vui lòng kiểm tra lại", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 var checkOut = SelviDex.Business.QuayVeBll.GetOrderByOrderId(new SelviDex.Dto.QuayVeSettingDto.QuayVeListTicketInput
@@ -2108,7 +2103,7 @@ namespace IxroVio
                 }
                 // Only PaymentMethod 1 moves on to the result view. Any other method stays on the
                 // input step.
-                if (_orderTicketItem.PaymentMethod == 1)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                 {
                     this.ucStepOne.Dispose();
                     LoadStepTwoTM(checkOut.OrderItem.tickets, true);
@@ -2211,12 +2206,13 @@ namespace IxroVio
             }
 
             // Category 3 (free) must have an amount of 0 or less.
-            if (inp.categoryTypeId == 3 && inp.amountPaid > 0)
+            if (inp.categoryTypeId == CategoryType.Free && inp.amountPaid > 0)
             {
                 MessageBox.Show("Đối tượng mua vé là miễn phí số tiền không thể lớn hơn không", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 kq = 0;
                 return kq;
-            }//ngày đầu và ngày cuối
+            }
+            //ngày đầu và ngày cuối
             if (inp.validFrom == null)
             {
                 MessageBox.Show("Ngày hiệu lực trống", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -2288,7 +2284,7 @@ namespace IxroVio
         {
             try
             {
-                if (_orderTicketItem.PaymentMethod == 1)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                 {
                     this.ucStepTwoTM.Dispose();
                 }
@@ -2315,7 +2311,7 @@ namespace IxroVio
             try
             {
                 long orderid = 0;
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     orderid = long.Parse(ucStepTwo.txtOrderSearch.Text);
                 }
@@ -2325,11 +2321,11 @@ namespace IxroVio
                 }
 
                 if (orderid <= 0) return;
-                var obj = new SelviDex.Dto.QuayVeSettingDto.QuayVeListTicketInput();
-                obj.ticketId = 0;
-                obj.orderId = orderid;
-                obj.username = GlobalData._LoginData.data.user.userName;
-                var checkOut = SelviDex.Business.QuayVeBll.GetOrderByOrderId(obj);
+                var orderInput = new SelviDex.Dto.QuayVeSettingDto.QuayVeListTicketInput();
+                orderInput.ticketId = 0;
+                orderInput.orderId = orderid;
+                orderInput.username = GlobalData._LoginData.data.user.userName;
+                var checkOut = SelviDex.Business.QuayVeBll.GetOrderByOrderId(orderInput);
                 if (checkOut == null || checkOut.OrderItem == null)
                 {
                     var msg = string.Format("Không lấy được thông tin yêu cầu {0} thành công", orderid);
@@ -2340,7 +2336,7 @@ namespace IxroVio
                     MessageBox.Show(msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     ucStepTwo.lblOrderStatusText.Text = checkOut.OrderItem.tenStatus;
                 }
@@ -2351,7 +2347,7 @@ namespace IxroVio
 
                 // Reloads the cards for the order that was searched, which also replaces the
                 // tickets Print will send.
-                LoadTicketOrderFromDatatabse(obj.orderId.Value);
+                LoadTicketOrderFromDatatabse(orderInput.orderId.Value);
             }
             catch (Exception ex)
             {
@@ -2524,8 +2520,7 @@ namespace IxroVio
                             {
                                 return;
                             }
-                            temp = parts[0];
-                            focusedControl.Text = temp;
+                            focusedControl.Text = parts[0];
                             uc.lblHoTen.Text = parts[2] + "-" + parts[3];
                         }
                     }
