@@ -106,7 +106,7 @@ namespace IxroVio
             this.Name = "frmTraCuu";
             this.Text = "Tra cuu ve";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmTraCuu_FormClosing);
-            this.Load += new System.EventHandler(this.frmBanVeLuot_Load);
+            this.Load += new System.EventHandler(this.frmTraCuu_Load);
             this.Shown += new System.EventHandler(this.frmTraCuu_Shown);
             this.Resize += new System.EventHandler(this.frmTraCuu_Resize);
             this.pBody.ResumeLayout(false);

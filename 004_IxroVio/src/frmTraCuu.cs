@@ -71,7 +71,7 @@ namespace IxroVio
         private bool bIsExistCard = false;
         private byte[] _lastRawData;
         private DateTime _lastKeyDown = new DateTime(2000, 1, 1);
-        private int? _MaximumMin = 3;
+        private int? _duplicateWindowSeconds = 3;
         private string _lastDeviceID = string.Empty;
         private DateTime _lastUpdate = new DateTime(2000, 1, 1);
 
@@ -86,14 +86,14 @@ namespace IxroVio
         /// LoadPanelHeader, and only after that the category buttons, because InitButtonCategory
         /// and InitButtonGa write into those panels.
         /// </summary>
-        private void frmBanVeLuot_Load(object sender, EventArgs e)
+        private void frmTraCuu_Load(object sender, EventArgs e)
         {
             try
             {
                 _orderTicketItem = new OrderTicketItem();
                 // PaymentMethod 1 is cash and 0 is the e-wallet flow. The checks throughout this
                 // form rely on exactly these two values.
-                _orderTicketItem.PaymentMethod = 1;
+                _orderTicketItem.PaymentMethod = (int)PaymentMethod.TienMat;
                 _orderTicketItem.KieuTinhTien = 0;
                 _orderTicketItem.IsKhachCKTKCongTy = false;
                 LoadStepOne();
@@ -325,7 +325,7 @@ namespace IxroVio
             ucStepTwo.btnQuayLai.Click += new System.EventHandler(this.BtnQuayLai_Click);
             ucStepTwo.btnPrint.Click += new System.EventHandler(this.btnPrint_Click);
             pBodyCenter.Controls.Add(ucStepTwo);
-            ucStepTwo.txtOrderSearch.Text = _orderTicketItem.OrderId.ToString(); ;
+            ucStepTwo.txtOrderSearch.Text = _orderTicketItem.OrderId.ToString();
             ucStepTwo.lblOrderStatusText.Text = string.IsNullOrEmpty(_orderTicketItem.OrderStatus) ? "..." : _orderTicketItem.OrderStatus;
             ucStepTwo.lblCategoryText.Text = _orderTicketItem.CategoryItem != null ? _orderTicketItem.CategoryItem.categoryTypeName : string.Empty;
             ucStepTwo.lblProductTypeText.Text = _orderTicketItem.ProductTypeItem != null ? _orderTicketItem.ProductTypeItem.typeName : string.Empty;
@@ -338,9 +338,6 @@ namespace IxroVio
             // separates thousands.
             ucStepTwo.lblAmountPaid.Text = (_orderTicketItem.Money >= 0 && _orderTicketItem.SoBanIn >= 1) ? (_orderTicketItem.Money * _orderTicketItem.SoBanIn).Value.ToString("N0", new System.Globalization.CultureInfo("vi-VN")) : "0";
             ucStepTwo.lblSoBanIn.Text = _orderTicketItem.SoBanIn >= 0 ? _orderTicketItem.SoBanIn.ToString() : "1";
-            Task.Run(() =>
-            {
-            });
             // OrderId.Value throws if OrderId is null. Both confirm paths set it before calling
             // this.
             LoadTicketOrderFromDatatabse(_orderTicketItem.OrderId.Value);
@@ -382,7 +379,7 @@ namespace IxroVio
             ucStepTwoTM.btnQuayLai.Click += new System.EventHandler(this.BtnQuayLai_Click);
             ucStepTwoTM.btnPrint.Click += new System.EventHandler(this.btnPrint_Click);
             pBodyCenter.Controls.Add(ucStepTwoTM);
-            ucStepTwoTM.txtOrderSearch.Text = _orderTicketItem.OrderId.ToString(); ;
+            ucStepTwoTM.txtOrderSearch.Text = _orderTicketItem.OrderId.ToString();
             ucStepTwoTM.lblOrderStatusText.Text = string.IsNullOrEmpty(_orderTicketItem.OrderStatus) ? "..." : _orderTicketItem.OrderStatus;
             ucStepTwoTM.lblCategoryText.Text = _orderTicketItem.CategoryItem != null ? _orderTicketItem.CategoryItem.categoryTypeName : string.Empty;
             ucStepTwoTM.lblProductTypeText.Text = _orderTicketItem.ProductTypeItem != null ? _orderTicketItem.ProductTypeItem.typeName : string.Empty;
@@ -418,10 +415,8 @@ namespace IxroVio
         /// </summary>
         private Bitmap TicketToAztechCode(string qrCodeArrayByte)
         {
-            Bitmap bitmap = null;
             int size = 150;
             byte[] byteArray = System.Convert.FromBase64String(qrCodeArrayByte);
-            var str = BitConverter.ToString(byteArray);
             var RemoveEscapeChar = new List<byte>();
             Helper.EscapeChar(byteArray.ToList(), RemoveEscapeChar);
             string dataConvert = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(RemoveEscapeChar.ToArray());
@@ -456,7 +451,7 @@ namespace IxroVio
             {
                 // If the copy fails, null is returned and the half-filled bitmap is left
                 // undisposed. The finally still unlocks it first.
-                return bitmap;
+                return null;
             }
             finally
             {
@@ -483,10 +478,10 @@ namespace IxroVio
             int marginY = 5;
             int marginX = 10;
 
-            int credit = 3;
-            if (_orderTicketItem.PaymentMethod == 1)
+            int itemsPerRow = 3;
+            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
             {
-                credit = 4;
+                itemsPerRow = 4;
                 this.ucStepTwoTM.pListTicket.Controls.Clear();
             }
             else
@@ -500,16 +495,16 @@ namespace IxroVio
                 ListTicket = resOrder.tickets;
                 // The row count is rounded up. Example: 7 tickets at 3 per row give 7/3 = 2 rows
                 // plus 1 for the remainder, so 3 rows, with the last row holding 1 ticket.
-                int rowTicketCount = resOrder.tickets.Count() / credit;
-                rowTicketCount = (resOrder.tickets.Count() % credit) != 0 ? rowTicketCount + 1 : rowTicketCount;
+                int rowTicketCount = resOrder.tickets.Count() / itemsPerRow;
+                rowTicketCount = (resOrder.tickets.Count() % itemsPerRow) != 0 ? rowTicketCount + 1 : rowTicketCount;
                 for (int i = 0; i < rowTicketCount; i++)
                 {
                     int currentY = ((i * heightBox) + topY);
                     // totalHBox is accumulated but not used for sizing.
                     totalHBox += currentY > 0 ? heightBox : currentY;
-                    for (int j = 0; j < credit; j++)
+                    for (int j = 0; j < itemsPerRow; j++)
                     {
-                        int indexTicket = (i * credit) + j;
+                        int indexTicket = (i * itemsPerRow) + j;
                         var item = indexTicket < resOrder.tickets.Count() ? resOrder.tickets[indexTicket] : null;
                         if (item != null)
                         {
@@ -556,8 +551,7 @@ namespace IxroVio
                                 if (item.qrCodeArrayByte != null && item.qrCodeArrayByte.Any())
                                 {
                                     QRCoder.QRCodeGenerator qrcg = new QRCoder.QRCodeGenerator();
-                                    var text = item.qrCodeData;
-                                    QRCode qRCode = new QRCode(qrcg.CreateQrCode(text, QRCoder.QRCodeGenerator.ECCLevel.Q));
+                                    QRCode qRCode = new QRCode(qrcg.CreateQrCode(item.qrCodeData, QRCoder.QRCodeGenerator.ECCLevel.Q));
                                     Bitmap qrCodeAsBitmap = qRCode.GetGraphic(5);
                                     pictureBox.Image = qrCodeAsBitmap;
                                     pictureBox.Refresh();
@@ -589,7 +583,7 @@ namespace IxroVio
                             lb3.Text = "Loại: " + item.productTypeName + "-" + priceText;
                             lb3.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             groupBox.Controls.Add(lb3);
-                            if (_orderTicketItem.PaymentMethod == 1)
+                            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                             {
                                 this.ucStepTwoTM.pListTicket.Controls.Add(groupBox);
                             }
@@ -616,10 +610,10 @@ namespace IxroVio
             int topY = 20;
             int marginY = 5;
             int marginX = 10;
-            int credit = 3;
-            if (_orderTicketItem.PaymentMethod == 1)
+            int itemsPerRow = 3;
+            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
             {
-                credit = 4;
+                itemsPerRow = 4;
                 this.ucStepTwoTM.pListTicket.Controls.Clear();
             }
             else
@@ -630,15 +624,15 @@ namespace IxroVio
             {
                 int totalHBox = 0;
                 ListTicket = tickets;
-                int rowTicketCount = ListTicket.Count() / credit;
-                rowTicketCount = (tickets.Count() % credit) != 0 ? rowTicketCount + 1 : rowTicketCount;
+                int rowTicketCount = ListTicket.Count() / itemsPerRow;
+                rowTicketCount = (tickets.Count() % itemsPerRow) != 0 ? rowTicketCount + 1 : rowTicketCount;
                 for (int i = 0; i < rowTicketCount; i++)
                 {
                     int currentY = ((i * heightBox) + topY);
                     totalHBox += currentY > 0 ? heightBox : currentY;
-                    for (int j = 0; j < credit; j++)
+                    for (int j = 0; j < itemsPerRow; j++)
                     {
-                        int indexTicket = (i * credit) + j;
+                        int indexTicket = (i * itemsPerRow) + j;
                         var item = indexTicket < ListTicket.Count() ? ListTicket[indexTicket] : null;
                         if (item != null)
                         {
@@ -708,7 +702,7 @@ namespace IxroVio
                             lb3.Text = "Loại: " + item.productTypeName + "-" + priceText;
                             lb3.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             groupBox.Controls.Add(lb3);
-                            if (_orderTicketItem.PaymentMethod == 1)
+                            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                             {
                                 this.ucStepTwoTM.pListTicket.Controls.Add(groupBox);
                             }
@@ -732,24 +726,24 @@ namespace IxroVio
             currLstCatogryTypes = lstCatogryTypes.Items;
             this.ucPanelDau.grpCategoryType.Controls.Clear();
             this.ucPanelDau.grpProductType.Controls.Clear();
-            int b = 0;
+            int buttonIndex = 0;
             int allWidth = 0;
-            var res2A = currLstCatogryTypes.Where(m => m.categoryTypeId != 3).ToList();
-            foreach (var item in res2A)
+            var nonFreeCategories = currLstCatogryTypes.Where(m => m.categoryTypeId != CategoryType.Free).ToList();
+            foreach (var item in nonFreeCategories)
             {
                 System.Windows.Forms.Button btn = new Button();
                 btn.Width = this.buttonWidth;
                 btn.Height = this.buttonHeight;
-                btn.Left = (b * buttonWidth) + this.margin;
+                btn.Left = (buttonIndex * buttonWidth) + this.margin;
                 btn.Top = 10;
-                btn.Name = "btncatorytype" + b.ToString();
+                btn.Name = "btncatorytype" + buttonIndex.ToString();
                 // allWidth is summed but not used afterwards.
                 allWidth += btn.Left;
 
                 int category = item.categoryTypeId.HasValue ? item.categoryTypeId.Value : 0;
                 btn.Text = item.categoryTypeName;
                 btn.Tag = item;
-                if (b == 0)
+                if (buttonIndex == 0)
                 {
                     btn.BackColor = SystemColors.ActiveCaption;
                     _orderTicketItem.CategoryItem = item;
@@ -757,7 +751,7 @@ namespace IxroVio
 
                 btn.Click += new EventHandler(ButtonCatgoryType_Click);
                 this.ucPanelDau.grpCategoryType.Controls.Add(btn);
-                b++;
+                buttonIndex++;
             }
             var resItemCategory = DanhMucBll.GetProductTypesByLoaiVe(0);
             if (resItemCategory != null && resItemCategory.Items != null && resItemCategory.Items.Any())
@@ -766,18 +760,18 @@ namespace IxroVio
                 int widthPrice = 70;
                 int marginXY = 5;
                 int posX = 20;
-                int credit = 10;
-                int rowCat = resItemCategory.Items.Count() / credit;
-                if (resItemCategory.Items.Count() % credit != 0) rowCat += 1;
+                int buttonsPerRow = 10;
+                int rowCat = resItemCategory.Items.Count() / buttonsPerRow;
+                if (resItemCategory.Items.Count() % buttonsPerRow != 0) rowCat += 1;
                 for (int i = 0; i < rowCat; i++)
                 {
                     // Because marginXY is overwritten on each row, the row offset compounds (5, 5,
                     // 10, 30, ...). rd.Top = 20 then replaces the Y anyway, so every radio button
                     // lands on the same line.
                     marginXY = i != 0 ? (i * marginXY) : 5;
-                    for (int j = 0; j < credit; j++)
+                    for (int j = 0; j < buttonsPerRow; j++)
                     {
-                        int indexPrice = (i * credit) + j;
+                        int indexPrice = (i * buttonsPerRow) + j;
                         var item = indexPrice < resItemCategory.Items.Count() ? resItemCategory.Items[indexPrice] : null;
                         if (item != null)
                         {
@@ -793,10 +787,10 @@ namespace IxroVio
                             // Only the first column (j == 0) of each row is checked and set as
                             // ProductTypeItem. With more than 10 types, the first item of the last
                             // row wins.
-                            rd.Checked = j > 0 ? false : true; ;
+                            rd.Checked = j > 0 ? false : true;
                             _orderTicketItem.ProductTypeItem = j > 0 ? _orderTicketItem.ProductTypeItem : item;
                             rd.CheckedChanged += new System.EventHandler(this.RadioButton_CheckedChanged);
-                            // Thêm button vào GroupBox
+                            // Thêm radio button vào GroupBox
                             this.ucPanelDau.grpProductType.Controls.Add(rd);
                         }
                     }
@@ -928,22 +922,22 @@ namespace IxroVio
             }
             if (this._orderTicketItem.ListGa != null && this._orderTicketItem.ListGa.Any())
             {
-                int credit = 4;
+                int buttonsPerRow = 4;
                 // A width of exactly 333 falls into the last branch and gets 12 per row.
                 if (this.ucStepOne.grpDanhSachGaLenXuong.Width < 333)
                 {
-                    credit = 4;
+                    buttonsPerRow = 4;
                 }
                 else if (this.ucStepOne.grpDanhSachGaLenXuong.Width > 333 && this.ucStepOne.grpDanhSachGaLenXuong.Width <= 1000)
                 {
-                    credit = 8;
+                    buttonsPerRow = 8;
                 }
                 else
                 {
-                    credit = 12;
+                    buttonsPerRow = 12;
                 }
-                int rowButton = this._orderTicketItem.ListGa.Count() / credit;
-                if (this._orderTicketItem.ListGa.Count() % credit != 0)
+                int rowButton = this._orderTicketItem.ListGa.Count() / buttonsPerRow;
+                if (this._orderTicketItem.ListGa.Count() % buttonsPerRow != 0)
                 {
                     rowButton += 1;
                 }
@@ -953,9 +947,9 @@ namespace IxroVio
                 this.ucStepOne.grpDanhSachGaLenXuong.Height = (rowButton * hightStation) + (margin * 2);
                 for (int i = 0; i < rowButton; i++)
                 {
-                    for (int j = 0; j < credit; j++)
+                    for (int j = 0; j < buttonsPerRow; j++)
                     {
-                        int indexStation = (i * credit) + j;
+                        int indexStation = (i * buttonsPerRow) + j;
                         if (indexStation < this._orderTicketItem.ListGa.Count())
                         {
 
@@ -990,8 +984,8 @@ namespace IxroVio
                     // less and returns an empty string.
                     int StationId = int.Parse(_orderTicketItem.listStations.Substring(0, _orderTicketItem.listStations.IndexOf(",")));
                     int LenIndex = (_orderTicketItem.listStations.Length - (index + 1));
-                    var te = _orderTicketItem.listStations.Substring((index + 1), LenIndex);
-                    int StationToId = int.Parse(te);
+                    var lastStationIdText = _orderTicketItem.listStations.Substring((index + 1), LenIndex);
+                    int StationToId = int.Parse(lastStationIdText);
                     if (StationId > 0)
                     {
                         var GaBanDi = currStationTuyen2A.Where(m => m.id == StationId).FirstOrDefault();
@@ -1026,9 +1020,9 @@ namespace IxroVio
             if (GlobalData.ListGaTuyen2A != null && GlobalData.ListGaTuyen2A.Any())
             {
                 this.currStationTuyen2A = GlobalData.ListGaTuyen2A;
-                int credit = 3;
-                int rowButton = this.currStationTuyen2A.Count() / credit;
-                if (this.currStationTuyen2A.Count() % credit != 0)
+                int buttonsPerRow = 3;
+                int rowButton = this.currStationTuyen2A.Count() / buttonsPerRow;
+                if (this.currStationTuyen2A.Count() % buttonsPerRow != 0)
                 {
                     rowButton += 1;
                 }
@@ -1036,7 +1030,7 @@ namespace IxroVio
                 this.ucPanelTrai.grpGaDen.Height = (rowButton * hightStation) + margin;
                 for (int i = 0; i < rowButton; i++)
                 {
-                    for (int j = 0; j < credit; j++)
+                    for (int j = 0; j < buttonsPerRow; j++)
                     {
 
                         Button btn = new Button();
@@ -1046,7 +1040,7 @@ namespace IxroVio
                         btn.UseCompatibleTextRendering = true;
                         btn.Left = (j > 0) ? (j * widthStation) + margin : margin;
                         btn.Top = (i > 0) ? (i * hightStation) + margin : margin;
-                        int indexStation = (i * credit) + j;
+                        int indexStation = (i * buttonsPerRow) + j;
                         btn.Name = "btnGaDi_" + indexStation.ToString();
                         Station station = indexStation < this.currStationTuyen2A.Count() ? this.currStationTuyen2A[indexStation] : null;
                         btn.Text = station != null ? station.stationName : "...";
@@ -1056,7 +1050,7 @@ namespace IxroVio
                 }
                 for (int i = 0; i < rowButton; i++)
                 {
-                    for (int j = 0; j < credit; j++)
+                    for (int j = 0; j < buttonsPerRow; j++)
                     {
 
                         Button btn = new Button();
@@ -1066,7 +1060,7 @@ namespace IxroVio
                         btn.UseCompatibleTextRendering = true;
                         btn.Left = (j > 0) ? (j * widthStation) + margin : margin;
                         btn.Top = (i > 0) ? (i * hightStation) + margin : margin;
-                        int indexStation = (i * credit) + j;
+                        int indexStation = (i * buttonsPerRow) + j;
                         btn.Name = "btnGaDen_" + indexStation.ToString();
                         Station station = indexStation < this.currStationTuyen2A.Count() ? this.currStationTuyen2A[indexStation] : null;
                         btn.Text = station != null ? station.stationName : "...";
@@ -1097,7 +1091,7 @@ namespace IxroVio
                 {
                     _orderTicketItem.CategoryItem = (CategoryType)b.Tag;
                     InitOrderMoneyByGaDiDen();
-                    if (_orderTicketItem.CategoryItem.categoryTypeId == 3)
+                    if (_orderTicketItem.CategoryItem.categoryTypeId == CategoryType.Free)
                     {
                         _orderTicketItem.Money = 0;
                         if (this.ucPanelPhai != null)
@@ -1156,7 +1150,7 @@ namespace IxroVio
                 {
                     if (rdItem.Name == "rdPhuongThucTM")
                     {
-                        _orderTicketItem.PaymentMethod = 1;
+                        _orderTicketItem.PaymentMethod = (int)PaymentMethod.TienMat;
                         if (this.ucPanelPhai != null)
                         {
                             this.ucPanelPhai.rdBangGiaTienMat.Checked = true;
@@ -1167,7 +1161,7 @@ namespace IxroVio
                     }
                     else
                     {
-                        _orderTicketItem.PaymentMethod = 0;
+                        _orderTicketItem.PaymentMethod = (int)PaymentMethod.ChuyenKhoan;
                         if (this.ucPanelPhai != null)
                         {
                             this.ucPanelPhai.rdBangGiaCK.Checked = true;
@@ -1338,8 +1332,8 @@ namespace IxroVio
                         {
                             int StationId = int.Parse(_oldTicketItem.listStations.Substring(0, _oldTicketItem.listStations.IndexOf(",")));
                             int LenIndex = (_oldTicketItem.listStations.Length - (index + 1));
-                            var te = _oldTicketItem.listStations.Substring((index + 1), LenIndex);
-                            int StationToId = int.Parse(te);
+                            var lastStationIdText = _oldTicketItem.listStations.Substring((index + 1), LenIndex);
+                            int StationToId = int.Parse(lastStationIdText);
                             if (StationId > 0)
                             {
                                 var GaBanDi = currStationTuyen2A.Where(m => m.id == StationId).FirstOrDefault();
@@ -1385,15 +1379,13 @@ namespace IxroVio
                         {
                             var timeText = item.tgThucHien.HasValue ? item.tgThucHien.Value.ToString("dd/MM/yyyy HH:mm:ss") : string.Empty;
                             var lv = new System.Windows.Forms.ListViewItem(timeText);
-                            var tenGa = item.tenGa;
-                            lv.SubItems.Add(tenGa);
-                            var tenAction = item.tenAction;
-                            lv.SubItems.Add(tenAction);
+                            lv.SubItems.Add(item.tenGa);
+                            lv.SubItems.Add(item.tenAction);
                             this.ucTraCuu.lvTicketTransaction.Items.Add(lv);
                         }
                         // The decision uses the last transaction in the returned order.
-                        int? globalAction = resTicCheck.transactions[resTicCheck.transactions.Count - 1].action;
-                        if (globalAction == 170)
+                        int? lastAction = resTicCheck.transactions[resTicCheck.transactions.Count - 1].action;
+                        if (lastAction == 170)
                         {
                             if (_oldTicketItem.isSupplementary.HasValue)
                             {
@@ -1411,7 +1403,7 @@ namespace IxroVio
                                 this.ucStepOne.btnXacNhan.Enabled = true;
                             }
                             _orderTicketItem.OldTicketId = _oldTicketItem.ticketId;
-                            var TicketStationTo = currStationTuyen2A.Where(m => m.id == _oldTicketItem.stationToId).FirstOrDefault();
+                            var boardingStation = currStationTuyen2A.Where(m => m.id == _oldTicketItem.stationToId).FirstOrDefault();
                             if (!string.IsNullOrEmpty(_oldTicketItem.listStations))
                             {
                                 var arrlistStationID = _oldTicketItem.listStations.Split(",".ToCharArray());
@@ -1425,28 +1417,28 @@ namespace IxroVio
                                 int maxStationID = int.Parse(arrlistStationID[arrlistStationID.Length - 1]);
                                 if (GlobalData._setting.StationID < minStationID)
                                 {
-                                    TicketStationTo = currStationTuyen2A.Where(m => m.id == minStationID).FirstOrDefault();
+                                    boardingStation = currStationTuyen2A.Where(m => m.id == minStationID).FirstOrDefault();
                                 }
                                 else if (GlobalData._setting.StationID > maxStationID)
                                 {
-                                    TicketStationTo = currStationTuyen2A.Where(m => m.id == maxStationID).FirstOrDefault();
+                                    boardingStation = currStationTuyen2A.Where(m => m.id == maxStationID).FirstOrDefault();
                                 }
                                 else
                                 {
-                                    TicketStationTo = currStationTuyen2A.Where(m => m.id == _oldTicketItem.stationId).FirstOrDefault();
+                                    boardingStation = currStationTuyen2A.Where(m => m.id == _oldTicketItem.stationId).FirstOrDefault();
                                 }
                             }
-                            _orderTicketItem.GaDiItem = TicketStationTo;
+                            _orderTicketItem.GaDiItem = boardingStation;
                             foreach (var con in this.ucPanelTrai.grpGaDi.Controls)
                             {
                                 // The casts assume every control in grpGaDi is a Button. The "..."
                                 // filler cells have a null tag and are never the boarding station.
                                 System.Windows.Forms.Button b = con as System.Windows.Forms.Button;
                                 Station station = (Station)b.Tag;
-                                if (TicketStationTo != null && station != null && station.id == TicketStationTo.id)
+                                if (boardingStation != null && station != null && station.id == boardingStation.id)
                                 {
                                     b.BackColor = SystemColors.ActiveCaption;
-                                    this.ucStepOne.lblGaDiText.Text = TicketStationTo.stationName;
+                                    this.ucStepOne.lblGaDiText.Text = boardingStation.stationName;
                                 }
                                 else
                                 {
@@ -1615,12 +1607,12 @@ namespace IxroVio
                     MessageBox.Show($"Tài khoản {input.nguoiMoCa} chưa được mở ca bán vé. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                if(res.Item.trangThai == 2)
+                if(res.Item.trangThai == (short)TrangThaiBanVe.DongCa)
                 {
                     MessageBox.Show($"Tài khoản {input.nguoiMoCa} được giao ca bán vé {res.Item.caBanVeSo} đã được đóng rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                if (res.Item.trangThai == 3)
+                if (res.Item.trangThai == (short)TrangThaiBanVe.HuyCa)
                 {
                     MessageBox.Show($"Tài khoản {input.nguoiMoCa} được giao ca bán vé {res.Item.caBanVeSo} đã được hủy rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -1642,7 +1634,7 @@ namespace IxroVio
                     if (OrderId > 0)
                     {
                         var msg = string.Format("Xuất {0} của yêu cầu {1} vé thành công!", this._orderTicketItem.SoBanIn, OrderId);
-                        if (this._orderTicketItem.PaymentMethod != 1)
+                        if (this._orderTicketItem.PaymentMethod != (int)PaymentMethod.TienMat)
                         {
                             msg = "Tạo yêu cầu xuất vé thành công!";
                         }
@@ -1685,10 +1677,10 @@ namespace IxroVio
                     }
                     // Status and station list are copied only if the server returns the same order
                     // id that was just created.
-                    if (this._orderTicketItem.OrderId == ((QuayVeOrder)resOrder.OrderItem).orderId)
+                    if (this._orderTicketItem.OrderId == resOrder.OrderItem.orderId)
                     {
-                        this._orderTicketItem.OrderStatus = ((QuayVeOrder)resOrder.OrderItem).tenStatus;
-                        this._orderTicketItem.listStations = ((QuayVeOrder)resOrder.OrderItem).listStations;
+                        this._orderTicketItem.OrderStatus = resOrder.OrderItem.tenStatus;
+                        this._orderTicketItem.listStations = resOrder.OrderItem.listStations;
                     }
                     this.Invoke(new Action(() =>
                     {
@@ -1696,7 +1688,7 @@ namespace IxroVio
                         // Step one is disposed here, and LoadStepTwo then disposes it again and
                         // sets the field to null. Disposing twice is allowed by Control.
                         this.ucStepOne.Dispose();
-                        if (this._orderTicketItem.PaymentMethod == 1)
+                        if (this._orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                         {
                             LoadStepTwoTM();
                         }
@@ -1706,14 +1698,13 @@ namespace IxroVio
                         }
                         // The e-wallet payment request is made only after the step-two panel
                         // exists, because the pay page is placed in ucStepTwo.pWebView.
-                        if (this._orderTicketItem.PaymentMethod == 0)
+                        if (this._orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                         {
-                            string UrlAutoWeb = string.Empty;
                             QuayVeSettingDto.QuayVeMoMoOrderInput input = new QuayVeSettingDto.QuayVeMoMoOrderInput();
                             input.orderId = OrderId;
                             // The amount sent is the order's amountPaid from the server, not the
                             // locally computed value.
-                            input.amount = ((QuayVeOrder)resOrder.OrderItem).amountPaid;
+                            input.amount = resOrder.OrderItem.amountPaid;
                             input.orderInfo = $"Thanh toan yeu cau {input.orderId} so tien {input.amount}";
                             input.lang = "vi";
                             var resMoMo = QuayVeBll.RequestMoMoPayment(input);
@@ -1726,7 +1717,7 @@ namespace IxroVio
                                     string msg = $"Không gửi yêu cầu thanh toán MoMo {OrderId} thành công";
                                     if (resMoMo != null && resMoMo.resultCode != 0)
                                     {
-                                        msg = $"Lỗi: " + resMoMo.message;
+                                        msg = "Lỗi: " + resMoMo.message;
                                     }
                                     MessageBox.Show(msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }));
@@ -1738,13 +1729,12 @@ namespace IxroVio
                                 {
                                     frm.Close();
                                     frm.Dispose();
-                                    str = $"Lỗi: " + resMoMo.message;
+                                    str = "Lỗi: " + resMoMo.message;
                                     MessageBox.Show(str, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }));
                                 return;
                             }
-                            UrlAutoWeb = resMoMo.payUrl;
-                            InitWebBrowserThanhToanCK(UrlAutoWeb);
+                            InitWebBrowserThanhToanCK(resMoMo.payUrl);
                             // Polls the order status once per second, up to 1000 times (about
                             // 16–17 minutes). A status above 0 reloads the tickets and sets i to
                             // 1000 through Invoke, which ends the loop after the current sleep.
@@ -1760,9 +1750,9 @@ namespace IxroVio
                                     var resOrder = QuayVeBll.GetOrderByOrderId(input2);
                                     if (resOrder != null && resOrder.isOK > 0 && resOrder.OrderItem != null)
                                     {
-                                        if (((QuayVeOrder)resOrder.OrderItem).orderStatus != null && ((QuayVeOrder)resOrder.OrderItem).orderStatus > 0)
+                                        if (resOrder.OrderItem.orderStatus != null && resOrder.OrderItem.orderStatus > 0)
                                         {
-                                            this._orderTicketItem.OrderStatus = ((QuayVeOrder)resOrder.OrderItem).tenStatus;
+                                            this._orderTicketItem.OrderStatus = resOrder.OrderItem.tenStatus;
                                             this.Invoke(new Action(() =>
                                             {
                                                 LoadTicketOrderFromDatatabse(input2.orderId.Value);
@@ -1833,12 +1823,12 @@ namespace IxroVio
                     MessageBox.Show($"Tài khoản {input.nguoiMoCa} chưa được mở ca bán vé. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                if (resCheck.Item.trangThai == 2)
+                if (resCheck.Item.trangThai == (short)TrangThaiBanVe.DongCa)
                 {
                     MessageBox.Show($"Tài khoản {input.nguoiMoCa} được giao ca bán vé {resCheck.Item.caBanVeSo} đã được đóng rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                if (resCheck.Item.trangThai == 3)
+                if (resCheck.Item.trangThai == (short)TrangThaiBanVe.HuyCa)
                 {
                     MessageBox.Show($"Tài khoản {input.nguoiMoCa} được giao ca bán vé {resCheck.Item.caBanVeSo} đã được hủy rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -1859,7 +1849,7 @@ namespace IxroVio
                     if (OrderId > 0)
                     {
                         var msg = string.Format("Xuất {0} của yêu cầu {1} vé thành công!", this._orderTicketItem.SoBanIn, OrderId);
-                        if (this._orderTicketItem.PaymentMethod != 1)
+                        if (this._orderTicketItem.PaymentMethod != (int)PaymentMethod.TienMat)
                         {
                             msg = "Tạo yêu cầu xuất vé thành công!";
                         }
@@ -1894,16 +1884,16 @@ namespace IxroVio
                         }));
                         return;
                     }
-                    if (this._orderTicketItem.OrderId == ((QuayVeOrder)resOrder.OrderItem).orderId)
+                    if (this._orderTicketItem.OrderId == resOrder.OrderItem.orderId)
                     {
-                        this._orderTicketItem.OrderStatus = ((QuayVeOrder)resOrder.OrderItem).tenStatus;
-                        this._orderTicketItem.listStations = ((QuayVeOrder)resOrder.OrderItem).listStations;
+                        this._orderTicketItem.OrderStatus = resOrder.OrderItem.tenStatus;
+                        this._orderTicketItem.listStations = resOrder.OrderItem.listStations;
                     }
                     this.Invoke(new Action(() =>
                     {
                         frm.Close();
                         this.ucStepOne.Dispose();
-                        if (this._orderTicketItem.PaymentMethod == 1)
+                        if (this._orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                         {
                             LoadStepTwoTM();
                         }
@@ -1911,11 +1901,11 @@ namespace IxroVio
                         {
                             LoadStepTwo();
                         }
-                        if (this._orderTicketItem.PaymentMethod == 0)
+                        if (this._orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                         {
                             QuayVeSettingDto.QuayVeMoMoOrderInput input = new QuayVeSettingDto.QuayVeMoMoOrderInput();
                             input.orderId = OrderId;
-                            input.amount = ((QuayVeOrder)resOrder.OrderItem).amountPaid;
+                            input.amount = resOrder.OrderItem.amountPaid;
                             input.orderInfo = $"Thanh toan yeu cau {input.orderId} so tien {input.amount}";
                             input.lang = "vi";
                             var resMoMo = QuayVeBll.RequestMoMoPayment(input);
@@ -1928,7 +1918,7 @@ namespace IxroVio
                                     string msg = $"Không gửi yêu cầu thanh toán MoMo {OrderId} thành công";
                                     if (resMoMo != null && resMoMo.resultCode != 0)
                                     {
-                                        msg = $"Lỗi: " + resMoMo.message;
+                                        msg = "Lỗi: " + resMoMo.message;
                                     }
                                     MessageBox.Show(msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }));
@@ -1939,13 +1929,12 @@ namespace IxroVio
                                 {
                                     frm.Close();
                                     frm.Dispose();
-                                    str = $"Lỗi: " + resMoMo.message;
+                                    str = "Lỗi: " + resMoMo.message;
                                     MessageBox.Show(str, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }));
                                 return;
                             }
-                            var UrlAutoWeb = resMoMo.payUrl;
-                            InitWebBrowserThanhToanCK(UrlAutoWeb);
+                            InitWebBrowserThanhToanCK(resMoMo.payUrl);
                             Task.Run(() =>
                             {
                                 int i = 0;
@@ -1958,9 +1947,9 @@ namespace IxroVio
                                     var resOrder = QuayVeBll.GetOrderByOrderId(input2);
                                     if (resOrder != null && resOrder.isOK > 0 && resOrder.OrderItem != null)
                                     {
-                                        if (((QuayVeOrder)resOrder.OrderItem).orderStatus != null && ((QuayVeOrder)resOrder.OrderItem).orderStatus > 0)
+                                        if (resOrder.OrderItem.orderStatus != null && resOrder.OrderItem.orderStatus > 0)
                                         {
-                                            this._orderTicketItem.OrderStatus = ((QuayVeOrder)resOrder.OrderItem).tenStatus;
+                                            this._orderTicketItem.OrderStatus = resOrder.OrderItem.tenStatus;
                                             this.Invoke(new Action(() =>
                                             {
                                                 LoadTicketOrderFromDatatabse(input2.orderId.Value);
@@ -2038,7 +2027,7 @@ namespace IxroVio
             input.CCCD = string.IsNullOrEmpty(_orderTicketItem.CCCD) ? "" : _orderTicketItem.CCCD;
             input.isKhachCKTKCongTy = _orderTicketItem.IsKhachCKTKCongTy;
             input.DeviceID = "";
-            input.TicketTypeID = 1;
+            input.TicketTypeID = (int)TicketType.LuotVe;
             string ListStationStr = string.Empty;
             if (_orderTicketItem.ListGa != null && _orderTicketItem.ListGa.Any())
             {
@@ -2081,12 +2070,12 @@ namespace IxroVio
                 return 0;
             }
             // amountPaid ≤ 1000 is rejected, so exactly 1,000 is also refused for e-wallet.
-            if (input.paymentMethod == 0 && input.categoryTypeId != 3 && (input.amountPaid == null || input.amountPaid <= 1000))
+            if (input.paymentMethod == (int)PaymentMethod.ChuyenKhoan && input.categoryTypeId != CategoryType.Free && (input.amountPaid == null || input.amountPaid <= 1000))
             {
                 MessageBox.Show("Đối tượng mua vé là thường hoặc ưu đãi số tiền không thể nhỏ hơn 1.000 VNĐ", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return 0;
             }
-            if (input.categoryTypeId == 3 && (input.amountPaid != null && input.amountPaid > 0))
+            if (input.categoryTypeId == CategoryType.Free && (input.amountPaid != null && input.amountPaid > 0))
             {
                 MessageBox.Show("Đối tượng mua vé là miễn phí số tiền không thể lớn hơn không", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return 0;
@@ -2135,7 +2124,7 @@ namespace IxroVio
         {
             try
             {
-                if (_orderTicketItem.PaymentMethod == 1)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                 {
                     this.ucStepTwoTM.Dispose();
                 }
@@ -2146,7 +2135,7 @@ namespace IxroVio
                 this.pBodyLeft.Visible = true;
                 this.ucPanelTrai.Visible = true;
                 LoadStepOne();
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     this.ucStepOne.rdPhuongThucCK.Checked = true;
                     this.ucStepOne.rdPhuongThucTM.Checked = false;
@@ -2174,7 +2163,7 @@ namespace IxroVio
             try
             {
                 long orderId = 0;
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     orderId = long.Parse(this.ucStepTwo.txtOrderSearch.Text);
                 }
@@ -2198,13 +2187,13 @@ namespace IxroVio
                     MessageBox.Show(msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
-                    this.ucStepTwo.lblOrderStatusText.Text = ((QuayVeOrder)resOrder.OrderItem).tenStatus;
+                    this.ucStepTwo.lblOrderStatusText.Text = resOrder.OrderItem.tenStatus;
                 }
                 else
                 {
-                    this.ucStepTwoTM.lblOrderStatusText.Text = ((QuayVeOrder)resOrder.OrderItem).tenStatus;
+                    this.ucStepTwoTM.lblOrderStatusText.Text = resOrder.OrderItem.tenStatus;
                 }
                 LoadTicketOrderFromDatatabse(input2.orderId.Value);
             }
@@ -2314,12 +2303,12 @@ namespace IxroVio
             {
                 if (string.IsNullOrEmpty(GlobalData._setting.TicketPrinterName))
                 {
-                    MessageBox.Show(string.Format("Chưa có cấu hình máy in"), "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Chưa có cấu hình máy in", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 if (ListTicket == null || !ListTicket.Any())
                 {
-                    MessageBox.Show(string.Format("Không có dữ liệu vé"), "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Không có dữ liệu vé", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -2419,8 +2408,7 @@ namespace IxroVio
                             // The payload is '|'-separated. Field 0 is the code placed in the
                             // search box, and fields 2 and 3 are joined into the name label.
                             if (arr == null || arr.Count() < 4) return;
-                            var code = arr[0];
-                            focused.Text = code;
+                            focused.Text = arr[0];
                             uc.lblHoTen.Text = arr[2] + "-" + arr[3];
                         }
                     }
@@ -2562,10 +2550,10 @@ namespace IxroVio
                         List<byte> data = c.ReadData(74);
                         System.TimeSpan diffResult = (DateTime.Now - _lastUpdate);
                         // Cooldown: if any NFC, QR or EMV read was accepted within the last
-                        // _MaximumMin seconds (3), this tap is ignored, even when its data
+                        // _duplicateWindowSeconds seconds (3), this tap is ignored, even when its data
                         // differs. Example: a tap at t=0 s is accepted, a tap at t=2 s is ignored,
                         // and a tap at t=3.5 s is accepted.
-                        if (diffResult.TotalSeconds < (double?)_MaximumMin)
+                        if (diffResult.TotalSeconds < _duplicateWindowSeconds)
                         {
                             return; // don't need to continue
                         }
@@ -2575,16 +2563,16 @@ namespace IxroVio
                         _lastRawData = data.ToArray();
                         _lastUpdate = DateTime.Now;
 
-                        var deviceID = data.Take(74).ToList();
+                        var ticketBytes = data.Take(74).ToList();
                         // id is the hex of the first 16 bytes, and barcode is the hex of all 74
                         // bytes. Only barcode is written to the console.
-                        var id = BitConverter.ToString(deviceID.Take(16).ToList().ToArray()).Replace("-", "");
-                        var barcode = BitConverter.ToString(deviceID.ToArray()).Replace("-", "");
+                        var id = BitConverter.ToString(ticketBytes.Take(16).ToList().ToArray()).Replace("-", "");
+                        var barcode = BitConverter.ToString(ticketBytes.ToArray()).Replace("-", "");
                         System.Console.WriteLine("data: " + barcode);
 
                         // The returned task is discarded, so this handler does not wait for the
                         // decode or the lookup. Any failures are logged inside DecodeQrCodeTicket.
-                        _ = DecodeQrCodeTicket(deviceID.ToArray());
+                        _ = DecodeQrCodeTicket(ticketBytes.ToArray());
                     }
                 });
                 NFCCard.CardRemoved = (() =>
@@ -2607,7 +2595,7 @@ namespace IxroVio
                         if (_lastRawData != null && _lastRawData.Length > 0 && _lastRawData.SequenceEqual(data))
                         {
                             System.TimeSpan diffResult = (DateTime.Now - _lastUpdate);
-                            if (diffResult.TotalSeconds < (double?)_MaximumMin)
+                            if (diffResult.TotalSeconds < _duplicateWindowSeconds)
                             {
                                 return; // don't need to continue
                             }
@@ -2628,12 +2616,12 @@ namespace IxroVio
                     emvReader.Iso8583Present = ((data) =>
                     {
                         // EMV uses the same rule as QR: a repeat of identical bytes within
-                        // _MaximumMin seconds is dropped, and different bytes are processed at
+                        // _duplicateWindowSeconds seconds is dropped, and different bytes are processed at
                         // once.
                         if (_lastRawData != null && _lastRawData.Length > 0 && _lastRawData.SequenceEqual(data))
                         {
                             System.TimeSpan diffResult = (DateTime.Now - _lastUpdate);
-                            if (diffResult.TotalSeconds < (double?)_MaximumMin)
+                            if (diffResult.TotalSeconds < _duplicateWindowSeconds)
                             {
                                 return; // don't need to continue
                             }
@@ -2732,7 +2720,7 @@ namespace IxroVio
                     var lstTran = resTran.transactions;
                     // Invoke needs a live window handle. The check skips the UI update when the
                     // form is closing or has not finished creating its handle.
-                    if (this != null && !this.IsDisposed && this.IsHandleCreated && ucTraCuu != null)
+                    if (!this.IsDisposed && this.IsHandleCreated && ucTraCuu != null)
                     {
                         this.Invoke(new Action(() =>
                         {
