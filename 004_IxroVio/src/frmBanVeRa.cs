@@ -72,7 +72,7 @@ namespace IxroVio
                 var resCategories = DanhMucBll.GetAllCategoryType();
                 var resProductType = DanhMucBll.GetProductTypesByLoaiVe(0);
                 _orderTicketItem = new OrderTicketItem();
-                _orderTicketItem.PaymentMethod = 1;
+                _orderTicketItem.PaymentMethod = (int)PaymentMethod.TienMat;
                 _orderTicketItem.KieuTinhTien = 0;
                 _orderTicketItem.SoBanIn = 1;
                 _orderTicketItem.IsKhachCKTKCongTy = false;
@@ -309,12 +309,10 @@ namespace IxroVio
         /// </summary>
         private Bitmap TicketToAztechCode(string qrCodeArrayByte)
         {
-            Bitmap DecodedBitmap = null;
             int width = 150;
 
 
             byte[] bytes = Convert.FromBase64String(qrCodeArrayByte);
-            string hex = BitConverter.ToString(bytes);
 
             //Thay đổi theo nguyên tắc để kí tự vé không gây nhiễu
             List<byte> outArray = new List<byte>();
@@ -347,7 +345,7 @@ namespace IxroVio
             }
             catch (Exception ex)
             {
-                return DecodedBitmap;
+                return null;
             }
             finally
             {
@@ -381,7 +379,7 @@ namespace IxroVio
             int offset = 10;
 
             int NumItemRow = 3;
-            if (_orderTicketItem.PaymentMethod == 1)
+            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
             {
                 NumItemRow = 4;
                 // The panel is cleared before the server call, so a failed lookup leaves an empty
@@ -396,16 +394,12 @@ namespace IxroVio
             QuayVeSettingDto.QuayVeListTicketOutput res = QuayVeBll.ListTicketByOrderId(input);
             if (res.isOK > 0 && res.tickets != null && res.tickets.Any())
             {
-                int currentY = 0;
                 ListTicket = res.tickets;
                 int NumRow = res.tickets.Count() / NumItemRow;
                 NumRow = res.tickets.Count()  % NumItemRow != 0 ? (NumRow + 1) : NumRow;
                 for (int i = 0; i < NumRow; i++)
                 {
                     int extraY = i * lengthRectTicket + scanMargin;
-                    // currentY is accumulated but not used for placement; boxes are positioned by
-                    // extraY.
-                    currentY += extraY > 0? lengthRectTicket: extraY;
                     for (int j = 0; j < NumItemRow; j++)
                     {
                         int index = i * NumItemRow + j;
@@ -423,19 +417,18 @@ namespace IxroVio
                             Label lblNewTicketId = new Label();
                             int containerCenterX = (grpBox.ClientSize.Width - lblNewTicketId.Width) / 2;
                             int newlocalY = offset;
-                            var CodePrefix = "Mã vé: ";
 
-                            var isNewTicket = "Mã vé: " + ticket.ticketId;
+                            var ticketLabelText = "Mã vé: " + ticket.ticketId;
                             //Đánh dấu loại vé mua with B và ban đổi với R
                             if (ticket.oldTicketId > 0)
                             {
-                                isNewTicket += " (B)";
+                                ticketLabelText += " (B)";
                             }
                             else if (ticket.inOut > 0)
                             {
-                                isNewTicket += " (R)";
+                                ticketLabelText += " (R)";
                             }
-                            lblNewTicketId.Text = isNewTicket;
+                            lblNewTicketId.Text = ticketLabelText;
                             lblNewTicketId.AutoSize = true;
                             lblNewTicketId.Location = new Point(containerCenterX, newlocalY);
                             lblNewTicketId.Anchor = AnchorStyles.Top | AnchorStyles.Left;
@@ -446,10 +439,10 @@ namespace IxroVio
 
                             //Tạo BarcodeControl
                             PictureBox pictureBox = new PictureBox();
-                            int PickimageY = (grpBox.ClientSize.Width - qrWidth) / 2;
-                            int PickimageX = 2 * offset;
+                            int qrLeft = (grpBox.ClientSize.Width - qrWidth) / 2;
+                            int qrTop = 2 * offset;
                             pictureBox.Size = new Size(qrWidth, qrHeight);
-                            pictureBox.Location = new Point(PickimageY, PickimageX);
+                            pictureBox.Location = new Point(qrLeft, qrTop);
                             pictureBox.SizeMode = PictureBoxSizeMode.Zoom;
                             pictureBox.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             // In this view the image is a QR built from qrCodeData at ECC level Q
@@ -459,8 +452,7 @@ namespace IxroVio
                             if (ticket.qrCodeArrayByte != null && ticket.qrCodeArrayByte.Any())
                             {
                                 QRCodeGenerator qrGenerator = new QRCodeGenerator();
-                                string bt = ticket.qrCodeData;
-                                QRCodeData qrCodeData = qrGenerator.CreateQrCode(bt, QRCodeGenerator.ECCLevel.Q);
+                                QRCodeData qrCodeData = qrGenerator.CreateQrCode(ticket.qrCodeData, QRCodeGenerator.ECCLevel.Q);
                                 QRCode qrCode = new QRCode(qrCodeData);
                                 Bitmap ouputBitmap = qrCode.GetGraphic(5);
                                 pictureBox.Image = ouputBitmap;
@@ -468,17 +460,17 @@ namespace IxroVio
                             }
                             grpBox.Controls.Add(pictureBox);
 
-                            //Loại sản phẩm vé
-                            Label lblProductType = new Label();
-                            lblProductType.AutoSize = true;
+                            //Ngày hiệu lực
+                            Label lblValidity = new Label();
+                            lblValidity.AutoSize = true;
                             int xLable = margin;
                             int yLable = qrHeight + 2 * offset+10;
-                            var dateFormat = ticket.productTypeId == 1 ? ticket.validFrom.Value.ToString("dd/MM/yyyy") : (ticket.validFrom.Value.ToString("dd/MM/yyyy") + "-" + ticket.validUntil.Value.ToString("dd/MM/yyyy"));
-                            lblProductType.Font = new Font("Segoe UI", 8);
-                            lblProductType.Text = dateFormat;
-                            lblProductType.Location = new Point(xLable, yLable);
-                            lblProductType.Anchor = AnchorStyles.Top | AnchorStyles.Left;
-                            grpBox.Controls.Add(lblProductType);
+                            var validityText = ticket.productTypeId == 1 ? ticket.validFrom.Value.ToString("dd/MM/yyyy") : (ticket.validFrom.Value.ToString("dd/MM/yyyy") + "-" + ticket.validUntil.Value.ToString("dd/MM/yyyy"));
+                            lblValidity.Font = new Font("Segoe UI", 8);
+                            lblValidity.Text = validityText;
+                            lblValidity.Location = new Point(xLable, yLable);
+                            lblValidity.Anchor = AnchorStyles.Top | AnchorStyles.Left;
+                            grpBox.Controls.Add(lblValidity);
 
                             //Gía vé
                             var strMoneyA = ticket.money != null ? ticket.money.Value.ToString("N0", new CultureInfo("vi-VN")) + " VNĐ" : "...";
@@ -492,7 +484,7 @@ namespace IxroVio
                             lblMoney.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             grpBox.Controls.Add(lblMoney);
 
-                            if (_orderTicketItem.PaymentMethod == 1)
+                            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                             {
                                 ucStepTwoTM.pListTicket.Controls.Add(grpBox);
                             }
@@ -539,7 +531,7 @@ namespace IxroVio
             // PaymentMethod 1 draws into ucStepTwoTM and anything else into ucStepTwo, so the
             // matching LoadStepTwo or LoadStepTwoTM must have run first or the other field may be
             // null.
-            if (_orderTicketItem.PaymentMethod == 1)
+            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
             {
                 NumItemRow = 4;
                 ucStepTwoTM.pListTicket.Controls.Clear();
@@ -551,7 +543,6 @@ namespace IxroVio
 
             if (tickets != null && tickets.Any())
             {
-                int currentY = 0;
                 ListTicket = tickets;
                 // The row count is a ceiling division: 5 tickets at 4 per row gives 5/4 = 1, and
                 // the remainder 1 adds a row, so 2 rows.
@@ -562,7 +553,6 @@ namespace IxroVio
                     // Row tops are i*220+20, so row 0 is at y 20 and row 1 at y 240. Columns sit
                     // at x = j*200+10: 10, 210, 410, 610.
                     int extraY = i * lengthRectTicket + scanMargin;
-                    currentY += extraY > 0 ? lengthRectTicket : extraY;
                     for (int j = 0; j < NumItemRow; j++)
                     {
                         int index = i * NumItemRow + j;
@@ -583,18 +573,18 @@ namespace IxroVio
                             int containerCenterX = (grpBox.ClientSize.Width - lblNewTicketId.Width) / 2;
                             int newlocalY = offset + 10;
                             var CodePrefix = "Mã vé:";
-                            var isNewTicket = CodePrefix + ticket.ticketId;
+                            var ticketLabelText = CodePrefix + ticket.ticketId;
                             // A ticket with an oldTicketId is tagged (B); otherwise one with inOut
                             // above zero is tagged (R). (B) takes precedence when both are set.
                             if (ticket.oldTicketId > 0)
                             {
-                                isNewTicket += " (B)";
+                                ticketLabelText += " (B)";
                             }
                             else if (ticket.inOut > 0)
                             {
-                                isNewTicket += " (R)";
+                                ticketLabelText += " (R)";
                             }
-                            lblNewTicketId.Text = isNewTicket;
+                            lblNewTicketId.Text = ticketLabelText;
                             lblNewTicketId.AutoSize = true;
                             lblNewTicketId.Location = new Point(containerCenterX, newlocalY);
                             lblNewTicketId.Anchor = AnchorStyles.Top | AnchorStyles.Left;
@@ -605,10 +595,10 @@ namespace IxroVio
 
                             //Tạo BarcodeControl
                             PictureBox pictureBox = new PictureBox();
-                            int PickimageY = (grpBox.ClientSize.Width - qrWidth) / 2;
-                            int PickimageX = newlocalY+offset;
+                            int qrLeft = (grpBox.ClientSize.Width - qrWidth) / 2;
+                            int qrTop = newlocalY+offset;
                             pictureBox.Size = new Size(qrWidth, qrHeight);
-                            pictureBox.Location = new Point(PickimageY, PickimageX);
+                            pictureBox.Location = new Point(qrLeft, qrTop);
                             pictureBox.SizeMode = PictureBoxSizeMode.Zoom;
                             pictureBox.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             if (ticket.qrCodeArrayByte != null && ticket.qrCodeArrayByte.Any())
@@ -622,20 +612,20 @@ namespace IxroVio
                             }
                             grpBox.Controls.Add(pictureBox);
 
-                            //Loại sản phẩm vé
-                            Label lblProductType = new Label();
-                            lblProductType.AutoSize = true;
+                            //Ngày hiệu lực
+                            Label lblValidity = new Label();
+                            lblValidity.AutoSize = true;
                             int xLable = margin;
                             int yLable = qrHeight + 2 * offset + 10;
                             // Product type 1 shows only validFrom; every other type shows the
                             // range from validFrom to validUntil. validFrom, and validUntil when
                             // used, must be non-null or .Value throws.
-                            var dateFormat = ticket.productTypeId == 1 ? ticket.validFrom.Value.ToString("dd/MM/yyyy") : (ticket.validFrom.Value.ToString("dd/MM/yyyy") + "-" + ticket.validUntil.Value.ToString("dd/MM/yyyy"));
-                            lblProductType.Font = new Font("Segoe UI", 8);
-                            lblProductType.Text = dateFormat;
-                            lblProductType.Location = new Point(xLable, yLable);
-                            lblProductType.Anchor = AnchorStyles.Top | AnchorStyles.Left;
-                            grpBox.Controls.Add(lblProductType);
+                            var validityText = ticket.productTypeId == 1 ? ticket.validFrom.Value.ToString("dd/MM/yyyy") : (ticket.validFrom.Value.ToString("dd/MM/yyyy") + "-" + ticket.validUntil.Value.ToString("dd/MM/yyyy"));
+                            lblValidity.Font = new Font("Segoe UI", 8);
+                            lblValidity.Text = validityText;
+                            lblValidity.Location = new Point(xLable, yLable);
+                            lblValidity.Anchor = AnchorStyles.Top | AnchorStyles.Left;
+                            grpBox.Controls.Add(lblValidity);
 
                             //Gía vé
                             var strMoneyA = ticket.money != null ? ticket.money.Value.ToString("N0", new CultureInfo("vi-VN")) + " VNĐ" : "...";
@@ -649,7 +639,7 @@ namespace IxroVio
                             lblMoney.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                             grpBox.Controls.Add(lblMoney);
 
-                            if (_orderTicketItem.PaymentMethod == 1)
+                            if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                             {
                                 ucStepTwoTM.pListTicket.Controls.Add(grpBox);
                             }
@@ -835,13 +825,13 @@ namespace IxroVio
                     // Xác định radioButton nào được chọn và thực hiện hành động tương ứng
                     if (radioButton.Name == "rdPhuongThucTM")
                     {
-                        _orderTicketItem.PaymentMethod = 1;
+                        _orderTicketItem.PaymentMethod = (int)PaymentMethod.TienMat;
                         InitOrderMoneyByGaDiDen();
                         TinhLaiTienTraLai();
                     }
                     else
                     {
-                        _orderTicketItem.PaymentMethod = 0;
+                        _orderTicketItem.PaymentMethod = (int)PaymentMethod.ChuyenKhoan;
                         InitOrderMoneyByGaDiDen();
                         ucStepOne.txtNhanTienMat.Text = "0";
                         ucStepOne.lblTraiLai.Text = "...";
@@ -1020,12 +1010,12 @@ namespace IxroVio
                     MessageBox.Show($"Tài khoản {caBanVeInput.nguoiMoCa} chưa được mở ca bán vé. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                if (currentCaBanVe.Item.trangThai == 2)
+                if (currentCaBanVe.Item.trangThai == (short)TrangThaiBanVe.DongCa)
                 {
                     MessageBox.Show($"Tài khoản {caBanVeInput.nguoiMoCa} được giao ca bán vé {currentCaBanVe.Item.caBanVeSo} đã được đóng rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                else if (currentCaBanVe.Item.trangThai == 3)
+                else if (currentCaBanVe.Item.trangThai == (short)TrangThaiBanVe.HuyCa)
                 {
                     MessageBox.Show($"Tài khoản {caBanVeInput.nguoiMoCa} được giao ca bán vé {currentCaBanVe.Item.caBanVeSo} đã được hủy rồi. Vui lòng liên hệ người quản lý mở ca trước khi thực hiện bạn vé", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -1045,7 +1035,7 @@ namespace IxroVio
 
                 // With cash and a second monitor, a copy of the confirm form without buttons is
                 // shown on screen 1 for the customer; only the primary copy below raises events.
-                if (_orderTicketItem.PaymentMethod == 1 && screens.Count() > 1)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat && screens.Count() > 1)
                 {
                     // IsFormOpen matches by form Name, and both confirm forms share the name
                     // frmThanhToanTM, so this is true if either one is open.
@@ -1054,7 +1044,7 @@ namespace IxroVio
                         _frmConfirm2.Close();
                     }
                     _frmConfirm2 = new frmThanhToanTM(_orderTicketItem, currListStation);
-                    _frmConfirm2.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == 1 ? "tiền mặt" : "chuyển khoản");
+                    _frmConfirm2.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat ? "tiền mặt" : "chuyển khoản");
                     _frmConfirm2.lblConfirm.Text = string.Empty;
                     _frmConfirm2.btnDongY.Visible = false;
                     _frmConfirm2.btnNotDongY.Visible = false;
@@ -1076,7 +1066,7 @@ namespace IxroVio
                     _frmConfirm.Close();
                 }
                 _frmConfirm = new frmThanhToanTM(_orderTicketItem, currListStation);
-                _frmConfirm.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == 1 ? "tiền mặt" : "chuyển khoản");
+                _frmConfirm.Text = "Xác nhận thanh toán " + (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat ? "tiền mặt" : "chuyển khoản");
                 _frmConfirm.lblConfirm.Text = string.Empty;
                 _frmConfirm.OnXacNhan += _frmConfirm_OnXacNhan;
                 _frmConfirm.OnCloseForm += _frmConfirm_OnCloseForm;
@@ -1129,12 +1119,12 @@ namespace IxroVio
             if (_orderTicketItem.GaDiItem == null)
             {
                 MessageBox.Show("Bạn chưa ga đi", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
             if (_orderTicketItem.GaDenItem == null)
             {
                 MessageBox.Show("Bạn chưa ga đến", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
             QuayVeSettingDto.QuayVeXacNhanXuatVeInput input = new QuayVeSettingDto.QuayVeXacNhanXuatVeInput
             {
@@ -1158,7 +1148,7 @@ namespace IxroVio
                 CCCD = string.IsNullOrEmpty(_orderTicketItem.CCCD) ? "" : _orderTicketItem.CCCD,
                 isKhachCKTKCongTy = _orderTicketItem.IsKhachCKTKCongTy,
                 DeviceID = "",
-                TicketTypeID = 1,
+                TicketTypeID = (int)TicketType.LuotVe,
             };
             // ListGa ids are joined with commas and the trailing comma dropped, for example
             // stations 3,4,5 → "3,4,5"; this overrides the listStations set in the initializer.
@@ -1178,37 +1168,37 @@ namespace IxroVio
             if (input.categoryTypeId == null || input.categoryTypeId <= 0)
             {
                 MessageBox.Show("Bạn chưa chọn đối tượng mua vé", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
             else if (input.productTypeId == null || input.productTypeId <= 0)
             {
                 MessageBox.Show("Bạn chưa chọn loại sản phẩm vé", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
             else if (input.paymentMethod == null)
             {
                 MessageBox.Show("Bạn chưa chọn phương thức thanh toán", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
             else if (input.stationId == null || input.stationId <= 0)
             {
                 MessageBox.Show("Bạn chưa chọn ga đi", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
             else if (input.stationToId == null || input.stationToId <= 0)
             {
                 MessageBox.Show("Bạn chưa chọn ga đến", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
-            else if (input.categoryTypeId != 3 && (input.amountPaid == null || input.amountPaid <= 1000))
+            else if (input.categoryTypeId != CategoryType.Free && (input.amountPaid == null || input.amountPaid <= 1000))
             {
                 MessageBox.Show("Đối tượng mua vé là thường hoặc ưu đãi số tiền không thể nhỏ hơn 1.000 VNĐ", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
-            else if (input.categoryTypeId == 3 && input.amountPaid > 0)
+            else if (input.categoryTypeId == CategoryType.Free && input.amountPaid > 0)
             {
                 MessageBox.Show("Đối tượng mua vé là miễn phí số tiền không thể lớn hơn không", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
             var res = QuayVeBll.XacNhanXuatVe(input);
             if (res != null && res.isOK > 0)
@@ -1218,7 +1208,7 @@ namespace IxroVio
             else if (res != null && res.isOK <= 0)
             {
                 MessageBox.Show(res.msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return output = 0;
+                return 0;
             }
             return output;
         }
@@ -1298,7 +1288,7 @@ namespace IxroVio
                         _orderTicketItem.OrderStatus = resOrder.OrderItem.tenStatus;
                         _orderTicketItem.listStations = resOrder.OrderItem.listStations;
                     }
-                    if (_orderTicketItem.PaymentMethod == 1)
+                    if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                     {
                         // The cash path disposes step one and renders the tickets with bIsXuatVe
                         // true, which also starts printing. The second screen gets the same
@@ -1315,7 +1305,7 @@ namespace IxroVio
                         }));
                         
                     }
-                    else if(_orderTicketItem.PaymentMethod == 0)
+                    else if(_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                     {
                         // The transfer path shows step two first, so the order summary is on
                         // screen before the wallet request and QR window appear.
@@ -1359,15 +1349,15 @@ namespace IxroVio
                         Task.Run(() =>
                         {
                             int i = 0;
+                            // Polls the order once a second for up to 1000 rounds, about 16–17
+                            // minutes. It stops early once orderStatus is above zero: setting
+                            // i to 1000 on the UI thread makes the i++ that follows leave i at
+                            // 1001, which ends the loop.
                             while (i < 1000)
                             {
                                 QuayVeSettingDto.QuayVeListTicketInput input3 = new QuayVeSettingDto.QuayVeListTicketInput();
                                 input3.ticketId = 0;
                                 input3.orderId = OrderId;
-                                // Polls the order once a second for up to 1000 rounds, about 16–17
-                                // minutes. It stops early once orderStatus is above zero: setting
-                                // i to 1000 on the UI thread makes the i++ that follows leave i at
-                                // 1001, which ends the loop.
                                 input3.username = GlobalData._LoginData.data.user.userName;
                                 var resOrder2 = QuayVeBll.GetOrderByOrderId(input3);
                                 if (resOrder2 != null && resOrder2.isOK > 0 && resOrder2.OrderItem != null)
@@ -1463,7 +1453,7 @@ namespace IxroVio
         {
             try
             {
-                if (_orderTicketItem.PaymentMethod == 1)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.TienMat)
                 {
                     ucStepTwoTM.Dispose();
                 }
@@ -1472,7 +1462,7 @@ namespace IxroVio
                     ucStepTwo.Dispose();
                 }
                 LoadStepOne();
-                if (_orderTicketItem.PaymentMethod == 0) 
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan) 
                 {
                     ucStepOne.rdPhuongThucCK.Checked = true;
                     ucStepOne.rdPhuongThucTM.Checked = false;
@@ -1499,7 +1489,7 @@ namespace IxroVio
             try
             {
                 long OrderId = 0;
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     OrderId = long.Parse(ucStepTwo.txtOrderSearch.Text);
                 }
@@ -1528,7 +1518,7 @@ namespace IxroVio
                     return;
                 }
 
-                if (_orderTicketItem.PaymentMethod == 0)
+                if (_orderTicketItem.PaymentMethod == (int)PaymentMethod.ChuyenKhoan)
                 {
                     ucStepTwo.lblOrderStatusText.Text = resOrder.OrderItem.tenStatus;
                 }
@@ -1586,7 +1576,6 @@ namespace IxroVio
 
             string name = "";
             byte[] bytes = Convert.FromBase64String(strContentQR);
-            string hex = BitConverter.ToString(bytes);
 
             //Thay đổi theo nguyên tắc để kí tự vé không gây nhiễu
             List<byte> outArray = new List<byte>();
@@ -1664,7 +1653,6 @@ namespace IxroVio
                 foreach (var item in strContentQR)
                 {
                     byte[] bytes = Convert.FromBase64String(item);
-                    string hex = BitConverter.ToString(bytes);
 
                     //Thay đổi theo nguyên tắc để kí tự vé không gây nhiễu
                     List<byte> outArray = new List<byte>();

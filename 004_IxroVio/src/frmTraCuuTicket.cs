@@ -33,7 +33,7 @@ namespace IxroVio
         private ucTouchDateTimePicker pickerToDate;
         private TextBox txtTicket;
         private string _keyboardPath;
-        private int? _MaximumMin = 3;
+        private int? _duplicateWindowSeconds = 3;
         private string _lastDeviceID = string.Empty;
         private DateTime _lastUpdate = new DateTime(2000, 1, 1);
         private List<QuayVeTicket> ListTicket;
@@ -296,7 +296,6 @@ namespace IxroVio
             int pixel = 150;
 
             byte[] _arraByte = Convert.FromBase64String(qrCodeArrayByte);
-            string hex = BitConverter.ToString(_arraByte);
             List<byte> resultArrayByte = new List<byte>();
             SelviDex.QuayVe.reader.Helper.EscapeChar(_arraByte.ToList(), resultArrayByte);
             // ISO-8859-1 is used, not UTF-8, because it round-trips every byte value. A UTF-8
@@ -338,7 +337,7 @@ namespace IxroVio
             return bitmap;
         }
 
-        #region Title panel left
+        #region Danh sách vé và tra cứu
 
         private static DateTime lastInsertTime = DateTime.MinValue;
         private static DateTime lastRemoveTime = DateTime.MinValue;
@@ -357,30 +356,27 @@ namespace IxroVio
             int spacing = 20;
             int itemMargin = 5;
             int _margin = 10;
-            int numberOfColumn = 4;
             pListTicket.Controls.Clear();
-            numberOfColumn = Math.Max(1, this.pListTicket.ClientSize.Width / (buttonWidth + _margin));
+            int numberOfColumn = Math.Max(1, this.pListTicket.ClientSize.Width / (buttonWidth + _margin));
 
             if (lst != null && lst.Any())
             {
-                int buttonTop = 0;
                 var numberOfRows = lst.Count() / numberOfColumn;
                 numberOfRows = lst.Count() % numberOfColumn != 0 ? numberOfRows + 1 : numberOfRows;
 
                 for (int row = 0; row < numberOfRows; row++)
                 {
-                    int buttonLeft = row * buttonHeight + spacing;
-                    buttonTop = buttonTop + (buttonLeft > 0 ? buttonHeight : buttonLeft);
+                    int cardTop = row * buttonHeight + spacing;
                     for (int col = 0; col < numberOfColumn; col++)
                     {
                         int index = (row * numberOfColumn) + col;
                         var item = index < lst.Count() ? lst[index] : null;
                         if (item != null)
                         {
-                            int btnLeft = col * buttonWidth + _margin;
+                            int cardLeft = col * buttonWidth + _margin;
                             GroupBox grbItem = new GroupBox();
                             grbItem.Size = new Size(buttonWidth, buttonHeight);
-                            grbItem.Location = new Point(btnLeft, buttonLeft);
+                            grbItem.Location = new Point(cardLeft, cardTop);
 
                             Label lblTicketIdTxt = new Label();
                             var x = (grbItem.ClientSize.Width - lblTicketIdTxt.Width) / 2;
@@ -513,7 +509,7 @@ namespace IxroVio
                                 grbItem.Controls.Add(btnPrintNFC);
                             }
 
-                            if (item.ticketStatus == 0 && item.ticketTypeId == 1)
+                            if (item.ticketStatus == 0 && item.ticketTypeId == (int)TicketType.LuotVe)
                             {
                                 Button btnPrint = new Button();
                                 btnPrint.Tag = item;
@@ -771,7 +767,7 @@ namespace IxroVio
 
                          // This guard keeps Invoke from running on a form that was closed while the
                          // request was in flight.
-                         if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                         if (this.IsHandleCreated && !this.IsDisposed)
                          {
                              this.Invoke((Action)(() =>
                              {
@@ -782,7 +778,7 @@ namespace IxroVio
                      catch (Exception ex)
                      {
                          GlobalData._log.Error(ex);
-                         if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                         if (this.IsHandleCreated && !this.IsDisposed)
                          {
                              this.Invoke((Action)(() =>
                              {
@@ -856,10 +852,10 @@ namespace IxroVio
 
             if (e.KeyCode == Keys.Enter)
             {
-                var _btn = (Control)sender;
-                _btn.Enabled = false;
+                var textBox = (Control)sender;
+                textBox.Enabled = false;
                 fnTracuuTicket_Click();
-                _btn.Enabled = true;
+                textBox.Enabled = true;
             }
         }
         private void TxtTicket_GotFocus(object sender, EventArgs e)
@@ -967,7 +963,6 @@ namespace IxroVio
             #endregion
 
             byte[] _arrByte = Convert.FromBase64String(strContentQR);
-            string hex = BitConverter.ToString(_arrByte);
             List<byte> resultArrayByte = new List<byte>();
             SelviDex.QuayVe.reader.Helper.EscapeChar(_arrByte.ToList(), resultArrayByte);
             string strByteToStr = Encoding.GetEncoding("ISO-8859-1").GetString(resultArrayByte.ToArray());
@@ -1071,7 +1066,6 @@ namespace IxroVio
                 foreach (var strCode in strContentQR)
                 {
                     byte[] _arrByte = Convert.FromBase64String(strCode);
-                    string hex = BitConverter.ToString(_arrByte);
                     List<byte> resultArrayByte = new List<byte>();
                     SelviDex.QuayVe.reader.Helper.EscapeChar(_arrByte.ToList(), resultArrayByte);
                     string strByteToStr = Encoding.GetEncoding("ISO-8859-1").GetString(resultArrayByte.ToArray());
@@ -1082,7 +1076,6 @@ namespace IxroVio
 
             try
             {
-                string printer = GlobalData._setting.TicketPrinterName;
                 GlobalData._QRPrinter.PrintTickets(_lstCodeTicket);
             }
             catch (Exception ex)
