@@ -56,43 +56,43 @@ namespace IxroVio
                 item.tienMatCuoiCa = 0;
                 // This looks up the shift opened by the logged-in user. Id 0, an empty reason and
                 // zero cash are only the lookup input, not values being saved.
-                var _result = QuayVeBll.CaBanVe_GetItemByNguoiMoCa(item);
+                var result = QuayVeBll.CaBanVe_GetItemByNguoiMoCa(item);
                 // When no shift is found, every label keeps its "..." designer text and the item
                 // stays null.
-                if (_result != null && _result.isOK > 0 && _result.Item != null)
+                if (result != null && result.isOK > 0 && result.Item != null)
                 {
-                    _CaBanVeItem = _result.Item;
-                    lblQuayVe_Number.Text = _result.Item.quayVe_Number;
-                    lblCaBanVeSo.Text = _result.Item.caBanVeSo;
+                    _CaBanVeItem = result.Item;
+                    lblQuayVe_Number.Text = result.Item.quayVe_Number;
+                    lblCaBanVeSo.Text = result.Item.caBanVeSo;
                     // The times are shown as "HH:mm:ss dd/MM/yyyy", and a null value shows "...".
-                    lblThoiGianBD.Text = (_result.Item.thoiGianBD == null) ? "..." : _result.Item.thoiGianBD.Value.ToString("HH:mm:ss dd/MM/yyyy");
-                    lblThoiGianKT.Text = (_result.Item.thoiGianKT == null) ? "..." : _result.Item.thoiGianKT.Value.ToString("HH:mm:ss dd/MM/yyyy");
+                    lblThoiGianBD.Text = (result.Item.thoiGianBD == null) ? "..." : result.Item.thoiGianBD.Value.ToString("HH:mm:ss dd/MM/yyyy");
+                    lblThoiGianKT.Text = (result.Item.thoiGianKT == null) ? "..." : result.Item.thoiGianKT.Value.ToString("HH:mm:ss dd/MM/yyyy");
                     // Money is formatted with vi-VN grouping, so 1500000 shows as "1.500.000".
-                    lblTienMatDauCa.Text = (_result.Item.tienMatDauCa == null) ? "..." : _result.Item.tienMatDauCa.Value.ToString("N0", new CultureInfo("vi-VN"));
-                    txtTienMatCuoiCa.Text = (_result.Item.tienMatCuoiCa == null) ? "..." : _result.Item.tienMatCuoiCa.Value.ToString("N0", new CultureInfo("vi-VN"));
-                    if ((_result.Item.trangThai == 1) && string.IsNullOrEmpty(txtTienMatCuoiCa.Text))
+                    lblTienMatDauCa.Text = (result.Item.tienMatDauCa == null) ? "..." : result.Item.tienMatDauCa.Value.ToString("N0", new CultureInfo("vi-VN"));
+                    txtTienMatCuoiCa.Text = (result.Item.tienMatCuoiCa == null) ? "..." : result.Item.tienMatCuoiCa.Value.ToString("N0", new CultureInfo("vi-VN"));
+                    if ((result.Item.trangThai == 1) && string.IsNullOrEmpty(txtTienMatCuoiCa.Text))
                     {
-                        long? _tienmat = _result.Item.tienMatDauCa + ((_result.Item.tienMat == null) ? 0 : (long)_result.Item.tienMat);
-                        txtTienMatCuoiCa.Text = (_tienmat == null || _tienmat <= 0) ? txtTienMatCuoiCa.Text : _tienmat.Value.ToString("N0", new CultureInfo("vi-VN"));
+                        long? tienMatDuKien = result.Item.tienMatDauCa + ((result.Item.tienMat == null) ? 0 : (long)result.Item.tienMat);
+                        txtTienMatCuoiCa.Text = (tienMatDuKien == null || tienMatDuKien <= 0) ? txtTienMatCuoiCa.Text : tienMatDuKien.Value.ToString("N0", new CultureInfo("vi-VN"));
                     }
-                    lblSLPhoiVeDauCa.Text = (_result.Item.slPhoiVeDauCa == null) ? "0" : _result.Item.slPhoiVeDauCa.Value.ToString();
-                    txtSLPhoiVeCuoiCa.Text = (_result.Item.slPhoiVeCuoiCa == null) ? "0" : _result.Item.slPhoiVeCuoiCa.Value.ToString();    
-                    txtLyDo.Text = _result.Item.lyDo;
-                    lblSoLuongVeTM.Text = (_result.Item.slVeTienMat == null) ? "0" : _result.Item.slVeTienMat.Value.ToString();
-                    lblTienMat.Text = (_result.Item.tienMat == null) ? "0" : _result.Item.tienMat.Value.ToString("N0", new CultureInfo("vi-VN"));
+                    lblSLPhoiVeDauCa.Text = (result.Item.slPhoiVeDauCa == null) ? "0" : result.Item.slPhoiVeDauCa.Value.ToString();
+                    txtSLPhoiVeCuoiCa.Text = (result.Item.slPhoiVeCuoiCa == null) ? "0" : result.Item.slPhoiVeCuoiCa.Value.ToString();    
+                    txtLyDo.Text = result.Item.lyDo;
+                    lblSoLuongVeTM.Text = (result.Item.slVeTienMat == null) ? "0" : result.Item.slVeTienMat.Value.ToString();
+                    lblTienMat.Text = (result.Item.tienMat == null) ? "0" : result.Item.tienMat.Value.ToString("N0", new CultureInfo("vi-VN"));
 
-                    lblSLVeTienMatQR.Text = (_result.Item.slVeTienMatQR == null) ? "0" : _result.Item.slVeTienMatQR.Value.ToString();
-                    lblTienMatQR.Text = (_result.Item.tienMatQR == null) ? "0" : _result.Item.tienMatQR.Value.ToString("N0", new CultureInfo("vi-VN"));
-                    lblSoLuongVeCK.Text = (_result.Item.slVeTienCK == null) ? "0" : _result.Item.slVeTienCK.Value.ToString();
-                    lblTienCK.Text = (_result.Item.tienCK == null) ? "0" : _result.Item.tienCK.Value.ToString("N0", new CultureInfo("vi-VN"));
-                    btnTrangThai.Text = _result.Item.tenTrangThai;
-                    // Status 2 turns the text dark blue and 3 turns it red. Any other status keeps
+                    lblSLVeTienMatQR.Text = (result.Item.slVeTienMatQR == null) ? "0" : result.Item.slVeTienMatQR.Value.ToString();
+                    lblTienMatQR.Text = (result.Item.tienMatQR == null) ? "0" : result.Item.tienMatQR.Value.ToString("N0", new CultureInfo("vi-VN"));
+                    lblSoLuongVeCK.Text = (result.Item.slVeTienCK == null) ? "0" : result.Item.slVeTienCK.Value.ToString();
+                    lblTienCK.Text = (result.Item.tienCK == null) ? "0" : result.Item.tienCK.Value.ToString("N0", new CultureInfo("vi-VN"));
+                    btnTrangThai.Text = result.Item.tenTrangThai;
+                    // DongCa (2) turns the text dark blue and HuyCa (3) turns it red. Any other status keeps
                     // the current colour.
-                    btnTrangThai.ForeColor = (_result.Item.trangThai == 2) ? Color.DarkBlue : btnTrangThai.ForeColor;
-                    btnTrangThai.ForeColor = (_result.Item.trangThai == 3) ? Color.Red : btnTrangThai.ForeColor;
+                    btnTrangThai.ForeColor = (result.Item.trangThai == (short)TrangThaiBanVe.DongCa) ? Color.DarkBlue : btnTrangThai.ForeColor;
+                    btnTrangThai.ForeColor = (result.Item.trangThai == (short)TrangThaiBanVe.HuyCa) ? Color.Red : btnTrangThai.ForeColor;
                     // Only a shift with status 1 can be closed from this form.
-                    btnKetCa.Enabled = (_result.Item.trangThai == 1);
-                    lblSLVeChuyenDoi.Text = (_result.Item.slVeChuyenDoi == null) ? "0" : _result.Item.slVeChuyenDoi.Value.ToString();
+                    btnKetCa.Enabled = (result.Item.trangThai == 1);
+                    lblSLVeChuyenDoi.Text = (result.Item.slVeChuyenDoi == null) ? "0" : result.Item.slVeChuyenDoi.Value.ToString();
                 }
                 else
                 {
@@ -182,8 +182,7 @@ namespace IxroVio
                     item.createdBy = GlobalData._LoginData.data.user.userName;
                     // Separators are removed before parsing. An empty box makes long.Parse throw,
                     // and the catch below shows that as a message, so no close request is sent.
-                    long _Tien = long.Parse(new string(txtTienMatCuoiCa.Text.Where(char.IsDigit).ToArray()));
-                    item.tienMatCuoiCa = _Tien;
+                    item.tienMatCuoiCa = long.Parse(new string(txtTienMatCuoiCa.Text.Where(char.IsDigit).ToArray()));
                     // MaxLength 5 on this box keeps the value within Int32 range. TextChanged has
                     // already reset any unparsable text to "0".
                     item.slPhoiVeCuoiCa = string.IsNullOrEmpty(txtSLPhoiVeCuoiCa.Text) ? 0 :  Int32.Parse(txtSLPhoiVeCuoiCa.Text);
@@ -206,15 +205,15 @@ namespace IxroVio
                     }    
                     // A null result or isOK <= 0 keeps the form open so the cashier can correct
                     // the input and retry.
-                    var _result = QuayVeBll.CaBanVe_DongCa(item);
-                    if (_result == null)
+                    var result = QuayVeBll.CaBanVe_DongCa(item);
+                    if (result == null)
                     {
                         MessageBox.Show("Không thực hiện đóng ca thành công!", "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
-                    else if (_result.isOK <= 0)
+                    else if (result.isOK <= 0)
                     {
-                        MessageBox.Show(_result.msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(result.msg, "Cảnh báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                     // Listeners are notified before Close, while the form still exists.

@@ -32,7 +32,7 @@ namespace IxroVio
 
         /// <summary>
         /// The customer screen handed to the sale screens: one frmScreen2, shown on the second
-        /// monitor when there is one, else made but not shown (DESIGN 5.7).
+        /// monitor when there is one, else made but not shown.
         /// </summary>
         private frmScreen2 ManHinhKhach()
         {

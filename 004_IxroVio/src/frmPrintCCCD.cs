@@ -70,9 +70,7 @@ namespace IxroVio
         /// <returns></returns>
         private bool isDupliate(string qrContent)
         {
-            bool isDuplicate = (qrContent == before_qrContent);
-
-            return isDuplicate;
+            return (qrContent == before_qrContent);
         }
 
         /// <summary>

@@ -348,9 +348,7 @@ namespace IxroVio
         /// <returns></returns>
         private bool isDupliate(string qrContent)
         {
-            bool isDuplicate = (qrContent == before_qrContent);
-
-            return isDuplicate;
+            return (qrContent == before_qrContent);
         }
 
         /// <summary>
@@ -368,7 +366,7 @@ namespace IxroVio
             {
                 // This may run off the UI thread, so label text is set through Invoke only while
                 // the handle exists.
-                if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                if (this.IsHandleCreated && !this.IsDisposed)
                 {
                     this.Invoke(new Action(() =>
                     {
@@ -391,7 +389,7 @@ namespace IxroVio
 
             if (!isPrinterInstalled)
             {
-                if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                if (this.IsHandleCreated && !this.IsDisposed)
                 {
                     this.Invoke(new Action(() =>
                     {
@@ -408,7 +406,7 @@ namespace IxroVio
         /// </summary>
         private void print(string strContentQR)
         {
-            if (this != null && this.IsHandleCreated && !this.IsDisposed)
+            if (this.IsHandleCreated && !this.IsDisposed)
             {
                 this.Invoke(new Action(() =>
                 {
@@ -439,7 +437,7 @@ namespace IxroVio
                 qrCode = new QRCode(qrCodeData);
                 
                 // Hiển thị QR và nội dung lên form
-                if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                if (this.IsHandleCreated && !this.IsDisposed)
                 {
                     // The bitmap and all control updates are created on the UI thread through
                     // Invoke. The guard skips this step once the form handle is gone.
@@ -455,7 +453,7 @@ namespace IxroVio
             }
             catch (Exception)
             {
-                if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                if (this.IsHandleCreated && !this.IsDisposed)
                 {
                     this.Invoke(new Action(() =>
                     {
@@ -476,7 +474,7 @@ namespace IxroVio
             catch (Exception ex)
             {
                 GlobalData._log.Error("Lỗi khi lấy tên máy in: " + ex.Message);
-                if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                if (this.IsHandleCreated && !this.IsDisposed)
                 {
                     this.Invoke(new Action(() =>
                     {
@@ -496,7 +494,7 @@ namespace IxroVio
             catch (Exception excep)
             {
                 GlobalData._log.Error("Lỗi khi lấy tên máy in: " + excep.Message);
-                if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                if (this.IsHandleCreated && !this.IsDisposed)
                 {
                     this.Invoke(new Action(() =>
                     {
@@ -509,7 +507,7 @@ namespace IxroVio
 
         private void print2(string strContentQR)
         {
-            if (this != null && this.IsHandleCreated && !this.IsDisposed)
+            if (this.IsHandleCreated && !this.IsDisposed)
             {
                 this.Invoke(new Action(() =>
                 {
@@ -537,7 +535,7 @@ namespace IxroVio
                 qrCode = new QRCode(qrCodeData);
 
                 // Hiển thị QR và nội dung lên form
-                if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                if (this.IsHandleCreated && !this.IsDisposed)
                 {
                     this.Invoke(new Action(() => {
                         Bitmap qrCodeImage = qrCode.GetGraphic(5);
@@ -559,11 +557,11 @@ namespace IxroVio
                 // Integer division gives 203 / 25 = 8, so every millimetre setting below becomes 8
                 // dots. For example, a 20 mm QR setting gives totalQR = 160, and a 40 mm label
                 // gives lableW = 320.
-                int RESOLUTION = 203 / 25; // 8 px/mm
+                int dotsPerMm = 203 / 25; // 8 px/mm
                 int moduleCount = qrCodeData.ModuleMatrix.Count;
-                int totalQR = sizeOfQR * RESOLUTION;
-                int lableW = siteWidth * RESOLUTION;
-                int lableH = siteHeight * RESOLUTION;
+                int totalQR = sizeOfQR * dotsPerMm;
+                int lableW = siteWidth * dotsPerMm;
+                int lableH = siteHeight * dotsPerMm;
                 int mWidthB = totalQR / moduleCount;
                 // After these three clamps the module width is always 5 or 6 dots. A computed 1–4
                 // becomes 5, and anything above 6 becomes 6. For example, totalQR 160 with a
@@ -578,13 +576,13 @@ namespace IxroVio
                 int QRStartY = (lableH - QRWidthOut) / 2; 
                 // This shifts each start by (2 × 8) − 3 = 13 dots, so the example X start becomes
                 // 100.
-                int backWardX = (2 * RESOLUTION) - 3;
-                QRStartX = QRStartX + backWardX;
-                QRStartY = QRStartY + backWardX;
+                int startOffset = (2 * dotsPerMm) - 3;
+                QRStartX = QRStartX + startOffset;
+                QRStartY = QRStartY + startOffset;
 
                 // The command string is sent raw to the printer, and each line must end with CRLF.
                 // qrCodeContent is embedded between double quotes as it stands.
-                string zplContent =
+                string tsplCommands =
                     $"SIZE {siteWidth} mm,{siteHeight} mm\r\n" +
                     "GAP 2 mm,0 mm\r\n" +
                     "DENSITY 10\r\n" +
@@ -594,12 +592,12 @@ namespace IxroVio
                     "CLS\r\n" +
                     $"QRCODE {QRStartX},{QRStartY},L,{mWidthB},A,0,\"{qrCodeContent}\"\r\n" +
                     "PRINT 1\r\n";
-                QRCodeRawPrinterHelper.SendStringToPrinter(printerName, zplContent);
+                QRCodeRawPrinterHelper.SendStringToPrinter(printerName, tsplCommands);
             }
             catch (Exception excep)
             {
                 GlobalData._log.Error(excep);
-                if (this != null && this.IsHandleCreated && !this.IsDisposed)
+                if (this.IsHandleCreated && !this.IsDisposed)
                 {
                     this.Invoke(new Action(() =>
                     {

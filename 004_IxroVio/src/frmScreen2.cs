@@ -84,7 +84,6 @@ namespace IxroVio
             var panelTicket = new Panel { Dock = DockStyle.Fill, AutoScroll = true, BackColor = System.Drawing.Color.White};
             if (tickets != null && tickets.Any())
             {
-                int topDentected = 0;
                 // Rounds up the row count, e.g. 12 tickets: 12 / 5 = 2, remainder 2, so 3 rows.
                 int countRow = (tickets.Count() / maxItemPerRow);
                 countRow = tickets.Count() % maxItemPerRow != 0 ? countRow + 1 : countRow;
@@ -92,7 +91,6 @@ namespace IxroVio
                 {
                     // Row top is row * 220 + 20, e.g. row 2 starts at 460.
                     var top = row * itemHeight + lblPadding;
-                    topDentected += top > 0 ? itemHeight : top;
 
                     for (int itemPosition = 0; itemPosition < maxItemPerRow; itemPosition++)
                     {
@@ -160,7 +158,7 @@ namespace IxroVio
                         // 20 lower at 200, inside the 220-high card.
                         var topTicketDateTime = qrSize + 2 * paddingTop + 10;
                         string strTicketDateTime;
-                        //trường hợp xuất vé tháng, vé 30 ngày
+                        //vé lượt: chỉ hiện ngày hiệu lực
                         if (ticket.productTypeId == 1)
                         {
                             strTicketDateTime = $"{ticket.validFrom.Value.ToString("dd/MM/yyyy")}";
@@ -208,18 +206,16 @@ namespace IxroVio
         /// </summary>
         private Bitmap TicketToAztechCode(string qrCodeArrayByte)
         {
-            Bitmap ret = null;
             int width = 150;
 
             byte[] data = Convert.FromBase64String(qrCodeArrayByte);
-            var msg = BitConverter.ToString(data);
 
             var arr = new List<byte>();
             Helper.EscapeChar(data.ToList<byte>(), arr);
             // ISO-8859-1 maps each byte 0-255 to exactly one char, so the encoder receives the
             // escaped bytes unchanged.
             var encoding = System.Text.Encoding.GetEncoding("ISO-8859-1");
-            string test = encoding.GetString(arr.ToArray());
+            string aztecPayload = encoding.GetString(arr.ToArray());
 
             BarcodeWriterPixelData bw = new BarcodeWriterPixelData();
             bw.Format = BarcodeFormat.AZTEC;
@@ -230,7 +226,7 @@ namespace IxroVio
                 Margin = 0,
                 PureBarcode = true,
             };
-            var pix = bw.Write(test);
+            var pix = bw.Write(aztecPayload);
             // Four bytes per pixel matches the pixel data, so a 150-pixel row is 600 bytes and one
             // linear copy fills the bitmap.
             var bitmap = new Bitmap(pix.Width, pix.Height, PixelFormat.Format32bppRgb);
@@ -242,7 +238,7 @@ namespace IxroVio
             }
             catch
             {
-                return ret;
+                return null;
             }
             finally
             {

@@ -44,8 +44,7 @@ namespace IxroVio
                 if (!string.IsNullOrEmpty(_qrCodeData))
                 {
                     using QRCodeGenerator qrGenerator = new QRCodeGenerator();
-                    string data = _qrCodeData;
-                    using QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
+                    using QRCodeData qrCodeData = qrGenerator.CreateQrCode(_qrCodeData, QRCodeGenerator.ECCLevel.Q);
                     using QRCode qrCode = new QRCode(qrCodeData);
                     Bitmap qrCodeImage = qrCode.GetGraphic(5);
 
@@ -105,19 +104,18 @@ namespace IxroVio
             if (!string.IsNullOrEmpty(_orderTicketItem.listStations))
             {
                 // 9,2
-                int lastValue = _orderTicketItem.listStations.LastIndexOf(",");
+                int lastCommaIndex = _orderTicketItem.listStations.LastIndexOf(",");
                 // Without a comma after position 0, the result is empty and the label keeps its
                 // "..." text.
-                if (lastValue > 0)
+                if (lastCommaIndex > 0)
                 {
                     // A non-numeric id throws here, and the exception is caught by the Load
                     // handler.
                     int StationId = int.Parse(_orderTicketItem.listStations.Substring(0, _orderTicketItem.listStations.IndexOf(",")));
 
                     // Length of the tail after the last comma, e.g. in "9,2" it is 3 − 2 = 1.
-                    int vitri = _orderTicketItem.listStations.Length - (lastValue + 1);
-                    string substring = _orderTicketItem.listStations.Substring(lastValue + 1, vitri);
-                    int StationToId = int.Parse(substring);
+                    int tailLength = _orderTicketItem.listStations.Length - (lastCommaIndex + 1);
+                    int StationToId = int.Parse(_orderTicketItem.listStations.Substring(lastCommaIndex + 1, tailLength));
 
                     if (StationId > 0)
                     {

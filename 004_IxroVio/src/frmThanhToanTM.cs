@@ -75,8 +75,7 @@ namespace IxroVio
                     int firstIndex = _orderTicketItem.listStations.IndexOf(",");
                     int StationId = int.Parse(_orderTicketItem.listStations.Substring(0, firstIndex > 0 ? firstIndex : 1));
                     int length = _orderTicketItem.listStations.Length - (index + 1);
-                    string myString = _orderTicketItem.listStations.Substring(index + 1, length);
-                    int StationToId = int.Parse(myString);
+                    int StationToId = int.Parse(_orderTicketItem.listStations.Substring(index + 1, length));
 
                     if (StationId > 0)
                     {

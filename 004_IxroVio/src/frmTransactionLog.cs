@@ -31,7 +31,7 @@ namespace IxroVio
         private int? _Loai = null;
         private List<Station>? _currListStation;
         private bool bIsExistCard = false;
-        private int? _MaximumMin = 3;
+        private int? _duplicateWindowSeconds = 3;
         private string _lastDeviceID = string.Empty;
         private byte[]? _lastRawData;
         private DateTime _lastUpdate = new DateTime(2000, 1, 1);
@@ -177,7 +177,7 @@ namespace IxroVio
                         // Phân tích tuyến ga
                         if (!string.IsNullOrEmpty(_ticket.listStations))
                         {
-                            string lblGaDiText1 = string.Empty;
+                            string routeText = string.Empty;
                             int iLastPos = _ticket.listStations.LastIndexOf(",");
                             // The check is > 0, not >= 0, so a string with no comma, or one that
                             // starts with a comma, keeps the tenGaDi-tenGaDen text set above.
@@ -194,7 +194,7 @@ namespace IxroVio
                                     var sSearchStation = _currListStation.Where(m => m.id == StationId).FirstOrDefault();
                                     if (sSearchStation != null)
                                     {
-                                        lblGaDiText1 = sSearchStation.stationName!;
+                                        routeText = sSearchStation.stationName!;
                                     }
                                 }
                                 if (StationToId > 0)
@@ -202,12 +202,12 @@ namespace IxroVio
                                     var sSearchStation = _currListStation.Where(m => m.id == StationToId).FirstOrDefault();
                                     if (sSearchStation != null)
                                     {
-                                        lblGaDiText1 += "-" + sSearchStation.stationName!;
+                                        routeText += "-" + sSearchStation.stationName!;
                                     }
                                 }
-                                if (!string.IsNullOrEmpty(lblGaDiText1))
+                                if (!string.IsNullOrEmpty(routeText))
                                 {
-                                    lblGaDiText.Text = lblGaDiText1;
+                                    lblGaDiText.Text = routeText;
                                 }
                             }
                         }
@@ -297,7 +297,7 @@ namespace IxroVio
                     lblGaDiText.Text = _ticket.tenGaDi + "-" + _ticket.tenGaDen;
                     if (!string.IsNullOrEmpty(_ticket.listStations))
                     {
-                        string lblGaDiText1 = string.Empty;
+                        string routeText = string.Empty;
                         int iLastPos = _ticket.listStations.LastIndexOf(",");
                         if (iLastPos > 0)
                         {
@@ -314,7 +314,7 @@ namespace IxroVio
                                 var sSearchStation = GlobalData.ListGaTuyen2A.Where(m => m.id == StationId).FirstOrDefault();
                                 if (sSearchStation != null)
                                 {
-                                    lblGaDiText1 = sSearchStation.stationName!;
+                                    routeText = sSearchStation.stationName!;
                                 }
                             }
                             if (StationToId > 0)
@@ -322,12 +322,12 @@ namespace IxroVio
                                 var sSearchStation = GlobalData.ListGaTuyen2A.Where(m => m.id == StationToId).FirstOrDefault();
                                 if (sSearchStation != null)
                                 {
-                                    lblGaDiText1 += "-" + sSearchStation.stationName!;
+                                    routeText += "-" + sSearchStation.stationName!;
                                 }
                             }
-                            if (!string.IsNullOrEmpty(lblGaDiText1))
+                            if (!string.IsNullOrEmpty(routeText))
                             {
-                                lblGaDiText.Text = lblGaDiText1;
+                                lblGaDiText.Text = routeText;
                             }
                         }
                     }
@@ -435,15 +435,15 @@ namespace IxroVio
             {
                 // The setting is "vid|pid" or "vid&pid" with spaces removed. '|' is tried first,
                 // and '&' only if '|' gives no second part.
-                string[]? tmp = GlobalData._setting.EMVCOM.Replace(" ", "").Split(new[] { "|" }, StringSplitOptions.None);
-                if (tmp.Length < 2)
+                string[]? vidPid = GlobalData._setting.EMVCOM.Replace(" ", "").Split(new[] { "|" }, StringSplitOptions.None);
+                if (vidPid.Length < 2)
                 {
-                    tmp = GlobalData._setting.EMVCOM.Replace(" ", "").Split(new[] { "&" }, StringSplitOptions.None);
+                    vidPid = GlobalData._setting.EMVCOM.Replace(" ", "").Split(new[] { "&" }, StringSplitOptions.None);
                 }
-                if (tmp.Length > 1)
+                if (vidPid.Length > 1)
                 {
-                    string vid = tmp[0];
-                    string pid = tmp[1];
+                    string vid = vidPid[0];
+                    string pid = vidPid[1];
                     // The resolved port overwrites the shared setting. It becomes empty when the
                     // device is not attached.
                     GlobalData._setting.EMVCOM_PORT = FindMyDevicePort(vid, pid);
@@ -456,15 +456,15 @@ namespace IxroVio
             }
             if (!string.IsNullOrEmpty(GlobalData._setting.QRCOM))
             {
-                string[]? tmp = GlobalData._setting.QRCOM.Replace(" ", "").Split(new[] { "|" }, StringSplitOptions.None);
-                if (tmp.Length < 2)
+                string[]? vidPid = GlobalData._setting.QRCOM.Replace(" ", "").Split(new[] { "|" }, StringSplitOptions.None);
+                if (vidPid.Length < 2)
                 {
-                    tmp = GlobalData._setting.QRCOM.Replace(" ", "").Split(new[] { "&" }, StringSplitOptions.None);
+                    vidPid = GlobalData._setting.QRCOM.Replace(" ", "").Split(new[] { "&" }, StringSplitOptions.None);
                 }
-                if (tmp.Length > 1)
+                if (vidPid.Length > 1)
                 {
-                    string vid = tmp[0];
-                    string pid = tmp[1];
+                    string vid = vidPid[0];
+                    string pid = vidPid[1];
                     GlobalData._setting.QRCOM_PORT = FindMyDevicePort(vid, pid);
                 }
 
@@ -544,7 +544,7 @@ namespace IxroVio
             {
                 string nfcCmd = "Access IS NFC0 0";
 
-                // Gọi Init (nếu file JIF nằm trong app domain hoặc cùng thư mục)
+                // Nạp khóa keyA/keyB từ setting TicketSecretKey
                 Helper.Init();
 
                 #region --Gán hàm callback khi phát hiện CCCD / vé lượt--
@@ -560,17 +560,17 @@ namespace IxroVio
                     if (bIsExistCard)
                     {
                         var buffer = c.ReadData(74); // hoặc số byte bạn cần
-                        // Any card arriving within _MaximumMin seconds (3) of the last accepted
+                        // Any card arriving within _duplicateWindowSeconds (3 seconds) of the last accepted
                         // read from any reader is ignored, even a different card. The buffer has
                         // already been read from the card by then.
-                        if (((DateTime.Now - _lastUpdate).TotalSeconds < _MaximumMin) && _MaximumMin > 0)
+                        if (((DateTime.Now - _lastUpdate).TotalSeconds < _duplicateWindowSeconds) && _duplicateWindowSeconds > 0)
                         {
-                            return;// Qr giống lần trước => Không xử lý
+                            return;// trong khoảng chống đọc lặp => không xử lý
                         }
                         _lastRawData = buffer.ToArray();
                         _lastUpdate = DateTime.Now; // Lưu thời gian qr gần nhất - chống lặp
 
-                        var data = buffer.Take(74).ToList();  // hoặc 74 nếu v2;
+                        var data = buffer.Take(74).ToList();
 
                         // Chuyển sang HEX string
                         string hex = BitConverter.ToString(data.ToArray()).Replace("-", "");
@@ -603,11 +603,11 @@ namespace IxroVio
                     qrReader.QRPresent = (List<byte> data) =>
                     {
                         // A payload is dropped only if it is byte-identical to the last accepted
-                        // one and arrives within _MaximumMin seconds. A different payload is
+                        // one and arrives within _duplicateWindowSeconds. A different payload is
                         // always processed at once.
                         if (_lastRawData != null && _lastRawData.Length > 0 && _lastRawData.SequenceEqual(data))
                         {
-                            if (((DateTime.Now - _lastUpdate).TotalSeconds < _MaximumMin) && _MaximumMin > 0)
+                            if (((DateTime.Now - _lastUpdate).TotalSeconds < _duplicateWindowSeconds) && _duplicateWindowSeconds > 0)
                             {
                                 return;// Qr giống lần trước => Không xử lý
                             }
@@ -639,7 +639,7 @@ namespace IxroVio
                         // arriving from another reader within 3 seconds are also suppressed.
                         if (_lastRawData != null && _lastRawData.Length > 0 && _lastRawData.SequenceEqual(data))
                         {
-                            if (((DateTime.Now - _lastUpdate).TotalSeconds < _MaximumMin) && _MaximumMin > 0)
+                            if (((DateTime.Now - _lastUpdate).TotalSeconds < _duplicateWindowSeconds) && _duplicateWindowSeconds > 0)
                             {
                                 return;// Qr giống lần trước => Không xử lý
                             }
@@ -651,8 +651,8 @@ namespace IxroVio
                         Console.WriteLine("Iso8583Present: " + hCode);
 
                         // Lay 32 byte tu vi tri 9 làm HMAC (Có IV)
-                        List<byte> _HMAC = data.Skip(9).Take(32).ToList();
-                        DecodeEMVTicket(_HMAC);
+                        List<byte> hmac = data.Skip(9).Take(32).ToList();
+                        DecodeEMVTicket(hmac);
                     };
                 }
                 #endregion
@@ -679,10 +679,10 @@ namespace IxroVio
                 if (!string.IsNullOrEmpty(hmacStr))
                 {
                     QuayVeLichSuGiaoDichInput model = new QuayVeLichSuGiaoDichInput();
-                    model!.tuNgay = DateTime.Now;
-                    model!.hmac = hmacStr;
-                    model!.denNgay = DateTime.Now;
-                    model!.username = GlobalData._LoginData.data.user.userName;
+                    model.tuNgay = DateTime.Now;
+                    model.hmac = hmacStr;
+                    model.denNgay = DateTime.Now;
+                    model.username = GlobalData._LoginData.data.user.userName;
                     // Thông tin vé
                     QuayVeTicket ticket = new QuayVeTicket();
                     List<QuayVeTicketTransaction> lstTrans = new List<QuayVeTicketTransaction>();
@@ -765,7 +765,7 @@ namespace IxroVio
                 // Payloads of 37 bytes or fewer, or exactly 74, are passed through whole; anything
                 // longer than 74 drops its first byte and keeps the next 74. For example, 75 bytes
                 // become bytes 1 to 74. Lengths from 38 to 73 are also passed through unchanged.
-                var raw = data.Count() <= 37 ? data.ToArray() : data.Count() == 74 ? data.ToArray() : data.Count() > 74 ? data.Skip(1).Take(74).ToArray() : data.ToArray();  // hoặc 74 nếu v2;
+                var raw = data.Count() <= 37 ? data.ToArray() : data.Count() == 74 ? data.ToArray() : data.Count() > 74 ? data.Skip(1).Take(74).ToArray() : data.ToArray();
 
                 ReaderTicket ticket = new ReaderTicket();
                 var res = SelviDex.QuayVe.reader.TicketParser.DecodeTicket(raw!, ticket);
@@ -826,7 +826,7 @@ namespace IxroVio
                 // The decode callbacks run on reader threads, so UI work goes through Invoke on
                 // this form. That needs a live handle, so nothing is shown once this form has been
                 // disposed or before its handle exists.
-                if (this?.IsDisposed == false && this.IsHandleCreated)
+                if (!this.IsDisposed && this.IsHandleCreated)
                 {
                     if (frm == null)
                     {
