@@ -1,6 +1,4 @@
 using System;
-using System.Security.Cryptography;
-using System.Text.Json;
 using System.Windows.Forms;
 
 namespace IxroVio
@@ -39,7 +37,7 @@ namespace IxroVio
                 {
                     if (!string.IsNullOrEmpty(txtOldTicket.Text))
                     {
-                        var _temp = Convert.ToInt64(txtOldTicket.Text);
+                        Convert.ToInt64(txtOldTicket.Text);
                     }
                 }
                 catch (Exception)

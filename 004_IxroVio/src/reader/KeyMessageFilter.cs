@@ -61,7 +61,7 @@ public class KeyMessageFilter : IMessageFilter
 			timer.Tick += delegate
 			{
 				timer.Dispose();
-				if (!(pending == qrBuffer.ToString()))
+				if (pending != qrBuffer.ToString())
 				{
 					return;
 				}

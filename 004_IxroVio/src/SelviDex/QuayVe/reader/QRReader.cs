@@ -55,10 +55,8 @@ namespace SelviDex.QuayVe.reader
         {
             try
             {
-                byte[] buffer;
-
                 int length = Reader_QR.BytesToRead;
-                buffer = new byte[length];
+                byte[] buffer = new byte[length];
 
                 Reader_QR.Read(buffer, 0, length);
                 data.AddRange(buffer);

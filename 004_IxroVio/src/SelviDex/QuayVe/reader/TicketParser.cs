@@ -56,20 +56,20 @@ namespace SelviDex.QuayVe.reader
                     result.msg = "Thông tin vé sai phiên bản";
                     return result;
                 }
-                ushort crc_ = Helper.ComputeCRC16(raw, raw.Length - 2);
-                ushort crc_recv = (ushort)((raw[raw.Length - 2] << 8) | raw[raw.Length - 1]);
-                if (crc_ != crc_recv)
+                ushort crc16 = Helper.ComputeCRC16(raw, raw.Length - 2);
+                ushort crc16_recv = (ushort)((raw[raw.Length - 2] << 8) | raw[raw.Length - 1]);
+                if (crc16 != crc16_recv)
                 {
                     result.isOK = 0;
                     result.msg = "Thông tin vé sai checksum";
                     return result;
                 }
                 byte[] key = ((raw[1] & 0xf0) == 0x10) ? Helper.keyA : Helper.keyB;
-                byte[] iv_half = raw.Skip(3).Take(5).ToArray();
-                byte[] iv = new byte[16];
-                byte[] iv_padding = Enumerable.Repeat(raw.Skip(2).Take(1).First(), 16).ToArray();
-                Helper.AesDecrypt(raw.Skip(8).Take(16).ToArray(), 16, key, iv_padding, iv);
-                plaintext = CombineByteArrays(iv_half, iv);
+                byte[] clearHead = raw.Skip(3).Take(5).ToArray();
+                byte[] decrypted = new byte[16];
+                byte[] iv = Enumerable.Repeat(raw.Skip(2).Take(1).First(), 16).ToArray();
+                Helper.AesDecrypt(raw.Skip(8).Take(16).ToArray(), 16, key, iv, decrypted);
+                plaintext = CombineByteArrays(clearHead, decrypted);
                 ticket.Loaive = 1;
                 ReaderTicket ticket_dec = Parse21Byte(plaintext);
                 result.isOK = 1;
@@ -125,9 +125,9 @@ namespace SelviDex.QuayVe.reader
                 }
                 Helper.AesDecrypt(raw.Skip(24).ToArray(), 48, ((raw[22]) & 0xf0) == 0x10 ? Helper.keyA : Helper.keyB, raw.Skip(23).ToArray(), plaintext);
                 byte[] rawDeviceID = new byte[16];
-                System.Buffer.BlockCopy(raw, 0, rawDeviceID, 0, 16);
+                Buffer.BlockCopy(raw, 0, rawDeviceID, 0, 16);
                 byte[] deviceID = new byte[16];
-                System.Buffer.BlockCopy(plaintext, 0x20, deviceID, 0, 16);
+                Buffer.BlockCopy(plaintext, 0x20, deviceID, 0, 16);
 
                 if ((raw[22] & 0x0f) == 1)
                 {
